@@ -1,0 +1,19 @@
+using System.Windows.Media.Animation;
+using System.Windows.Controls;
+
+namespace MelveVo.View
+{
+    /// <summary>
+    /// Interaction logic for FluidView.xaml
+    /// </summary>
+    public partial class FluidView : UserControl
+    {
+        /// <summary>
+        /// Loads the markup, which declares the text boxes for the fluid properties.
+        /// </summary>
+        public FluidView()
+        {
+            InitializeComponent();
+        }
+    }
+}

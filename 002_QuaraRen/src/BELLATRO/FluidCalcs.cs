@@ -1,0 +1,123 @@
+using System;
+using System.Collections.Generic;
+using QuaraRen.Units;
+using QuaraRen.MathExt;
+using QuaraRen.Data.Domain;
+
+namespace QuaraRen.BELLATRO
+{
+    public static partial class FluidCalcs
+    {
+        /// <summary>
+        /// Determines the compressibility of the fluid based on BELLATRO TR 5967
+        /// </summary>
+        public static double? GetCompressibility(this Fluid fluid, Temperature temperature, Pressure pressure)
+        {
+            return BELLATRO.FluidCalcs.CalculateCompressibility(temperature, pressure,
+                fluid.CriticalTemperature, fluid.CriticalPressure);
+        }
+
+        public static double? CalculateCompressibility(Temperature temperature, Pressure pressure,
+            Temperature criticalTemperature, Pressure criticalPressure)
+        {
+            // This takes the reduced pressure over the reduced temperature. With P/Pc = 0.5 and
+            // T/Tc = 2.0 the result is 0.25.
+            return (pressure / criticalPressure) / (temperature / criticalTemperature);
+        }
+
+        public static Density? GetIdealGasDensity(MediaStates fluidState, double? molecularMass, Temperature temperature,
+            Pressure? pressure, double? compressibility, double? specificGravity)
+        {
+            // Only gases get a density here. Any other state returns null.
+            if (fluidState != MediaStates.Gas) { return null; }
+
+            // Temperature appears in both the numerator and the denominator, so it cancels out. A
+            // missing specific gravity or compressibility counts as 1.0, and a missing pressure
+            // counts as its default value.
+            return molecularMass / (GAS_MOLECULAR_MASS_REF
+                * specificGravity.GetValueOrDefault(1.0) * GAS_STANDARD_DENSITY)
+                * ((pressure.GetValueOrDefault() * temperature)
+                / (compressibility.GetValueOrDefault(1.0) * GAS_PRESSURE_REF * temperature));
+        }
+
+        /// <summary>
+        /// Determines the specific gravity given fluid properties.  If the media is
+        /// a gas, the gas molecular mass at the given temperature must be
+        /// provided.  If it is a liquid or vapor, a saturated liquid
+        /// specific gravity must be defined for both the fluid and the
+        /// temperature.  The temperature does have the saturated liquid
+        /// limitation, but is difficult to properly account for without a
+        /// property database, so it is not abstractly implemented here.
+        /// </summary>
+        public static double? GetSpecificGravity(this Fluid fluid, MediaStates fluidState,
+            Temperature temperature, double? molecularMass)
+        {
+            // For a gas, specific gravity comes from the molecular mass against the reference gas.
+            // It is scaled by the ratio of standard gas density to water density. A null molecular
+            // mass gives zero.
+            if (fluidState == MediaStates.Gas)
+            {
+                return (molecularMass.GetValueOrDefault() / GAS_MOLECULAR_MASS_REF)
+                    * (GAS_STANDARD_DENSITY / Fluid.QUANT_WATER_DENSITY);
+            }
+            else
+            {
+                // Liquids and vapors ignore temperature and molecular mass and use the fluid's
+                // stored value.
+                return fluid.QuantitativeSpecificGravity;
+            }
+        }
+
+        /// <summary>
+        /// Uses the ideal gas law to determine the gas density.
+        /// </summary>
+        [Obsolete("Call GetIdealGasDensity for gases instead. If liquid, was never supported.")]
+        public static Density? GetCubicMass(this Fluid fluid, MediaStates fluidState, double? molecularMass,
+            Temperature temperature, Pressure? pressure, double? compressibility, double? specificGravity)
+        {
+            return fluid.CalculateDensity(fluidState, molecularMass,
+                temperature, pressure, compressibility, specificGravity
+            );
+        }
+
+        /// <summary>
+        /// In BELLATRO's vernacular, density is the actual cubic mass.  Calculate
+        /// as needed.
+        /// </summary>
+        [Obsolete("Call GetIdealGasDensity for gases instead. If liquid, was never supported.")]
+        public static Density? CalculateDensity(this Fluid fluid, MediaStates fluidState, double? molecularMass,
+            Temperature temperature, Pressure? pressure, double? compressibility, double? specificGravity)
+        {
+            Density? _mass = null;
+
+            if (fluidState == MediaStates.Gas)
+            {
+                // If compressibility or molecular mass is null, the lifted arithmetic makes the
+                // result null.
+                _mass = ((molecularMass *
+                        pressure.GetValueOrDefault()) /
+                        (compressibility
+                        * UNIVERSAL_GAS_CONSTANT_BTU
+                        * temperature));
+            }
+            else
+            {
+                // A missing specific gravity counts as 1.0.
+                _mass = (1000
+                    * fluid.GetSpecificGravity(fluidState, temperature, molecularMass).GetValueOrDefault(1.0)
+                    * Fluid.QUANT_WATER_DENSITY);
+            }
+            return _mass;
+        }
+        /// <summary>
+        /// Get the specific heats ratio correction factor for gases and vapor
+        /// </summary>
+        public static double? GetSpecificHeatsRatioFactor(this Fluid fluid, double? specificHeatsRatio)
+        {
+            // This is (k / 1.4)^0.25. For example, k = 1.4 gives 1.0, and a null ratio gives 0.
+            return Math.Pow(specificHeatsRatio.GetValueOrDefault(0.0) / 1.4, 0.25);
+        }
+    }
+
+
+}

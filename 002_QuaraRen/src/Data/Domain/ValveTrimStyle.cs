@@ -1,0 +1,80 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace QuaraRen.Data.Domain
+{
+    [Serializable]
+    public class ValveTrimStyle
+    {
+
+        /// <summary>
+        /// These numbers are stored through NoiseAttenuationRatioTypeInt, so renumbering them
+        /// changes the meaning of saved rows.
+        /// </summary>
+        public enum NoiseAttenuationRatioTypes
+        {
+            DeltaPActToDeltaPCrit = 1,
+            InletPToOutletP = 2,
+        }
+
+        public ValveTrimStyle()
+        {
+            // The set starts empty so items can be added without a null check.
+            NoiseSPLDrops = new HashSet<ValveTrimNoiseSPLDrop>();
+        }
+
+        public int ValveTrimStyleID { get; set; }
+
+        public string Name { get; set; }
+        public string Description { get; set; }
+
+        public decimal FsubLOpen { get; set; }
+        public decimal FsubLClose { get; set; }
+        public decimal Ksubc { get; set; }
+        public decimal xsubTOpen { get; set; }
+        public decimal xsubTClose { get; set; }
+        public decimal FO { get; set; }
+        public int NumberOfOrifices { get; set; }
+        public decimal FsubdOpen { get; set; }
+        public decimal FsubdClose { get; set; }
+
+        public bool NoiseAttenuation { get; set; }
+
+        /// <summary>
+        /// Only the int form below is stored; this enum view is kept in step with it through that
+        /// property.
+        /// </summary>
+        [NotMapped]
+        public virtual NoiseAttenuationRatioTypes? NoiseAttenuationRatioType { get; set; }
+
+        /// <summary>
+        /// Null on either side stays null. The cast does not check the number, so a stored value
+        /// other than 1 or 2 still loads as an undefined enum value.
+        /// </summary>
+        public virtual int? NoiseAttenuationRatioTypeInt
+        {
+            get
+            {
+                var naR = NoiseAttenuationRatioType;
+                if (naR != null)
+                {
+                    return (int)naR;
+                }
+
+                return null;
+            }
+            set
+            {
+                NoiseAttenuationRatioType =
+                    (value != null)
+                        ? (NoiseAttenuationRatioTypes)value
+                        : (NoiseAttenuationRatioTypes?)null;
+            }
+        }
+
+        public string SeatingGeometry { get; set; }
+
+        public virtual HashSet<ValveTrimNoiseSPLDrop> NoiseSPLDrops { get; set; }
+    }
+}
