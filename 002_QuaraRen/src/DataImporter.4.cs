@@ -6,7 +6,6 @@ using QuaraRen.Data;
 using FluentValidation;
 using FluentValidation.Validators;
 using FluentValidation.Results;
-using QuaraRen.Models;
 
 namespace QuaraRen
 {

@@ -12,7 +12,6 @@ using QuaraRen.Data.Domain;
 using QuaraRen.Data.Domain.ComplexTypes;
 using QuaraRen.Units;
 using Fluid = QuaraRen.Data.Domain.Fluid;
-using MaterialType = QuaraRen.Data.Domain.MaterialType;
 
 namespace QuaraRen
 {

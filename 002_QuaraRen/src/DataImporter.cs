@@ -5,7 +5,6 @@ using QuaraRen.Data;
 using Microsoft.Win32;
 using QuaraRen.Data.Domain;
 using QuaraRen.BELLATRO;
-using QuaraRen.BELLATRO.Calcs;
 
 namespace QuaraRen
 {

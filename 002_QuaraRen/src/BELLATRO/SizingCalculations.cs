@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using QuaraRen.Data.Domain;
-using QuaraRen.Data.Domain.Enums;
 
 namespace QuaraRen.BELLATRO
 {

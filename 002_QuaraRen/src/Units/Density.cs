@@ -3,19 +3,6 @@ using System.Diagnostics;
 
 namespace QuaraRen.Units
 {
-    public enum DensityUnits
-    {
-        /// <summary>
-        /// kg/m3
-        /// </summary>
-        kgm3,
-
-        /// <summary>
-        /// lb/ft3
-        /// </summary>
-        lbft3,
-    }
-
     [DebuggerDisplay("{Value} {Unit}")]
     public struct Density
     {

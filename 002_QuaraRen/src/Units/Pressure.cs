@@ -1,6 +1,5 @@
 using System;
 using System.Resources;
-using QuaraRen.HardCoded;
 
 namespace QuaraRen.Units
 {

@@ -3,12 +3,6 @@ using System.Diagnostics;
 
 namespace QuaraRen.Units
 {
-    public enum ViscosityUnits
-    {
-        centipoise,
-        centistoke,
-    }
-
     [DebuggerDisplay("{Value} {Unit}")]
     public struct Viscosity
     {

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 
-using QuaraRen.Units.Extensions;
 using QuaraRen.Units.Attributes;
 
 namespace QuaraRen.Units

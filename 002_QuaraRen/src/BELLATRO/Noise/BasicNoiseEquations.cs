@@ -1,8 +1,6 @@
 using System;
 
 using QuaraRen.Data.Domain;
-using QuaraRen.Data.Mapping;
-using QuaraRen.Extensions;
 using QuaraRen.BELLATRO.FlowEq;
 using QuaraRen.Units;
 

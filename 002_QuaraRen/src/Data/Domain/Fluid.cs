@@ -1,7 +1,6 @@
 using FluentValidation;
 using QuaraRen.Data.Domain.ComplexTypes;
 using QuaraRen.Data.Domain.Mapping;
-using QuaraRen.Resources.Properties;
 using QuaraRen.Strings;
 using QuaraRen.Units;
 using System;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.ComponentModel.DataAnnotations;
 using FluentValidation;
-using QuaraRen.Data.POCOs;
 using System.Collections.ObjectModel;
 using QuaraRen.Strings;
 using System.Linq.Expressions;

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
-using QuaraRen.Extensions;
 using QuaraRen.Data.Domain;
-using QuaraRen.Data.Mapping;
 
 namespace QuaraRen.Data.Domain.Extensions
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Data.Entity.ModelConfiguration;
 using QuaraRen.Data.Domain.ComplexTypes;
-using QuaraRen.Data.Domain.Context;
 
 namespace QuaraRen.Data.Domain.Mapping
 {
