@@ -4,8 +4,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Windows;
 using MelveVo.Localization;
-using MelveVo.Media;
-using MelveVo.Models;
 using QuaraRen;
 using QuaraRen.Data.Domain;
 using QuaraRen.EnumExt;
@@ -13,7 +11,6 @@ using QuaraRen.BELLATRO;
 using QuaraRen.Strings;
 using QuaraRen.Units;
 using QuaraRen.Units.Attributes;
-using Swordfish.NET.General;
 
 namespace MelveVo
 {
@@ -189,10 +186,10 @@ namespace MelveVo
                 {
                     _serviceTypes = TranslatedString<ServiceTypes>.DictionaryToTranslatedStrings(new Dictionary<ServiceTypes, Expression<Func<string>>>()
                 {
-                    {ServiceTypes.Steam, () => ValveSizingView.SERVICE_STEAM},
-                    {ServiceTypes.Liquid, () => ValveSizingView.SERVICE_LIQUID},
-                    {ServiceTypes.Gas, () => ValveSizingView.SERVICE_GAS},
-                    {ServiceTypes.TwoPhase, () => ValveSizingView.SERVICE_TWOPHASE}
+                    {QuaraRen.BELLATRO.ServiceTypes.Steam, () => ValveSizingView.SERVICE_STEAM},
+                    {QuaraRen.BELLATRO.ServiceTypes.Liquid, () => ValveSizingView.SERVICE_LIQUID},
+                    {QuaraRen.BELLATRO.ServiceTypes.Gas, () => ValveSizingView.SERVICE_GAS},
+                    {QuaraRen.BELLATRO.ServiceTypes.TwoPhase, () => ValveSizingView.SERVICE_TWOPHASE}
                 });
                 }
                 return _serviceTypes;
@@ -211,11 +208,11 @@ namespace MelveVo
                 if (_flowAndMeasureUnitsSteam == null)
                 {
                     _flowAndMeasureUnitsSteam = new List<TranslatedString<Tuple<FlowUnits, GasFlowMeasures>>>();
-                    // Steam offers only the two mass units, each paired with the Standard measure.
-                    foreach (var flowUnit in new[]{FlowUnits.PoundsPerHour, FlowUnits.KilogramsPerHour })
+                    // Steam offers only the two mass units, each paired with the zero (unspecified) measure.
+                    foreach (var flowUnit in new[]{FlowUnits.Pound, FlowUnits.Kilogram })
                     {
                         // The second resource name is empty, so only the unit symbol is looked up.
-                        var str = new TranslatedString<Tuple<FlowUnits, GasFlowMeasures>>(new Tuple<FlowUnits, GasFlowMeasures>(flowUnit, GasFlowMeasures.Standard), Units.ResourceManager,
+                        var str = new TranslatedString<Tuple<FlowUnits, GasFlowMeasures>>(new Tuple<FlowUnits, GasFlowMeasures>(flowUnit, GasFlowMeasures.Unspecified), Units.ResourceManager,
                                                              flowUnit.GetAttributeOfType<UnitAttribute>().SymbolID, "");
                         _flowAndMeasureUnitsSteam.Add(str);
                     }
@@ -242,7 +239,7 @@ namespace MelveVo
                                             (int) fu%100 
                                             select fu)
                     {
-                        var str = new TranslatedString<Tuple<FlowUnits, GasFlowMeasures>>(new Tuple<FlowUnits, GasFlowMeasures>(flowUnit, GasFlowMeasures.Standard), Units.ResourceManager,
+                        var str = new TranslatedString<Tuple<FlowUnits, GasFlowMeasures>>(new Tuple<FlowUnits, GasFlowMeasures>(flowUnit, GasFlowMeasures.Unspecified), Units.ResourceManager,
                             flowUnit.GetAttributeOfType<UnitAttribute>().SymbolID, "");
                         _flowAndMeasureUnitsLiquid.Add(str);
                     }
@@ -263,16 +260,15 @@ namespace MelveVo
                 {
                     _flowAndMeasureUnitsGas = new List<TranslatedString<Tuple<FlowUnits, GasFlowMeasures>>>();
                     // The order of these pairs is the order shown to the user. One flow unit can
-                    // appear with several measures, and each pair becomes its own entry.
+                    // appear with several measures, and each pair becomes its own entry. The time
+                    // base is the separate period, so each pair appears once.
                     foreach (var flowUnitTuple in new[] {
-                        new Tuple<FlowUnits, GasFlowMeasures>(FlowUnits.StandardCubicFootPerHour, GasFlowMeasures.ImperialStandard),
-                        new Tuple<FlowUnits, GasFlowMeasures>(FlowUnits.StandardCubicFootPerMinute, GasFlowMeasures.ImperialStandard),
-                        new Tuple<FlowUnits, GasFlowMeasures>(FlowUnits.StandardCubicFootPerHour, GasFlowMeasures.Metric),
-                        new Tuple<FlowUnits, GasFlowMeasures>(FlowUnits.NormalCubicMeterPerHour, GasFlowMeasures.ImperialStandard),
-                        new Tuple<FlowUnits, GasFlowMeasures>(FlowUnits.NormalCubicMeterPerHour, GasFlowMeasures.Normal),
-                        new Tuple<FlowUnits, GasFlowMeasures>(FlowUnits.NormalCubicMeterPerHour, GasFlowMeasures.Metric),
-                        new Tuple<FlowUnits, GasFlowMeasures>(FlowUnits.PoundsPerHour, GasFlowMeasures.Standard),
-                        new Tuple<FlowUnits, GasFlowMeasures>(FlowUnits.KilogramsPerHour, GasFlowMeasures.Standard)})
+                        new Tuple<FlowUnits, GasFlowMeasures>(FlowUnits.CubicFoot, GasFlowMeasures.Standard),
+                        new Tuple<FlowUnits, GasFlowMeasures>(FlowUnits.CubicFoot, GasFlowMeasures.Normal),
+                        new Tuple<FlowUnits, GasFlowMeasures>(FlowUnits.CubicMeter, GasFlowMeasures.Standard),
+                        new Tuple<FlowUnits, GasFlowMeasures>(FlowUnits.CubicMeter, GasFlowMeasures.Normal),
+                        new Tuple<FlowUnits, GasFlowMeasures>(FlowUnits.Pound, GasFlowMeasures.Standard),
+                        new Tuple<FlowUnits, GasFlowMeasures>(FlowUnits.Kilogram, GasFlowMeasures.Standard)})
                     {
                         // Both halves of the pair supply a symbol, so entries differ by measure as
                         // well as by unit.

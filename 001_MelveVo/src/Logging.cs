@@ -18,10 +18,7 @@ namespace MelveVo
         /// 15 * 1024 * 1024 = 15728640 bytes.
         /// </summary>
         private const int MaxLengthBytes = 15728640; //15 mB
-        /// <summary>
-        /// The file name is appended without a separator, so AppDataFolder must end with one.
-        /// </summary>
-        public static string LogFile { get { return Database.AppDataFolder + "Events.log"; } }
+        public static string LogFile { get { return Database.AppDataFolder + @"\Events.log"; } }
         private static readonly object LogLockObj = new object();
         public static void WriteLog( String source, String message, EventLogEntryType type )
         { WriteLog( source, message, type, (string) null ); }

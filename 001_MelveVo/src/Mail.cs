@@ -9,8 +9,6 @@ using MelveVo.ViewModel;
 using MelveVo.View;
 using System.Xml.Serialization;
 using System.IO;
-using AutomaticUpdaterWPF;
-using QuaraRen.Data.Wrapper;
 using System.Reflection;
 using GalaSoft.MvvmLight.Messaging;
 using System.Windows.Controls;
@@ -196,7 +194,7 @@ namespace MelveVo
 
             public static MelveVoProjectFile FromXml(string xml)
             {
-                var result = xml.DeserializeFromXml<MelveVoProjectFile>();
+                var result = Extensions.DeserializeFromXml<MelveVoProjectFile>(xml);
                 return result;
             }
 

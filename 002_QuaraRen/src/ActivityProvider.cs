@@ -63,31 +63,31 @@ namespace QuaraRen
         public override string ToString()
         {
             var sb = new StringBuilder();
-            sb.Append(DialogStack.RebuildEditor(44482));
+            sb.Append(DialogStack.GetString(44482));
             sb.Append(this.CompanyID);
-            sb.Append(DialogStack.RebuildEditor(44511));
+            sb.Append(DialogStack.GetString(44511));
             sb.Append(this.Name);
-            sb.Append(DialogStack.RebuildEditor(44530));
+            sb.Append(DialogStack.GetString(44530));
             sb.Append(this.IsCustomer);
-            sb.Append(DialogStack.RebuildEditor(44561));
+            sb.Append(DialogStack.GetString(44561));
             sb.Append(this.Address_Street);
-            sb.Append(DialogStack.RebuildEditor(44600));
+            sb.Append(DialogStack.GetString(44600));
             sb.Append(this.Address_Street2);
-            sb.Append(DialogStack.RebuildEditor(44641));
+            sb.Append(DialogStack.GetString(44641));
             sb.Append(this.Address_City);
-            sb.Append(DialogStack.RebuildEditor(44676));
+            sb.Append(DialogStack.GetString(44676));
             sb.Append(this.Address_State);
-            sb.Append(DialogStack.RebuildEditor(44713));
+            sb.Append(DialogStack.GetString(44713));
             sb.Append(this.Address_Country);
-            sb.Append(DialogStack.RebuildEditor(44754));
+            sb.Append(DialogStack.GetString(44754));
             sb.Append(this.Address_PostalCode);
-            sb.Append(DialogStack.RebuildEditor(44368));
+            sb.Append(DialogStack.GetString(44368));
             sb.Append(this.Telephone);
-            sb.Append(DialogStack.RebuildEditor(44444));
+            sb.Append(DialogStack.GetString(44444));
             sb.Append(this.Fax);
-            sb.Append(DialogStack.RebuildEditor(44801));
+            sb.Append(DialogStack.GetString(44801));
             sb.Append(this.Website);
-            sb.Append(DialogStack.RebuildEditor(43794));
+            sb.Append(DialogStack.GetString(43794));
             return sb.ToString();
         }
 

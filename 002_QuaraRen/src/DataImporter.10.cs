@@ -111,8 +111,8 @@ namespace QuaraRen
             {
                 // ToArray takes a snapshot first. Removing from Local while a LINQ query still
                 // enumerates it would throw, because the collection would change mid-enumeration.
-                ValveSizing[] sizings = MenuItemResolver.RebuildEditor(ut).Local
-                    .Where(sizing => NetworkScope.RebuildEditor(sizing) == project)
+                ValveSizing[] sizings = entities.ValveSizings.Local
+                    .Where(sizing => sizing.Project == project)
                     .ToArray();
 
                 // The start index and step are both resolved at run time. Any sizing the loop
@@ -126,15 +126,15 @@ namespace QuaraRen
                     // The lookup entry must go before the entity leaves the context. Single throws
                     // when no entry, or more than one entry, points at this sizing, so each
                     // imported sizing must appear in the map exactly once.
-                    filterHandle.us.Remove(
-                        filterHandle.us.Single(entry => entry.Value == sizing).Key
+                    lookups.sizings.Remove(
+                        lookups.sizings.Single(entry => entry.Value == sizing).Key
                     );
-                    MenuItemResolver.RebuildEditor(ut).Local.Remove(sizing);
+                    entities.ValveSizings.Local.Remove(sizing);
                 }
 
                 // The project is removed only after its sizings. Removing it first would leave
                 // sizings that refer to a project already marked for deletion.
-                CommandScope.RebuildEditor(ut).Local.Remove(project);
+                entities.Projects.Local.Remove(project);
             }
 
             /// <summary>
@@ -143,14 +143,14 @@ namespace QuaraRen
             /// </summary>
             public void RebuildEditor()
             {
-                ut.SaveChanges();
+                entities.SaveChanges();
             }
         }
 
         private sealed class TemplateScope
         {
             public TemplateOptions filterHandle;
-            public PathSerializer uz;
+            public ImportLookups uz;
             public bool va;
 
             /// <summary>
@@ -166,7 +166,7 @@ namespace QuaraRen
         {
             public TemplateScope filterHandle;
             public TemplateOptions vb;
-            public PathSerializer vc;
+            public ImportLookups vc;
             public PressureClass vd;
 
             /// <summary>
@@ -175,7 +175,7 @@ namespace QuaraRen
             /// </summary>
             public bool RebuildEditor(KeyValuePair<int, String> entry)
             {
-                return entry.Value == BookmarkAttribute.RebuildEditor(vd);
+                return entry.Value == vd.Name;
             }
         }
 
@@ -183,7 +183,7 @@ namespace QuaraRen
         {
             public TemplateScope filterHandle;
             public TemplateOptions ve;
-            public PathSerializer vf;
+            public ImportLookups vf;
             public String vg;
 
             public bool RebuildEditor(Fluid fluid)
@@ -191,8 +191,8 @@ namespace QuaraRen
                 // Only fluids that pass this check are compared. The stored text is compared
                 // against the tail of the name. Substring throws if the name is shorter than the
                 // start index.
-                if (TreeNodeEventArgs.RebuildEditor(fluid))
-                    return Bitmap.LoadQueue(fluid).Equals(
+                if (fluid.IsCustomFluid)
+                    return fluid.Name.Equals(
                         vg.Substring(SolutionAttribute.RebuildEditor(38524)),
                         (StringComparison)SolutionAttribute.RebuildEditor(38528)
                     );
@@ -205,7 +205,7 @@ namespace QuaraRen
         {
             public TemplateScope filterHandle;
             public TemplateOptions vh;
-            public PathSerializer vi;
+            public ImportLookups vi;
             public Company vj;
 
             public bool RebuildEditor(Company company)
@@ -213,26 +213,26 @@ namespace QuaraRen
                 // Every address part must match under TrimmedEquals before the last part is
                 // checked. The && chain stops at the first mismatch, so later parts are never read
                 // for companies that already differ.
-                if (TrimmedEquals(ServerResolver.RebuildEditor(company), ServerResolver.RebuildEditor(vj), 38536)
+                if (TrimmedEquals(company.Name, vj.Name, 38536)
                     && TrimmedEquals(
-                        QueueEditor.RebuildEditor(ResourceDesigner.RebuildEditor(company)),
-                        QueueEditor.RebuildEditor(ResourceDesigner.RebuildEditor(vj)), 38540)
+                        company.Address.Street,
+                        vj.Address.Street, 38540)
                     && TrimmedEquals(
-                        DockingPaneSettings.RebuildEditor(ResourceDesigner.RebuildEditor(company)),
-                        DockingPaneSettings.RebuildEditor(ResourceDesigner.RebuildEditor(vj)), 38544)
+                        company.Address.Street2,
+                        vj.Address.Street2, 38544)
                     && TrimmedEquals(
-                        TextFileStack.RebuildEditor(ResourceDesigner.RebuildEditor(company)),
-                        TextFileStack.RebuildEditor(ResourceDesigner.RebuildEditor(vj)), 38548)
+                        company.Address.City,
+                        vj.Address.City, 38548)
                     && TrimmedEquals(
-                        DiskHelper.RebuildEditor(ResourceDesigner.RebuildEditor(company)),
-                        DiskHelper.RebuildEditor(ResourceDesigner.RebuildEditor(vj)), 38552)
+                        company.Address.State,
+                        vj.Address.State, 38552)
                     && TrimmedEquals(
-                        EmulatorProvider.RebuildEditor(ResourceDesigner.RebuildEditor(company)),
-                        EmulatorProvider.RebuildEditor(ResourceDesigner.RebuildEditor(vj)), 38556))
+                        company.Address.Country,
+                        vj.Address.Country, 38556))
                 {
                     return TrimmedEquals(
-                        ActivityStack.RebuildEditor(ResourceDesigner.RebuildEditor(company)),
-                        ActivityStack.RebuildEditor(ResourceDesigner.RebuildEditor(vj)), 38560);
+                        company.Address.PostalCode,
+                        vj.Address.PostalCode, 38560);
                 }
 
                 return SolutionAttribute.RebuildEditor(38564) != 0;
@@ -243,39 +243,39 @@ namespace QuaraRen
         {
             public TemplateScope filterHandle;
             public TemplateOptions vk;
-            public PathSerializer vl;
+            public ImportLookups vl;
             public Person vm;
             public Person rootContainer;
 
             public bool RebuildEditor(Person person)
             {
                 // A null reference is folded to "" so the emptiness test below cannot throw.
-                String reference = MethodToken.RebuildEditor(person) ?? "";
+                String reference = person.UserName ?? "";
 
                 // A non-empty reference decides the match on its own, and names are not consulted.
                 // The Equals call runs on the person's value, which is known to be non-null here.
                 // A null reference on vm simply compares unequal.
                 if (reference != ""
-                    && MethodToken.RebuildEditor(person).Equals(
-                        MethodToken.RebuildEditor(vm),
+                    && person.UserName.Equals(
+                        vm.UserName,
                         (StringComparison)SolutionAttribute.RebuildEditor(38568)))
                     return SolutionAttribute.RebuildEditor(38588) != 0;
 
                 // Name fields are compared only when both sides lack a reference. A person with a
                 // reference never falls through to a name match against one without.
-                if ((MethodToken.RebuildEditor(person) ?? "") == ""
-                    && (MethodToken.RebuildEditor(vm) ?? "") == ""
-                    && TrimmedEquals(AssistantOptions.LoadQueue(person), AssistantOptions.LoadQueue(vm), 38572)
-                    && TrimmedEquals(ProcessInfo.LoadQueue(person), ProcessInfo.LoadQueue(vm), 38576)
-                    && TrimmedEquals(DirectoryStack.LoadQueue(person), DirectoryStack.LoadQueue(vm), 38580))
-                    return MemoryContext.RebuildEditor(person) == MemoryContext.RebuildEditor(vm);
+                if ((person.UserName ?? "") == ""
+                    && (vm.UserName ?? "") == ""
+                    && TrimmedEquals(person.FirstName, vm.FirstName, 38572)
+                    && TrimmedEquals(person.MiddleName, vm.MiddleName, 38576)
+                    && TrimmedEquals(person.LastName, vm.LastName, 38580))
+                    return person.CompanyID == vm.CompanyID;
 
                 return SolutionAttribute.RebuildEditor(38584) != 0;
             }
 
             public bool RebuildEditor(int key)
             {
-                return vl.filterHandle[key] == rootContainer;
+                return vl.persons[key] == rootContainer;
             }
         }
 
@@ -283,17 +283,17 @@ namespace QuaraRen
         {
             public TemplateScope filterHandle;
             public TemplateOptions vn;
-            public PathSerializer vo;
+            public ImportLookups vo;
             public OleDbDataReader vp;
 
             public bool RebuildEditor(Company company)
             {
                 // GetString throws if the column holds DBNull. Only the reader value is trimmed,
                 // so stored company names with stray spaces will not match.
-                if (ServerResolver.RebuildEditor(company).Equals(
+                if (company.Name.Equals(
                         vp.GetString(SolutionAttribute.RebuildEditor(38592)).Trim(),
                         (StringComparison)SolutionAttribute.RebuildEditor(38596)))
-                    return BuilderHelper.RebuildEditor(company);
+                    return company.IsCustomer;
 
                 return SolutionAttribute.RebuildEditor(38600) != 0;
             }
@@ -304,13 +304,13 @@ namespace QuaraRen
             public PageContext filterHandle;
             public TemplateScope vq;
             public TemplateOptions vr;
-            public PathSerializer vt;
+            public ImportLookups vt;
             public Project vu;
 
             public bool RebuildEditor(Project project)
             {
-                return ResourceProvider.RebuildEditor(project).Equals(
-                    ResourceProvider.RebuildEditor(vu),
+                return project.Name.Equals(
+                    vu.Name,
                     (StringComparison)SolutionAttribute.RebuildEditor(38604)
                 );
             }
@@ -320,14 +320,14 @@ namespace QuaraRen
         {
             public TemplateScope filterHandle;
             public TemplateOptions vv;
-            public PathSerializer vw;
+            public ImportLookups vw;
             public OleDbDataReader vx;
 
             public bool RebuildEditor(Project project)
             {
                 // Both sides are trimmed here, unlike the company lookup above, so padding on
                 // either side is ignored.
-                return ResourceProvider.RebuildEditor(project).Trim()
+                return project.Name.Trim()
                     == vx.GetString(SolutionAttribute.RebuildEditor(38608)).Trim();
             }
 
@@ -335,33 +335,33 @@ namespace QuaraRen
             /// GetInt32 throws on DBNull or a non-integer column, so rows lacking this id stop the
             /// import here.
             /// </summary>
-            public bool RebuildEditor(DeviceDictionary<ValveModel> model)
+            public bool RebuildEditor(ImportMapping<ValveModel> model)
             {
-                return DockingPaneTree.RebuildEditor(model)
+                return model.LegacyID
                     == vx.GetInt32(SolutionAttribute.RebuildEditor(38612));
             }
 
             public bool RebuildEditor(KeyValuePair<int, PressureClass> entry)
             {
-                return BookmarkAttribute.RebuildEditor(entry.Value)
+                return entry.Value.Name
                     == vx.GetString(SolutionAttribute.RebuildEditor(38616));
             }
 
             public bool RebuildEditor(PressureClass pressureClass)
             {
-                return BookmarkAttribute.RebuildEditor(pressureClass)
+                return pressureClass.Name
                     == vx.GetString(SolutionAttribute.RebuildEditor(38620));
             }
 
             public bool LoadQueue(KeyValuePair<int, PressureClass> entry)
             {
-                return BookmarkAttribute.RebuildEditor(entry.Value)
+                return entry.Value.Name
                     == vx.GetString(SolutionAttribute.RebuildEditor(38624));
             }
 
-            public bool RebuildEditor(DeviceDictionary<ValveTrimStyle> trimStyle)
+            public bool RebuildEditor(ImportMapping<ValveTrimStyle> trimStyle)
             {
-                return BuilderService.RebuildEditor(trimStyle)
+                return trimStyle.LegacyID
                     == vx.GetInt32(SolutionAttribute.RebuildEditor(38628));
             }
         }
@@ -371,7 +371,7 @@ namespace QuaraRen
             public BookmarkToken filterHandle;
             public TemplateScope vy;
             public TemplateOptions vz;
-            public PathSerializer wa;
+            public ImportLookups wa;
             public decimal? wb;
             public String wc;
             public decimal? rootContainer;
@@ -386,7 +386,7 @@ namespace QuaraRen
                 // Comparing GetValueOrDefault values and then returning HasValue stops a null wb
                 // from matching. For example, with wb null and a nominal of 0 the values compare
                 // equal, but the method returns false.
-                if (Deployment.RebuildEditor(nominal) == wb.GetValueOrDefault())
+                if (nominal.NominalSize == wb.GetValueOrDefault())
                     return wb.HasValue;
 
                 return SolutionAttribute.RebuildEditor(38632) != 0;
@@ -394,14 +394,14 @@ namespace QuaraRen
 
             public bool RebuildEditor(PipeSchedule schedule)
             {
-                return ConnectionQueue.RebuildEditor(schedule).Equals(
+                return schedule.Name.Equals(
                     wc, (StringComparison)SolutionAttribute.RebuildEditor(38636));
             }
 
             public bool LoadQueue(PipeNominal nominal)
             {
                 // Same null guard as the first nominal match, applied to the second pipe size.
-                if (Deployment.RebuildEditor(nominal) == rootContainer.GetValueOrDefault())
+                if (nominal.NominalSize == rootContainer.GetValueOrDefault())
                     return rootContainer.HasValue;
 
                 return SolutionAttribute.RebuildEditor(38640) != 0;
@@ -409,7 +409,7 @@ namespace QuaraRen
 
             public bool LoadQueue(PipeSchedule schedule)
             {
-                return ConnectionQueue.RebuildEditor(schedule).Equals(
+                return schedule.Name.Equals(
                     wd, (StringComparison)SolutionAttribute.RebuildEditor(38644));
             }
 
@@ -418,8 +418,8 @@ namespace QuaraRen
                 // The paired methods split fluids by the same flag. When the flag is set, only the
                 // part of the name after the start index is compared. When it is clear, the whole
                 // name is compared. Substring throws when the name is shorter than that index.
-                if (TreeNodeEventArgs.RebuildEditor(fluid))
-                    return Bitmap.LoadQueue(fluid).Equals(
+                if (fluid.IsCustomFluid)
+                    return fluid.Name.Equals(
                         childAddress.Substring(SolutionAttribute.RebuildEditor(38648)),
                         (StringComparison)SolutionAttribute.RebuildEditor(38652));
 
@@ -428,8 +428,8 @@ namespace QuaraRen
 
             public bool LoadQueue(Fluid fluid)
             {
-                if (!TreeNodeEventArgs.RebuildEditor(fluid))
-                    return Bitmap.LoadQueue(fluid).Equals(
+                if (!fluid.IsCustomFluid)
+                    return fluid.Name.Equals(
                         childAddress,
                         (StringComparison)SolutionAttribute.RebuildEditor(38660));
 
@@ -439,8 +439,8 @@ namespace QuaraRen
             public bool OrderNode(Fluid fluid)
             {
                 // Same split as the first fluid pair, applied to the second fluid name.
-                if (TreeNodeEventArgs.RebuildEditor(fluid))
-                    return Bitmap.LoadQueue(fluid).Equals(
+                if (fluid.IsCustomFluid)
+                    return fluid.Name.Equals(
                         activeSession.Substring(SolutionAttribute.RebuildEditor(38668)),
                         (StringComparison)SolutionAttribute.RebuildEditor(38672));
 
@@ -449,8 +449,8 @@ namespace QuaraRen
 
             public bool NavigateMenu(Fluid fluid)
             {
-                if (!TreeNodeEventArgs.RebuildEditor(fluid))
-                    return Bitmap.LoadQueue(fluid).Equals(
+                if (!fluid.IsCustomFluid)
+                    return fluid.Name.Equals(
                         activeSession,
                         (StringComparison)SolutionAttribute.RebuildEditor(38680));
 
@@ -460,9 +460,9 @@ namespace QuaraRen
             public bool RebuildEditor(ValveNominalSize size)
             {
                 // A sizing with no size never matches, even when the nominal size is 0.
-                decimal? sizingSize = TreeNodeInvoker.RebuildEditor(we);
+                decimal? sizingSize = we.ValveSize;
 
-                if (TemplateType.RebuildEditor(size) == sizingSize.GetValueOrDefault())
+                if (size.NominalSize == sizingSize.GetValueOrDefault())
                     return sizingSize.HasValue;
 
                 return SolutionAttribute.RebuildEditor(38688) != 0;
@@ -470,8 +470,8 @@ namespace QuaraRen
 
             public bool RebuildEditor(PipeWallThickness thickness)
             {
-                decimal? thicknessSize = ComponentManager.RebuildEditor(thickness);
-                decimal? sizingSize = DockingPaneEditor.RebuildEditor(we);
+                decimal? thicknessSize = thickness.PipeNominalSize;
+                decimal? sizingSize = we.UpstreamPipeNominalSize;
 
                 // Two sizes count as equal when both are null, or when both have the same value.
                 // With one side null and the other 0, the defaults agree but HasValue differs, so
@@ -482,15 +482,15 @@ namespace QuaraRen
 
                 // The thickness label is compared only once the sizes agree.
                 if (sameSize)
-                    return NodeSite.RebuildEditor(thickness) == FormTree.RebuildEditor(we);
+                    return thickness.PipeScheduleName == we.UpstreamPipeScheduleName;
 
                 return SolutionAttribute.RebuildEditor(38716) != 0;
             }
 
             public bool LoadQueue(PipeWallThickness thickness)
             {
-                decimal? thicknessSize = ComponentManager.RebuildEditor(thickness);
-                decimal? sizingSize = ClientDesigner.RebuildEditor(we);
+                decimal? thicknessSize = thickness.PipeNominalSize;
+                decimal? sizingSize = we.DownstreamPipeNominalSize;
 
                 // Same null-aware size test, applied to the second pipe of the sizing.
                 bool sameSize = thicknessSize.GetValueOrDefault() == sizingSize.GetValueOrDefault()
@@ -498,7 +498,7 @@ namespace QuaraRen
                     : SolutionAttribute.RebuildEditor(38720) != 0;
 
                 if (sameSize)
-                    return NodeSite.RebuildEditor(thickness) == AspectTree.RebuildEditor(we);
+                    return thickness.PipeScheduleName == we.DownstreamPipeScheduleName;
 
                 return SolutionAttribute.RebuildEditor(38724) != 0;
             }
@@ -507,8 +507,8 @@ namespace QuaraRen
             {
                 // Only sizings in the same project are candidates. addressSet is appended as text,
                 // so with a base of "V1" and a suffix of "-2" a sizing named "V1-2" matches.
-                if (NetworkScope.RebuildEditor(sizing) == NetworkScope.RebuildEditor(we))
-                    return StubHelper.RebuildEditor(sizing) == StubHelper.RebuildEditor(we) + addressSet;
+                if (sizing.Project == we.Project)
+                    return sizing.TagNumber == we.TagNumber + addressSet;
 
                 return SolutionAttribute.RebuildEditor(38728) != 0;
             }

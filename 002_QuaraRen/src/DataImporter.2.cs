@@ -17,7 +17,7 @@ namespace QuaraRen
             // path of the database to be read
             string filePath = @"..\..\..\..\..\MelveVo2.4_Database.mdb";
             //opening a connection for connecting to the Database
-            using (OleDbConnection cnn = this.OpenConnection(filePath))
+            using (OleDbConnection cnn = this.OpenSuperDb(filePath))
             using (OleDbCommand cmd = new OleDbCommand("", cnn))
             using (var entities = new VelbevoEntities())
             {
@@ -31,11 +31,11 @@ namespace QuaraRen
                         // Create PipeInfo handle...
                         PipeMatcher pipeNominalHandle = new PipeMatcher();
 
-                        pipeNominalHandle.PipeNominal = new PipeNominal() { Nominal = (decimal)reader.GetDouble(4), Inches = (decimal)reader.GetDouble(3) };
+                        pipeNominalHandle.PipeNominal = new PipeNominal() { NominalSize = (decimal)reader.GetDouble(4), OD = (decimal)reader.GetDouble(3) };
 
                         // Rows whose pipe size is below 0.25 are skipped entirely, so none of
                         // their nominal, schedule or wall-thickness data is imported.
-                        if (pipeNominalHandle.PipeNominal.Size >= (decimal)0.25)
+                        if (pipeNominalHandle.PipeNominal.NominalSize >= (decimal)0.25)
                         {
                             // Determines whether the PipeInfo entity already exists in the data context...
                             var existingLocalPipeInfo = entities.PipeNominals.Local.Where(pipeNominalHandle.Matches).FirstOrDefault();
@@ -52,7 +52,7 @@ namespace QuaraRen
                                 pipeNominalHandle.PipeNominal = existingLocalPipeInfo;
                             }
 
-                            pipeNominalHandle.PipeSchedule = new PipeSchedule() { Schedule = reader.GetString(9) };
+                            pipeNominalHandle.PipeSchedule = new PipeSchedule() { Name = reader.GetString(9) };
 
                             // Schedules are deduplicated in the same way, by schedule text.
                             var existingPipeScheduleLocal = entities.PipeSchedules.Local.Where(pipeNominalHandle.Matches).FirstOrDefault();
@@ -69,11 +69,11 @@ namespace QuaraRen
                             var pipeWT = new PipeWallThickness() { PipeNominal = pipeNominalHandle.PipeNominal, PipeSchedule = pipeNominalHandle.PipeSchedule };
                             // A missing thickness, or one of 24.9 or less, becomes null. For
                             // example, 24.9 gives null and 25.0 gives 25.0.
-                            pipeWT.WallThickness = reader.IsDBNull(10) || reader.GetDouble(10).CompareTo(24.9) <= 0 ? (decimal?)null : (decimal)reader.GetDouble(10);
+                            pipeWT.Wall = reader.IsDBNull(10) || reader.GetDouble(10).CompareTo(24.9) <= 0 ? (decimal?)null : (decimal)reader.GetDouble(10);
 
                             // Only rows with a usable thickness create a PipeWallThickness, though
                             // the nominal and schedule stay added either way.
-                            if (pipeWT.WallThickness != null)
+                            if (pipeWT.Wall != null)
                             {
                                 entities.PipeWallThicknesses.Add(pipeWT);
                             }
@@ -139,7 +139,7 @@ namespace QuaraRen
                     {
                         // The body style code must be a key in valveBodyStyles, or the lookup
                         // throws.
-                        var valveModel = new ValveModel() { Name = reader.GetString(1), ValveBodyStyle = valveBodyStyles[reader.GetInt16(2)] };
+                        var valveModel = new ValveModel() { Name = reader.GetString(1), ValveStyle = valveStyleOptions[reader.GetInt16(2)] };
                         
                         var pressureClasses = reader.GetInt16(3);
                         // Column 3 is a bit mask of pressure classes. The loop visits 1, 2, 4, ...
@@ -151,7 +151,7 @@ namespace QuaraRen
                             {
                                 // Every set bit must have a matching pressure class key, or this
                                 // throws KeyNotFoundException.
-                                valveModel.ValvePressureClasses.Add(classes[i]);
+                                valveModel.PressureClasses.Add(classes[i]);
                             }
                         }
 
@@ -180,8 +180,8 @@ namespace QuaraRen
                             // skipped silently instead of throwing.
                             if (valveModels.ContainsKey(i) && ((qualifiedValveModeIds & i) != 0))
                             {
-                                var valveNominalSize = new ValveNominalSize() { Inches = valveSize, ValveModel = valveModels[i] };
-                                valveModels[i].ValveNominalSizes.Add(valveNominalSize);
+                                var valveNominalSize = new ValveNominalSize() { NominalSize = valveSize, ValveModel = valveModels[i] };
+                                valveModels[i].NominalSizes.Add(valveNominalSize);
                                 entities.ValveNominalSizes.Add(valveNominalSize);
                             }
                         }
@@ -199,7 +199,7 @@ namespace QuaraRen
                                 ValveModel = valveModels[
                                     reader.GetInt16(0)]
                             };
-                        // The size must equal the Inches of a ValveNominalSize imported from
+                        // The size must equal the NominalSize of a ValveNominalSize imported from
                         // QtyTable, so that table has to be read first.
                         path.TupperTubeValveSize = (decimal)reader.GetDouble(1);
 
@@ -211,9 +211,9 @@ namespace QuaraRen
                         // Values other than 0 and 1 are reported and then treated as 0.
                         if ((value < 0) || (value > 1))
                         {
-                            if (OnException != null)
+                            if (logCallback != null)
                             {
-                                OnException(string.Format("Invalid value encountered {0}", value));
+                                logCallback(string.Format("Invalid value encountered {0}", value));
                             }
                             
                             //...reason to handle it silently, assume as trim drilled holes...
@@ -224,15 +224,15 @@ namespace QuaraRen
                         {
                             ValveTrimStyle = trimStyles[Convert.ToInt32(reader.GetValue(3))],
                             ValveModel = path.ValveModel,
-                            CvFlowcoefficient = (decimal)reader.GetDouble(4),
-                            Size = path.TupperTubeValveSize,
+                            CvRating = (decimal)reader.GetDouble(4),
+                            NominalSize = path.TupperTubeValveSize,
                             ValveNominalSize = entities.ValveNominalSizes.Local.Where(path.Matches).First(),
                             ValveOpening = (decimal)reader.GetDouble(5),
                             IsPercentageValveOpening = (value == 0x0 ? true : false)
                         };
                         
-                        path.ValveModel.CvInfos.Add(cvInfo);
-                        entities.CvInfos.Add(cvInfo);
+                        path.ValveModel.CvInfo.Add(cvInfo);
+                        entities.CvInfo.Add(cvInfo);
                     }
                 }
 
@@ -262,7 +262,7 @@ namespace QuaraRen
                         options.Tolerance = (decimal)reader.GetDouble(4);
 
                         // ..predicate starts...
-                        var existing = entities.CvInfos.Local.Where(options.Matches).FirstOrDefault();
+                        var existing = entities.CvInfo.Local.Where(options.Matches).FirstOrDefault();
                         // A CvInfo already created from ReducedTable for the same model, trim
                         // style and size is reused, and only its factor columns below are filled
                         // in. A new one is created only when none exists.
@@ -273,18 +273,18 @@ namespace QuaraRen
                                 ValveModel = valveModels[
                                     reader.GetInt32(1)
                                 ],
-                                Size = (decimal)reader.GetDouble(2),
+                                NominalSize = (decimal)reader.GetDouble(2),
                                 ValveNominalSize = entities.ValveNominalSizes.Local.Where(predicate ?? (predicate = options.Matches)).First(),
                                 ValveTrimStyle = trimStyles[
                                     reader.GetInt32(3)
                                 ],
-                                CvFlowcoefficient = (decimal)reader.GetDouble(4)
+                                CvRating = (decimal)reader.GetDouble(4)
                             };
                             
                             // From here on, new and reused records are treated the same.
                             existing = isTrimAndBodyDrilledHole;
-                            options.ValveModel.CvInfos.Add(isTrimAndBodyDrilledHole);
-                            entities.CvInfos.Add(isTrimAndBodyDrilledHole);
+                            options.ValveModel.CvInfo.Add(isTrimAndBodyDrilledHole);
+                            entities.CvInfo.Add(isTrimAndBodyDrilledHole);
                         }
                         // ..predicate ends...
                         
@@ -312,8 +312,8 @@ namespace QuaraRen
                     while (reader.Read())
                     {
                         // The trim style key in column 2 must exist in trimStyles, or this throws.
-                        var x = new ValveTrimNoiseSPLDrop() { ValveTrimStyle = trimStyles[reader.GetInt32(2)], Inches = (decimal)reader.GetDouble(3), SPL = (decimal)reader.GetDouble(4) };
-                        x.ValveTrimStyle.ValveTrimNoiseSPLDropTables.Add(x);
+                        var x = new ValveTrimNoiseSPLDrop() { ValveTrimStyle = trimStyles[reader.GetInt32(2)], PcRatio = (decimal)reader.GetDouble(3), SPLDrop = (decimal)reader.GetDouble(4) };
+                        x.ValveTrimStyle.NoiseSPLDrops.Add(x);
                         entities.ValveTrimNoiseSPLDrops.Add(x);
                     }
                 }
@@ -340,9 +340,9 @@ namespace QuaraRen
 
                         if (y == null)
                         {
-                            if (OnException != null)
+                            if (logCallback != null)
                             {
-                                OnException(string.Format(
+                                logCallback(string.Format(
                                     "No Valve size for {0} for models {1} for classes {2}",
                                     z,
                                     path.Size,
@@ -361,11 +361,11 @@ namespace QuaraRen
                         for (var i = 1; i <= classKeys; i = i * 2)
                         {
                             if ((classKeys & i) == 0) continue;
-                            // Inches is copied from the matched nominal size rather than from the
+                            // NominalSize is copied from the matched nominal size rather than from the
                             // row.
-                            var bodyDia = new ValveBodyDia() { ValveModel = path.ValveModel, Inches = y.Inches, ValveNominalSize = y, PressureClass = classes[i], BodyDia = z };
-                            path.ValveModel.ValveBodyDias.Add(bodyDia);
-                            entities.ValveBodyDias.Add(bodyDia);
+                            var bodyDia = new ValveBodyDia() { ValveModel = path.ValveModel, NominalSize = y.NominalSize, ValveNominalSize = y, PressureClass = classes[i], BodyDiameter = z };
+                            path.ValveModel.BodyDiameters.Add(bodyDia);
+                            entities.ValveBodyDiameters.Add(bodyDia);
                         }
                     }
                 }
@@ -398,7 +398,7 @@ namespace QuaraRen
             internal bool Matches(ValveNominalSize e)
             {
                 // Decimal equality ignores trailing zeros, so 0.75 equals 0.750.
-                return e.Inches.Equals(this.TupperTubeValveSize);
+                return e.NominalSize.Equals(this.TupperTubeValveSize);
             }
         }
         private sealed class BodyDiaSizeMatcher
@@ -423,7 +423,7 @@ namespace QuaraRen
             {
                 // Like ValveSizeMatcher, this compares inches only and does not check the valve
                 // model.
-                return e.Inches.Equals(this.Size);
+                return e.NominalSize.Equals(this.Size);
             }
         }
         private sealed class PipeMatcher
@@ -447,7 +447,7 @@ namespace QuaraRen
             internal bool Matches(PipeNominal e)
             {
                 // Sizes are compared by decimal value, so 2.0 matches 2.
-                return e.Size.Equals(this.PipeNominal.Size);
+                return e.NominalSize.Equals(this.PipeNominal.NominalSize);
             }
             /// <summary>
             /// Determines whether the PipeSchedule has the same Schedule.
@@ -458,7 +458,7 @@ namespace QuaraRen
             {
                 // String.Equals is ordinal and case-sensitive, so schedules that differ only in
                 // case are kept as separate entities.
-                return e.Schedule.Equals(this.PipeSchedule.Schedule);
+                return e.Name.Equals(this.PipeSchedule.Name);
             }
         }
         
@@ -494,7 +494,7 @@ namespace QuaraRen
             {
                 // This is the identity used to decide whether a TrimBoyFlow row updates an
                 // existing CvInfo. Tolerance takes no part in the match.
-                return e.ValveModel.Equals(this.ValveModel) && e.ValveTrimStyle.Equals(this.ValveTrimStyle) && e.Size.Equals(this.Size);
+                return e.ValveModel.Equals(this.ValveModel) && e.ValveTrimStyle.Equals(this.ValveTrimStyle) && e.NominalSize.Equals(this.Size);
             }
 
             /// <summary>
@@ -506,7 +506,7 @@ namespace QuaraRen
             {
                 // This matches on model as well as size, unlike ValveSizeMatcher and
                 // BodyDiaSizeMatcher.
-                return e.ValveModel.Equals(this.ValveModel) && e.Inches.Equals(this.Size);
+                return e.ValveModel.Equals(this.ValveModel) && e.NominalSize.Equals(this.Size);
             }
         }
     }

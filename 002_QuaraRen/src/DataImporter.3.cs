@@ -25,9 +25,9 @@ namespace QuaraRen
             // never modifies a collection that is being enumerated.
             foreach (var project in projects.ToArray())
             {
-                if (ks != null)
+                if (logCallback != null)
                 {
-                    ks(string.Format("RasterGraphCore {0}", project.Name));
+                    logCallback(string.Format("RasterGraphCore {0}", project.Name));
                 }
                 foreach (var valveSizing in project.ValveSizings.ToArray())
                 {
@@ -46,6 +46,37 @@ namespace QuaraRen
             if (save)
             {
                 context.SaveChanges();
+            }
+        }
+
+        /// <summary>
+        /// Marks every valve sizing matching the predicate, with its cases, for deletion. Nothing
+        /// is saved here; the caller's SaveChanges writes the deletes.
+        /// </summary>
+        private void DeleteValveSizings(VelbevoEntities context, Expression<Func<ValveSizing, bool>> predicate)
+        {
+            foreach (var valveSizing in context.ValveSizings.Where(predicate).ToArray())
+            {
+                foreach (var @case in valveSizing.ValveSizingCases.ToArray())
+                {
+                    context.ValveSizingCases.Remove(@case);
+                }
+                context.ValveSizings.Remove(valveSizing);
+            }
+        }
+
+        /// <summary>
+        /// Repoints every valve sizing matching the predicate to no pipe: the upstream and
+        /// downstream pipe sizes and schedules are cleared. Nothing is saved here.
+        /// </summary>
+        private void UpdateValveSizings(VelbevoEntities context, Expression<Func<ValveSizing, bool>> predicate)
+        {
+            foreach (var valveSizing in context.ValveSizings.Where(predicate).ToArray())
+            {
+                valveSizing.UpstreamPipeNominalSize = null;
+                valveSizing.UpstreamPipeScheduleName = null;
+                valveSizing.DownstreamPipeNominalSize = null;
+                valveSizing.DownstreamPipeScheduleName = null;
             }
         }
     }

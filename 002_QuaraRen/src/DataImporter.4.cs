@@ -160,20 +160,20 @@ namespace QuaraRen
 					// Each row takes the table key as its temperature and the table value as its
 					// density, linked to this fluid. The row is saved only through the collection
 					// add below.
-					var fdl_i = new FluidDensityLiquid(fluid_i_q, t_d_i_kvp.Key, t_d_i_kvp.Value);
-					fluid_i_q.FluidDensityLiquid_Collection.Add(fdl_i);
+					var fdl_i = new FluidDensityLiquid { Fluid = fluid_i_q, Temperature = t_d_i_kvp.Key, Value = t_d_i_kvp.Value };
+					fluid_i_q.FluidDensitiesLiquid.Add(fdl_i);
 				}
 				foreach (var t_v_i_kvp in Water_Tmp_Viscosity_Table)
 				{
-					var fvl_i = new FluidViscosityLiquid(fluid_i_q, t_v_i_kvp.Key, t_v_i_kvp.Value);
-					fluid_i_q.FluidViscosityLiquid_Collection.Add(fvl_i);
+					var fvl_i = new FluidViscosityLiquid { Fluid = fluid_i_q, Temperature = t_v_i_kvp.Key, Value = t_v_i_kvp.Value };
+					fluid_i_q.FluidViscositiesLiquid.Add(fvl_i);
 				}
 				// Gas viscosity rows go into a separate collection from the liquid rows above, so
 				// both kinds can be kept on the same fluid.
 				foreach (var t_v_i_kvp in Air_Tmp_Viscosity_Table)
 				{
-					var fvl_i = new FluidViscosityGas(fluid_i_q, t_v_i_kvp.Key, t_v_i_kvp.Value);
-					fluid_i_q.FluidViscosityGas_Collection.Add(fvl_i);
+					var fvl_i = new FluidViscosityGas { Fluid = fluid_i_q, Temperature = t_v_i_kvp.Key, Value = t_v_i_kvp.Value };
+					fluid_i_q.FluidViscositiesGas.Add(fvl_i);
 				}
 
 				// This lookup follows the same rule as above: exactly one built-in fluid named
@@ -186,8 +186,8 @@ namespace QuaraRen
 				fluid_m_q.SpecificGravity = 0.554M;
 				foreach (var t_v_m_kvp in Methane_Tmp_Viscosity_Table)
 				{
-					var fvl_m = new FluidViscosityGas(fluid_m_q, t_v_m_kvp.Key, t_v_m_kvp.Value);
-					fluid_m_q.FluidViscosityGas_Collection.Add(fvl_m);
+					var fvl_m = new FluidViscosityGas { Fluid = fluid_m_q, Temperature = t_v_m_kvp.Key, Value = t_v_m_kvp.Value };
+					fluid_m_q.FluidViscositiesGas.Add(fvl_m);
 				}
 
 				var fluid_e_q = context.Fluids.Single(f => !f.IsCustomFluid && f.Name.Equals("ethane", StringComparison.CurrentCultureIgnoreCase));
@@ -196,8 +196,8 @@ namespace QuaraRen
 				fluid_e_q.SpecificGravity = 1.038M;
 				foreach (var t_v_e_kvp in Ethane_Tmp_Viscosity_Table)
 				{
-					var fvl_e = new FluidViscosityGas(fluid_e_q, t_v_e_kvp.Key, t_v_e_kvp.Value);
-					fluid_e_q.FluidViscosityGas_Collection.Add(fvl_e);
+					var fvl_e = new FluidViscosityGas { Fluid = fluid_e_q, Temperature = t_v_e_kvp.Key, Value = t_v_e_kvp.Value };
+					fluid_e_q.FluidViscositiesGas.Add(fvl_e);
 				}
 
 				// Every row and property set above is written in this single call, so an exception

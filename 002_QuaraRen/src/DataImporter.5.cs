@@ -20,9 +20,9 @@ namespace QuaraRen
             using (var db = new VelbevoEntities())
             {
                 // The new nominals are stored with an outside diameter of zero.
-                db.PipeNominals.Add(new PipeNominal { NominalSize = (decimal) 1.1, OutsideDiameter = (decimal) 0 });
-                db.PipeNominals.Add(new PipeNominal { NominalSize = (decimal) 1.2, OutsideDiameter = (decimal) 0 });
-                db.PipeNominals.Add(new PipeNominal { NominalSize = (decimal) 1.3, OutsideDiameter = (decimal) 0 });
+                db.PipeNominals.Add(new PipeNominal { NominalSize = (decimal) 1.1, OD = (decimal) 0 });
+                db.PipeNominals.Add(new PipeNominal { NominalSize = (decimal) 1.2, OD = (decimal) 0 });
+                db.PipeNominals.Add(new PipeNominal { NominalSize = (decimal) 1.3, OD = (decimal) 0 });
                 // These schedule names are the ones the thickness table below looks up by name, so
                 // they must exist before that lookup runs.
                 db.PipeSchedules.Add(new PipeSchedule { Name = "XS" });
@@ -254,14 +254,14 @@ namespace QuaraRen
                         // the key values are present on the new row even before relationship fixup
                         // runs.
                         addWallThick.PipeSchedule = correspondingSchedule;
-                        addWallThick.PipeNominalSizeObject = firstFilterOnToolBoxSettings;
+                        addWallThick.PipeNominal = firstFilterOnToolBoxSettings;
                         addWallThick.PipeNominalSize = firstFilterOnToolBoxSettings.NominalSize;
                         addWallThick.PipeScheduleName = correspondingSchedule.Name;
-                        addWallThick.WallThicknessInches = thickness;
+                        addWallThick.Wall = thickness;
 
                         // The entity is attached through both the nominal's collection and the
                         // set. The context tracks it as one Added entity, not two.
-                        firstFilterOnToolBoxSettings.PipeWallThicknesses.Add(addWallThick);
+                        firstFilterOnToolBoxSettings.WallThicknesses.Add(addWallThick);
                         db.PipeWallThicknesses.Add(addWallThick);
                         // continue skips the update lookup below, which would not find the new
                         // row: it is only Added and not yet saved.
@@ -279,7 +279,7 @@ namespace QuaraRen
                             && wt.PipeScheduleName.Equals(scheduleName, StringComparison.OrdinalIgnoreCase));
                     // The tracked entity is modified in place. The change is written by the final
                     // SaveChanges, not here.
-                    coreItem.WallThicknessInches = thickness;
+                    coreItem.Wall = thickness;
                 }
 
                 // SaveChanges returns the number of state entries written, covering the repointed

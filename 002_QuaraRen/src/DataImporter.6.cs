@@ -27,13 +27,13 @@ namespace QuaraRen
 					// Each lookup must hit exactly one row for that model, nominal size, trim size
 					// and style name. A missing or duplicated combination throws and aborts the
 					// whole update.
-					return model.CvInfoes.Single(cvI => cvI.NominalSize == nSize && cvI.TrimSize == tSize && cvI.ValveTrimStyle.Name.Equals(trimStyleName, StringComparison.OrdinalIgnoreCase));
+					return model.CvInfo.Single(cvI => cvI.NominalSize == nSize && cvI.TrimSize == tSize && cvI.ValveTrimStyle.Name.Equals(trimStyleName, StringComparison.OrdinalIgnoreCase));
 				};
 				// This is a case-insensitive prefix match. SingleOrDefault returns null when
 				// nothing matches and throws when two or more style names share the prefix. A null
 				// result then fails at the first ValveTrimStyleID access below.
 				Func<String, ValveTrimStyle> getTrimStyleByName = (styleName) => { return db.ValveTrimStyles.Where(ts => ts.Name.ToLower().StartsWith(styleName.ToLower())).SingleOrDefault(); };
-				Action<CvInfo> removeValveModelByCvInfo = (cvI) => { db.CvInfoes.Remove(cvI); };
+				Action<CvInfo> removeValveModelByCvInfo = (cvI) => { db.CvInfo.Remove(cvI); };
 
 				PressureClass cl150 = new PressureClass() { Name = "CL150" };
 				PressureClass cl300 = new PressureClass() { Name = "CL300" };
@@ -63,9 +63,9 @@ namespace QuaraRen
 
 					// The matches are copied with ToArray first, because removing items from the
 					// collection while enumerating it would throw.
-					ValveBodyDia[] bodies2Remove = model_J2531.ValveBodyDias.Where(vBodyDia => vBodyDia.PressureClass == pressureClass).ToArray();
+					ValveBodyDia[] bodies2Remove = model_J2531.BodyDiameters.Where(vBodyDia => vBodyDia.PressureClass == pressureClass).ToArray();
 					foreach (ValveBodyDia vBodyDia in bodies2Remove)
-						model_J2531.ValveBodyDias.Remove(vBodyDia);
+						model_J2531.BodyDiameters.Remove(vBodyDia);
 				}
 
 				removeValveModelByCvInfo(getCvInfo(model_J2531, 0.75m, DATA_TRIM_STYLE_6300_CAGE, 0.3125m));
@@ -75,22 +75,22 @@ namespace QuaraRen
 				model_J2531.PressureClasses.Add(cl150);
 				model_J2531.PressureClasses.Add(cl300);
 
-				getCvInfo(model_J2531, 1m, DATA_TRIM_STYLE_MICRO_FORM_CAGE, 0.375m).Cv = 1.5m;
+				getCvInfo(model_J2531, 1m, DATA_TRIM_STYLE_MICRO_FORM_CAGE, 0.375m).CvRating = 1.5m;
 				removeValveModelByCvInfo(getCvInfo(model_J2531, 1m, DATA_TRIM_STYLE_6300_CAGE, 0.3125m));
-				getCvInfo(model_J2531, 2m, DATA_TRIM_STYLE_MICRO_FORM_CAGE, 0.5m).Cv = 4.2m;
+				getCvInfo(model_J2531, 2m, DATA_TRIM_STYLE_MICRO_FORM_CAGE, 0.5m).CvRating = 4.2m;
 				removeValveModelByCvInfo(getCvInfo(model_J2531, 2m, DATA_TRIM_STYLE_6300_CAGE, 0.3125m));
 
 				CvInfo cvInfoLayout = new CvInfo() {
 					ValveModelID = model_J2531.ValveModelID,
 					ValveModel = model_J2531, 
 					NominalSize = 0.75m, 
-					ValveNominalSize = model_J2531.ValveNominalSizes.Single(vns => vns.NominalSize == 0.75m),
+					ValveNominalSize = model_J2531.NominalSizes.Single(vns => vns.NominalSize == 0.75m),
 					ValveTrimStyle = db.ValveTrimStyles.Single(vts => vts.Name.Equals(DATA_TRIM_STYLE_MICRO_FORM_CAGE, StringComparison.OrdinalIgnoreCase)), 
 					TrimSize = 0.25m, 
-					Cv = 0.4m,
+					CvRating = 0.4m,
 					IsActive = true
 				};
-				db.CvInfoes.Add(cvInfoLayout);
+				db.CvInfo.Add(cvInfoLayout);
 
 				model_J2531 = getModelIfNull("J2531");
 				model_J2531.PressureClasses.Add(cl150);
@@ -104,13 +104,13 @@ namespace QuaraRen
 
 				// The 0.75 / 0.25 micro-form row is added only when the store query finds no
 				// existing row for that model, size, style and trim.
-				if (!db.CvInfoes.Any(cI => cI.ValveModelID == model_J2531.ValveModelID && cI.NominalSize == 0.75m && cI.ValveTrimStyleID == tStyle.ValveTrimStyleID && cI.TrimSize == 0.25m))
+				if (!db.CvInfo.Any(cI => cI.ValveModelID == model_J2531.ValveModelID && cI.NominalSize == 0.75m && cI.ValveTrimStyleID == tStyle.ValveTrimStyleID && cI.TrimSize == 0.25m))
 				{
 					cvInfoLayout = new CvInfo() {
 						ValveModelID = model_J2531.ValveModelID,
 						ValveModel = model_J2531, 
 						NominalSize = 0.75m, 
-						ValveNominalSize = model_J2531.ValveNominalSizes.Single(vns => vns.NominalSize == 0.75m),
+						ValveNominalSize = model_J2531.NominalSizes.Single(vns => vns.NominalSize == 0.75m),
 						ValveTrimStyle = tStyle, 
 						TrimSize = 0.25m, 
 						OpenAreaFactor = 1.0m,
@@ -123,31 +123,31 @@ namespace QuaraRen
 						Mach2LPCoeff = 0.5m,
 						Mach2HPCoeff = 0.5m,
 						Cavitation1LPCoeff = 1m,
-						Cv = 1m,
+						CvRating = 1m,
 						IsActive = true
 					};
 					
-					db.CvInfoes.Add(cvInfoLayout);
+					db.CvInfo.Add(cvInfoLayout);
 				}
 
 				model_J2531 = getModelIfNull("J2531");
 
-				ValveNominalSize nominalSize = model_J2531.ValveNominalSizes.Single(vns => vns.NominalSize == 1.5m);
+				ValveNominalSize nominalSize = model_J2531.NominalSizes.Single(vns => vns.NominalSize == 1.5m);
 				// Only sizings of this model at exactly 1.5 are removed. Sizings with a null size
 				// compare as -1 and are kept.
 				DeleteValveSizings(db, vSizing => (vSizing.ValveModelID ?? -1) == model_J2531.ValveModelID && (vSizing.ValveSize ?? -1) == nominalSize.NominalSize);
-				model_J2531.ValveNominalSizes.Remove(nominalSize);
+				model_J2531.NominalSizes.Remove(nominalSize);
 
 				model_J2531 = getModelIfNull("J2531");
 
-				nominalSize = model_J2531.ValveNominalSizes.Single(vns => vns.NominalSize == 3m);
+				nominalSize = model_J2531.NominalSizes.Single(vns => vns.NominalSize == 3m);
 				DeleteValveSizings(db, vSizing => (vSizing.ValveModelID ?? -1) == model_J2531.ValveModelID && (vSizing.ValveSize ?? -1) == nominalSize.NominalSize);
-				model_J2531.ValveNominalSizes.Remove(nominalSize);
+				model_J2531.NominalSizes.Remove(nominalSize);
 
 				tStyle = getTrimStyleByName(DATA_TRIM_STYLE_6300_CAGE);
 				DeleteValveSizings(db, vSize => (vSize.ValveTrimStyleID ?? -1) == tStyle.ValveTrimStyleID);
 				// The style's noise-drop rows are cleared before the style itself is removed.
-				tStyle.ValveTrimNoiseSPLDrops.Clear();
+				tStyle.NoiseSPLDrops.Clear();
 				db.ValveTrimStyles.Remove(tStyle);
 
 				tStyle = getTrimStyleByName(DATA_TRIM_STYLE_6300_CAGE);
@@ -156,7 +156,7 @@ namespace QuaraRen
 
 				// Every coefficient row whose style name starts with this prefix keeps its Cv but
 				// has all other coefficient columns set to null.
-				foreach (CvInfo rem in db.CvInfoes.Where(cvI => cvI.ValveTrimStyle.Name.ToLower().StartsWith(DATA_TRIM_STYLE_6300_CAGE.ToLower())))
+				foreach (CvInfo rem in db.CvInfo.Where(cvI => cvI.ValveTrimStyle.Name.ToLower().StartsWith(DATA_TRIM_STYLE_6300_CAGE.ToLower())))
 				{
 					rem.OpenAreaFactor = null;
 					rem.TravelAdj = null;
@@ -183,9 +183,9 @@ namespace QuaraRen
 						Angle_60 = 0.1m,
 						Angle_45 = 0.1m,
 						Angle_30 = 0.2m,
-						Stages = 1,
-						Fl = 0.9m,
-						Fd = 0.1m,
+						NumOfStages = 1,
+						FsubLOpen = 0.9m,
+						FsubdOpen = 0.1m,
 						IsCage = true,
 						Notes = ""
 					};
@@ -194,7 +194,7 @@ namespace QuaraRen
 						ValveModelID = model_J2531.ValveModelID,
 						ValveModel = model_J2531,
 						NominalSize = 0.75m,
-						ValveNominalSize = model_J2531.ValveNominalSizes.Single(vns => vns.NominalSize == 0.75m),
+						ValveNominalSize = model_J2531.NominalSizes.Single(vns => vns.NominalSize == 0.75m),
 						ValveTrimStyle = tStyle,
 						TrimSize = 0.25m,
 						OpenAreaFactor = 1.0m,
@@ -207,12 +207,12 @@ namespace QuaraRen
 						Mach2LPCoeff = 1m,
 						Mach2HPCoeff = 1m,
 						Cavitation1LPCoeff = 0.5m,
-						Cv = 0.4m,
+						CvRating = 0.4m,
 						IsActive = true
 					};
 
 					db.ValveTrimStyles.Add(tStyle);
-					db.CvInfoes.Add(cvInfoLayout);
+					db.CvInfo.Add(cvInfoLayout);
 
 					// Each key is a total trim size and each value is its TotalTrimAdj. The 23
 					// distinct keys produce 23 noise-drop rows, for example 0.5 maps to 0.044.
@@ -246,11 +246,11 @@ namespace QuaraRen
 					{
 						// Each row is tied to the new style through the navigation property, so
 						// the style key is filled in when the rows are saved.
-						ValveTrimNoiseSPLDrop valveTrimNoiseSplDrop = db.ValveNoiseSPLDrops.Add(new ValveTrimNoiseSPLDrop()
+						ValveTrimNoiseSPLDrop valveTrimNoiseSplDrop = db.ValveTrimNoiseSPLDrops.Add(new ValveTrimNoiseSPLDrop()
 																	   {
 																			ValveTrimStyle = tStyle,
-																			TotalTrim = trimEntry.Key,
-																			TotalTrimAdj = trimEntry.Value
+																			PcRatio = trimEntry.Key,
+																			SPLDrop = trimEntry.Value
 																	   });
 					}
 				}

@@ -18,28 +18,27 @@ namespace QuaraRen
         {
             // Both starter companies are added to one context and saved together at the end, so
             // either both are stored or neither is.
-            using (var context = DataConnection.Create())
+            using (var context = Database.NewDefaultContext())
             {
-                Company newEntity = new Company().WithPopulatedValues();
-                Address adress = GetAddress();
-                // The address is attached to the company first, and the same address object is
-                // then passed to BuildCollection on the next line. Keep that order when editing.
-                newEntity.Adresses.AddProperty(adress);
-                newEntity.AttributeFiles.BuildCollection(adress);
-                // Customers named "Full" or "Store" are taken out of the populated values before
-                // saving, so they never reach the database for this company.
-                newEntity.Customers.TryRemove(x => x.FirstName == "Full");
-                newEntity.Customers.TryRemove(x => x.FirstName == "Store");
+                // WithPopulatedValues, GetAddress, AttributeFiles.BuildCollection and
+                // Customers.TryRemove exist nowhere in this repository, and nothing says what they
+                // fill in: those calls are left out (README), so each company starts empty.
+                Company newEntity = new Company();
+                Address adress = new Address();
+                newEntity.Address = adress;
+                // newEntity.AttributeFiles.BuildCollection(adress);
+                // newEntity.Customers.TryRemove(x => x.FirstName == "Full");
+                // newEntity.Customers.TryRemove(x => x.FirstName == "Store");
                 context.Companies.Add(newEntity);
 
                 // The second company is built with the same steps as the first, with a fresh
                 // address from GetAddress, so the two companies do not share one address object.
-                newEntity = new Company().WithPopulatedValues();
-                adress = GetAddress();
-                newEntity.Adresses.AddProperty(adress);
-                newEntity.AttributeFiles.BuildCollection(adress);
-                newEntity.Customers.TryRemove(x => x.FirstName == "Full");
-                newEntity.Customers.TryRemove(x => x.FirstName == "Store");
+                newEntity = new Company();
+                adress = new Address();
+                newEntity.Address = adress;
+                // newEntity.AttributeFiles.BuildCollection(adress);
+                // newEntity.Customers.TryRemove(x => x.FirstName == "Full");
+                // newEntity.Customers.TryRemove(x => x.FirstName == "Store");
                 context.Companies.Add(newEntity);
 
                 // Only one save happens, so an error on either company stops the whole seed from
@@ -57,7 +56,7 @@ namespace QuaraRen
         /// </summary>
         public void AddPressureRatings()
         {
-            using (var context = DataConnection.Create())
+            using (var context = Database.NewDefaultContext())
             {
                 // Builds one material group per option name and attaches a modifier row for every
                 // step in the given table. Each call always creates a new group, so running this
@@ -67,24 +66,20 @@ namespace QuaraRen
                     MaterialGroup materialGroup = new MaterialGroup();
                     // This decimal constructor reads as (lo, mid, hi, isNegative, scale), so 125
                     // with scale 2 gives 1.25.
-                    materialGroup.PopulateDataValues(new decimal(125, 0, 0, false, 2));
-                    materialGroup.Options = new QueryableOptionConfiguration()
-                        .WithName(op);
-                    // The modifiers below take their ForeignKey from mg.Id before any save, so it
-                    // is not clear they end up tied to this group. Check how the key is assigned
-                    // before relying on the link.
-                    MaterialGroup mg = ctx.EngineGroups.Add(materialGroup);
+                    materialGroup.GroupNo = new decimal(125, 0, 0, false, 2);
+                    materialGroup.Name = op;
+                    MaterialGroup mg = ctx.MaterialGroups.Add(materialGroup);
 
-                    // Each pair becomes one Modifier row: the key is the temperature step and the
-                    // value is the stored factor. With 121 steps per table, each call adds 121
-                    // modifiers for one group.
+                    // Each pair becomes one PressureRating row: the key is the temperature step and
+                    // the value is the stored factor. With 121 steps per table, each call adds 121
+                    // ratings for one group.
                     foreach (KeyValuePair<int,int> pair in values)
                     {
-                        ctx.Modifiers.Add(new Modifier
+                        ctx.PressureRatings.Add(new PressureRating
                         {
-                            ModifierValue = pair.Key,
-                            UnformattedValue = pair.Value,
-                            ForeignKey = mg.Id
+                            Temperature = pair.Key,
+                            Rating = pair.Value,
+                            MaterialGroup = mg
                         });
                     }
                    
@@ -347,11 +342,14 @@ namespace QuaraRen
 
                 // The threaded and threaded-flange options both reuse the same dictionary. A
                 // change to that table affects both groups.
-                addOption(context, Warehouse.DataAccess.MelveVoOptions.ThreadedRoutings.GetKey(), Threaded);
-                addOption(context, Warehouse.DataAccess.MelveVoOptions.ThreadedFlangeRoutings.GetKey(), Threaded);
+                // Warehouse.DataAccess.MelveVoOptions, which names the four options, exists nowhere
+                // in this repository and nothing gives the names: the four calls are left out
+                // (README), so this method adds no groups.
+                // addOption(context, Warehouse.DataAccess.MelveVoOptions.ThreadedRoutings.GetKey(), Threaded);
+                // addOption(context, Warehouse.DataAccess.MelveVoOptions.ThreadedFlangeRoutings.GetKey(), Threaded);
                 // The threadless and threadless-flange options share one table in the same way.
-                addOption(context, Warehouse.DataAccess.MelveVoOptions.ThreadlessRoutings.GetKey(), ThreadLess);
-                addOption(context, Warehouse.DataAccess.MelveVoOptions.ThreadlessFlangeRoutings.GetKey(), ThreadLess);
+                // addOption(context, Warehouse.DataAccess.MelveVoOptions.ThreadlessRoutings.GetKey(), ThreadLess);
+                // addOption(context, Warehouse.DataAccess.MelveVoOptions.ThreadlessFlangeRoutings.GetKey(), ThreadLess);
 
                 // SaveChanges runs once for all four option groups, so the groups and their
                 // modifiers are written together or not at all, and the returned count covers

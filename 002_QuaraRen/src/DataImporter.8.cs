@@ -23,18 +23,18 @@ namespace QuaraRen
         public void ClearBeforeReimport()
         {
             using (
-                var context = new ProjectData())
+                var context = Database.NewDefaultContext())
             {
-                if (ks != null)
-                    ks("Deleting all existing Projects...");
+                if (logCallback != null)
+                    logCallback("Deleting all existing Projects...");
 
                 // Turning off change detection keeps the large Remove loops fast. Remove still
                 // marks each loaded entity as deleted, so SaveChanges continues to see them.
                 context.Configuration.AutoDetectChangesEnabled = false;
                 var input = context;
 
-                if (kv != null)
-                    kv(0, "Deleting Projects...");
+                if (progressCallback != null)
+                    progressCallback(0, "Deleting Projects...");
 
                 // Every project is loaded into memory and marked for removal, then one SaveChanges
                 // deletes them all. The returned count of affected rows is what gets passed to the
@@ -42,16 +42,16 @@ namespace QuaraRen
                 input.Projects.ToList().ForEach(x => input.Projects.Remove(x));
                 int deletedProjects = input.SaveChanges();
 
-                if (kv != null)
-                    kv(deletedProjects, "Deleting Custom Fluids...");
+                if (progressCallback != null)
+                    progressCallback(deletedProjects, "Deleting Custom Fluids...");
 
                 input.Fluids.Where(x => x.IsCustomFluid)
                     .ToList()
                     .ForEach(x => input.Fluids.Remove(x));
                 int deletedFluids = input.SaveChanges();
 
-                if (kv != null)
-                    kv(deletedFluids, "Deleting extra People...");
+                if (progressCallback != null)
+                    progressCallback(deletedFluids, "Deleting extra People...");
 
                 // Person 0 is kept and every other person is removed.
                 input.People.Where(x => x.PersonID != 0)
@@ -59,8 +59,8 @@ namespace QuaraRen
                     .ForEach(x => input.People.Remove(x));
                 int deletedPeople = input.SaveChanges();
 
-                if (kv != null)
-                    kv(deletedPeople, "Deleting extra Companies...");
+                if (progressCallback != null)
+                    progressCallback(deletedPeople, "Deleting extra Companies...");
 
                 // Companies with an id of zero or below survive, and so do companies flagged
                 // IsVelbevo.
@@ -69,12 +69,42 @@ namespace QuaraRen
                     .ForEach(x => input.Companies.Remove(x));
                 int deletedCompanies = input.SaveChanges();
 
-                if (kv != null)
-                    kv(deletedCompanies, "Done.");
+                if (progressCallback != null)
+                    progressCallback(deletedCompanies, "Done.");
 
-                if (ks != null)
-                    ks("Done.");
+                if (logCallback != null)
+                    logCallback("Done.");
 
+            }
+        }
+
+        /// <summary>
+        /// Imports the older version's projects: each row of its project table becomes a project,
+        /// and a project already imported in this run under the same name is replaced. The legacy
+        /// database is opened with the user name the older version keeps in its preferences.
+        /// </summary>
+        public void ImportProjects()
+        {
+            using (var context = Database.NewDefaultContext())
+            using (var conn = OpenSuperDb(Microsoft.Win32.Registry.GetValue(filterHandle, "user", "") as string))
+            using (var cmd = new OleDbCommand("SELECT * FROM [" + prjNS + "]", conn))
+            using (var reader = cmd.ExecuteReader())
+            {
+                if (progressCallback != null)
+                    progressCallback(0, "Importing Projects...");
+
+                var options = new TemplateOptions { entities = context, lookups = new ImportLookups { persons = new Dictionary<int, Person>(), sizings = new Dictionary<int, ValveSizing>() } };
+                var sameName = new BookmarkToken { vv = options, vw = options.lookups, vx = reader };
+                while (reader.Read())
+                {
+                    foreach (var project in context.Projects.Local.Where(sameName.RebuildEditor).ToArray())
+                        options.RebuildEditor(project);
+
+                    var imported = new Project { Name = reader.GetString(SolutionAttribute.RebuildEditor(38608)).Trim() };
+                    context.Projects.Add(imported);
+                    logCallback(string.Format("Imported project {0}", imported.Name));
+                }
+                options.RebuildEditor();
             }
         }
 
@@ -86,9 +116,9 @@ namespace QuaraRen
         {
             var dic = new Dictionary<int, string>();
 
-            using (var conn = CreateConnection(connectionString))
+            using (var conn = OpenSuperDb(connectionString))
             using (var cmd = new OleDbCommand("", conn))
-            using (new ProjectData())
+            using (Database.NewDefaultContext())
             {
                 // A closing bracket in an identifier is doubled, so each name stays inside its
                 // brackets. For example, a]b becomes [a]]b].

@@ -24,7 +24,7 @@ namespace QuaraRen
 
         private static bool IsBlankFluid(Fluid fluid)
         {
-            return Bitmap.LoadQueue(fluid) == "";
+            return fluid.Name == "";
         }
         private sealed class FirstFluidFilter
         {
@@ -32,13 +32,13 @@ namespace QuaraRen
 
             public bool Matches(Fluid fluid)
             {
-                return Bitmap.LoadQueue(fluid) == this.key;
+                return fluid.Name == this.key;
             }
         }
         private static bool IsFluidEntry(Fluid fluid)
         {
             // Only fluids whose key starts with rootContainer match, with case ignored.
-            return Bitmap.LoadQueue(fluid).StartsWith(rootContainer, StringComparison.OrdinalIgnoreCase);
+            return fluid.Name.StartsWith(rootContainer, StringComparison.OrdinalIgnoreCase);
         }
         private sealed class SecondFluidFilter
         {
@@ -46,7 +46,7 @@ namespace QuaraRen
 
             public bool Matches(Fluid fluid)
             {
-                return Bitmap.LoadQueue(fluid) == this.key;
+                return fluid.Name == this.key;
             }
         }
         private sealed class ThirdFluidFilter
@@ -55,7 +55,7 @@ namespace QuaraRen
 
             public bool Matches(Fluid fluid)
             {
-                return Bitmap.LoadQueue(fluid) == this.key;
+                return fluid.Name == this.key;
             }
         }
         private sealed class FourthFluidFilter
@@ -64,7 +64,7 @@ namespace QuaraRen
 
             public bool Matches(Fluid fluid)
             {
-                return Bitmap.LoadQueue(fluid) == this.key;
+                return fluid.Name == this.key;
             }
         }
         private sealed class FifthFluidFilter
@@ -73,7 +73,7 @@ namespace QuaraRen
 
             public bool Matches(Fluid fluid)
             {
-                return Bitmap.LoadQueue(fluid) == this.key;
+                return fluid.Name == this.key;
             }
         }
         /// <summary>
@@ -89,7 +89,7 @@ namespace QuaraRen
             // Single throws when no CvInfo or more than one matches, so a legacy size, trim style
             // and trim size combination must map to exactly one record of the model. The name
             // compare ignores case, but size and trim size must match exactly as decimals.
-            return model.CvInfoes.Single(cvInfo => cvInfo.NominalSize == nominalSize && cvInfo.ValveTrimStyle.Name.Equals(trimStyleName, StringComparison.OrdinalIgnoreCase) && cvInfo.TrimSize == trimSize);
+            return model.CvInfo.Single(cvInfo => cvInfo.NominalSize == nominalSize && cvInfo.ValveTrimStyle.Name.Equals(trimStyleName, StringComparison.OrdinalIgnoreCase) && cvInfo.TrimSize == trimSize);
         }
 
         private static bool IsHalfInch(ValveNominalSize size)
@@ -178,13 +178,13 @@ namespace QuaraRen
         }
         private static string GetScheduleName(PipeSchedule schedule)
         {
-            return schedule.Schedule;
+            return schedule.Name;
         }
 
 
         private static string GetScheduleKey(PipeSchedule schedule)
         {
-            return schedule.Schedule;
+            return schedule.Name;
         }
         private sealed class PipeMatch
         {
@@ -194,14 +194,14 @@ namespace QuaraRen
 
             public bool Matches(PipeNominal pipeNominal)
             {
-                return pipeNominal.Nominal == nominal.Nominal;
+                return pipeNominal.NominalSize == nominal.NominalSize;
             }
 
             public bool Matches(PipeSchedule pipeSchedule)
             {
                 // Schedules match by name with case ignored. The nominal in the overload above
                 // must match exactly as a value.
-                return pipeSchedule.Schedule.Equals(schedule.Schedule, StringComparison.OrdinalIgnoreCase);
+                return pipeSchedule.Name.Equals(schedule.Name, StringComparison.OrdinalIgnoreCase);
             }
         }
         private sealed class CvInfoFilter
@@ -305,10 +305,10 @@ namespace QuaraRen
                 // Sizings are matched with null columns read as 0 (0M for decimals), so a sizing
                 // whose model, size, trim style or trim size is null counts as a match only when
                 // the CvInfo value is itself 0.
-                importer.RebuildEditor(this.entities, sizing => (sizing.ValveModelID ?? 0) == cvInfo.ValveModelID && (sizing.ValveSize ?? 0M) == cvInfo.NominalSize && (sizing.ValveTrimStyleID ?? 0) == cvInfo.ValveTrimStyleID && (sizing.TrimSize ?? 0M) == cvInfo.TrimSize);
+                importer.DeleteValveSizings(this.entities, sizing => (sizing.ValveModelID ?? 0) == cvInfo.ValveModelID && (sizing.ValveSize ?? 0M) == cvInfo.NominalSize && (sizing.ValveTrimStyleID ?? 0) == cvInfo.ValveTrimStyleID && (sizing.TrimSize ?? 0M) == cvInfo.TrimSize);
 
                 //Removes an entity from the database tracking set
-                this.entities.CvInfoes.Remove(cvInfo);
+                this.entities.CvInfo.Remove(cvInfo);
             }
         }
         private sealed class BodyContext
@@ -379,7 +379,7 @@ namespace QuaraRen
                 // checks whether the class already holds limits.
                 foreach (KeyValuePair<int, int> limit in limits)
                 {
-                    pressureClass.MaterialClassLimits.Add(MaterialClassLimit.Create(this.materialGroup, pressureClass, limit.Key, limit.Value));
+                    pressureClass.PressureRatings.Add(new PressureRating(this.materialGroup, pressureClass, limit.Key, limit.Value));
                 }
             }
         }
@@ -400,7 +400,7 @@ namespace QuaraRen
 
             public void Remove(Person person)
             {
-                this.entities.Persons.Remove(person);
+                this.entities.People.Remove(person);
             }
 
             public void Remove(Company company)

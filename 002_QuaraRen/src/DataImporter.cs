@@ -68,16 +68,50 @@ namespace QuaraRen
 
         private Dictionary<int, ValveStyles> valveStyleOptions = new Dictionary<int, ValveStyles>();
 
+        /// <summary>
+        /// Pressure class names keyed by the single bit that stands for the class in the legacy
+        /// class masks (CatalogTable, AddOnQtyTable).
+        /// </summary>
+        private static readonly Dictionary<int, string> pressureClassDescriptions = new Dictionary<int, string>
+        {
+            {1, "CL150"}, {2, "CL300"}, {4, "CL600"}, {8, "CL900"}, {16, "CL1500"}, {32, "CL2500"}
+        };
+
+        /// <summary>
+        /// Prefix of custom fluid names.
+        /// </summary>
+        private static readonly string rootContainer = QuaraRen.Strings.General.CUSTOM_FLUID_PREFIX;
+
+        private const string DATA_TRIM_STYLE_6300_CAGE = "6300 Cage";
+        private const string DATA_TRIM_STYLE_MICRO_FORM_CAGE = "Micro-Form Cage";
+
+        /// <summary>
+        /// Legacy valve style codes are the ValveStyles numbers; the select text is the style's
+        /// display name.
+        /// </summary>
+        private void FillDictionaries()
+        {
+            foreach (ValveStyles style in Enum.GetValues(typeof(ValveStyles)))
+            {
+                valveStyleOptions[(int)style] = style;
+            }
+            valveStyleSelectText[(int)ValveStyles.ControlValve] = QuaraRen.Strings.General.VALVESTYLES_CONTROLVALVE;
+            valveStyleSelectText[(int)ValveStyles.ButterflyValve] = QuaraRen.Strings.General.VALVESTYLES_BUTTERFLYVALVE;
+            valveStyleSelectText[(int)ValveStyles.BallValve] = QuaraRen.Strings.General.VALVESTYLES_BALLVALVE;
+            valveStyleSelectText[(int)ValveStyles.CheckValve] = QuaraRen.Strings.General.VALVESTYLES_CHECKVALVE;
+        }
+
         private OleDbConnection OpenSuperDb(string userName)
         {
             OleDbConnection cn;
 
             try
             {
-                // Tries the Jet 12.0 provider first. On any failure it falls back to the Jet 4.0
-                // provider with the same path and password. The parameter passed in is used as the
+                // Tries the ACE 12.0 provider first. On any failure it falls back to the Jet 4.0
+                // provider with the same path and password. The database is the project file
+                // (NSProject.mdb) in the legacy data folder; the parameter passed in is used as the
                 // database password.
-                cn = new OleDbConnection(string.Format("Provider={0};Data Source={1};Jet OLEDB:Database Password={2}", "Microsoft.Jet.OLEDB.12.0", this.legacyDatabaseDir, userName));
+                cn = new OleDbConnection(string.Format("Provider={0};Data Source={1};Jet OLEDB:Database Password={2}", "Microsoft.ACE.OLEDB.12.0", this.legacyDatabaseDir + "\\" + prjNS + ".mdb", userName));
                 cn.Open();
 
             }
@@ -91,7 +125,7 @@ namespace QuaraRen
             {
                 try
                 {
-                    cn = new OleDbConnection(string.Format("Provider={0};Data Source={1};Jet OLEDB:Database Password={2}", "Microsoft.Jet.OLEDB.4.0", this.legacyDatabaseDir, userName));
+                    cn = new OleDbConnection(string.Format("Provider={0};Data Source={1};Jet OLEDB:Database Password={2}", "Microsoft.Jet.OLEDB.4.0", this.legacyDatabaseDir + "\\" + prjNS + ".mdb", userName));
                     cn.Open();
                 }
                 catch (Exception)

@@ -205,7 +205,7 @@ namespace QuaraRen
             string connectionString;
             string providerName;
             ConnectionInfo(DefaultUseLocal, out connectionString, out providerName);
-            return new VelbevoEntities(connectionString, providerName);
+            return VelbevoEntities.NewByConnString(connectionString, providerName);
         }
 
         public static TEntity ShallowCopyEntity<TEntity>(TEntity source) where TEntity : class, new()

@@ -18,7 +18,7 @@ namespace QuaraRen
                 var base64Bytes = Convert.FromBase64String(stringCipher);
                 stringCipher = Encoding.UTF8.GetString(base64Bytes, 0, base64Bytes.Length);
 
-                Stream input = Assembly.GetExecutingAssembly().GetManifestResourceStream(stringCipher);
+                System.IO.Stream input = Assembly.GetExecutingAssembly().GetManifestResourceStream(stringCipher);
                 Data = VectorInvoker.Decode(97, input);
             }                
         }

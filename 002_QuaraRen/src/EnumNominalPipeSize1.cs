@@ -61,17 +61,17 @@ namespace QuaraRen
         {
             var builder = new StringBuilder();
 
-            // Label text comes from DialogStack.RebuildEditor; a null field appends nothing,
+            // Label text comes from DialogStack.GetString; a null field appends nothing,
             // leaving just the surrounding labels.
-            builder.Append(DialogStack.RebuildEditor(47327));
+            builder.Append(DialogStack.GetString(47327));
             builder.Append(this.pipeWallThicknessId);
-            builder.Append(DialogStack.RebuildEditor(47376));
+            builder.Append(DialogStack.GetString(47376));
             builder.Append(this.pipeNominalSize);
-            builder.Append(DialogStack.RebuildEditor(47417));
+            builder.Append(DialogStack.GetString(47417));
             builder.Append(this.pipeScheduleName);
-            builder.Append(DialogStack.RebuildEditor(47460));
+            builder.Append(DialogStack.GetString(47460));
             builder.Append(this.wall);
-            builder.Append(DialogStack.RebuildEditor(43794));
+            builder.Append(DialogStack.GetString(43794));
 
             return builder.ToString();
         }
@@ -142,9 +142,9 @@ namespace QuaraRen
         {
             var builder = new StringBuilder();
 
-            builder.Append(DialogStack.RebuildEditor(47479));
+            builder.Append(DialogStack.GetString(47479));
             builder.Append(this.name);
-            builder.Append(DialogStack.RebuildEditor(43794));
+            builder.Append(DialogStack.GetString(43794));
 
             return builder.ToString();
         }

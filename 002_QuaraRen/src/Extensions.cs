@@ -305,6 +305,26 @@ namespace QuaraRen
 			}
 		}
 
+		/// <summary>Shared worker of the BinarySearch overloads: uses lcomparer, else comparer, else the key's default comparer.</summary>
+		private static T BinarySearch<T, TKey>(this IList<T> list, IComparer<TKey> comparer, Comparison<TKey> lcomparer, Func<T, TKey> keySelector, TKey key)
+		{
+			if (lcomparer == null)
+				lcomparer = (comparer ?? Comparer<TKey>.Default).Compare;
+			int lo = 0, hi = list.Count - 1;
+			while (lo <= hi)
+			{
+				int mid = lo + (hi - lo) / 2;
+				int cmp = lcomparer(keySelector(list[mid]), key);
+				if (cmp == 0)
+					return list[mid];
+				if (cmp < 0)
+					lo = mid + 1;
+				else
+					hi = mid - 1;
+			}
+			throw new InvalidOperationException("No element matches the key.");
+		}
+
 		#endregion
 
 		#region Object Context Extensions
@@ -474,6 +494,14 @@ namespace QuaraRen
 				zippedStream.CopyTo(unzippedStram);
 				return encoding.GetString(unzippedStram.ToArray());
 			}
+		}
+
+		/// <summary>Replaces each character that a file name may not hold with an underscore.</summary>
+		/// <param name="fileName">File name without directory.</param>
+		/// <returns>file name safe to save under</returns>
+		public static string SanitizeFileName(this string fileName)
+		{
+			return String.Join("_", fileName.Split(Path.GetInvalidFileNameChars()));
 		}
 
 		#endregion

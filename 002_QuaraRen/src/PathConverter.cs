@@ -58,29 +58,29 @@ namespace QuaraRen
         public override string ToString()
         {
             var sb = new StringBuilder();
-            sb.Append(DialogStack.RebuildEditor(44171));
+            sb.Append(DialogStack.GetString(44171));
             sb.Append(this.PersonID);
-            sb.Append(DialogStack.RebuildEditor(44198));
+            sb.Append(DialogStack.GetString(44198));
             sb.Append(this.CompanyID);
-            sb.Append(DialogStack.RebuildEditor(44227));
+            sb.Append(DialogStack.GetString(44227));
             sb.Append(this.UserName);
-            sb.Append(DialogStack.RebuildEditor(44254));
+            sb.Append(DialogStack.GetString(44254));
             sb.Append(this.FirstName);
-            sb.Append(DialogStack.RebuildEditor(44283));
+            sb.Append(DialogStack.GetString(44283));
             sb.Append(this.MiddleName);
-            sb.Append(DialogStack.RebuildEditor(44314));
+            sb.Append(DialogStack.GetString(44314));
             sb.Append(this.LastName);
-            sb.Append(DialogStack.RebuildEditor(44341));
+            sb.Append(DialogStack.GetString(44341));
             sb.Append(this.Initials);
-            sb.Append(DialogStack.RebuildEditor(44368));
+            sb.Append(DialogStack.GetString(44368));
             sb.Append(this.Telephone);
-            sb.Append(DialogStack.RebuildEditor(44397));
+            sb.Append(DialogStack.GetString(44397));
             sb.Append(this.TelephoneExtension);
-            sb.Append(DialogStack.RebuildEditor(44444));
+            sb.Append(DialogStack.GetString(44444));
             sb.Append(this.Fax);
-            sb.Append(DialogStack.RebuildEditor(44461));
+            sb.Append(DialogStack.GetString(44461));
             sb.Append(this.Email);
-            sb.Append(DialogStack.RebuildEditor(43794));
+            sb.Append(DialogStack.GetString(43794));
             return sb.ToString();
         }
 

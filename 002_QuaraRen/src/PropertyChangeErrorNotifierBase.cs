@@ -66,7 +66,7 @@ namespace QuaraRen
         public bool HasError
         {
             // Runs a full validation on every read.
-            get { return ObjectValidator != null ? (ObjectValidator.Validate(this).IsValid ? false : true) : false; }
+            get { return ObjectValidator != null ? (ObjectValidator.Validate(this as T).IsValid ? false : true) : false; }
         }
 
         public virtual string Error
@@ -75,7 +75,7 @@ namespace QuaraRen
             {
                 if (ObjectValidator == null) return null;
 
-                ValidationResult result = ObjectValidator.Validate(this);
+                ValidationResult result = ObjectValidator.Validate(this as T);
 
                 if (result.IsValid) { return null; }
 

@@ -8,7 +8,8 @@ namespace QuaraRen {
     /// derived class can exist.
     /// </summary>
     internal sealed class PcitureSerializer {
-        internal static readonly PcitureSerializer filterHandle;
+        /// <summary>Choked liquid pressure drop FL² (p1 − FF pv) of the sizing equations (CorrectionFactors).</summary>
+        internal static readonly System.Func<double, double, double, double> filterHandle = (fl, p1, ffPv) => fl * fl * (p1 - ffPv);
     }
 
     internal sealed class PcitureSet {
@@ -239,7 +240,8 @@ namespace QuaraRen {
     }
 
     internal sealed class ProcessTree {
-        internal static readonly ProcessTree filterHandle;
+        /// <summary>Expansion factor Y(x, Fγ, xT) of the gas sizing equations (CorrectionFactors).</summary>
+        internal static readonly System.Func<double, double, double, double> filterHandle = (x, fGamma, xT) => 1 - x / (3 * fGamma * xT);
     }
 
     internal sealed class ProcessType {
@@ -695,7 +697,8 @@ namespace QuaraRen {
     }
 
     internal sealed class SelectionLayout {
-        internal static readonly SelectionLayout filterHandle;
+        /// <summary>Specific heat ratio factor Fγ = γ / 1.4 of the sizing equations (CorrectionFactors).</summary>
+        internal static readonly System.Func<double, double> filterHandle = gamma => gamma / 1.4;
     }
 
     internal sealed class SelectionManager {

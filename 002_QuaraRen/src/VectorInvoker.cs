@@ -68,7 +68,7 @@ namespace QuaraRen
             return null;
         }
 
-        internal static byte[] Decode(Stream input)
+        internal static byte[] Decode(System.IO.Stream input)
         {
             lock (SyncRoot)
             {
@@ -76,7 +76,7 @@ namespace QuaraRen
             }
         }
 
-        internal static byte[] Decode(long seed, Stream input)
+        internal static byte[] Decode(long seed, System.IO.Stream input)
         {
             try
             {
@@ -88,9 +88,9 @@ namespace QuaraRen
             }
         }
 
-        internal static byte[] DecodeCore(long seed, Stream input)
+        internal static byte[] DecodeCore(long seed, System.IO.Stream input)
         {
-            Stream source = input;
+            System.IO.Stream source = input;
             MemoryStream result = null;
             ushort flags = (ushort)input.ReadByte();
             // The stored flag byte is inverted. Bits are tested on the complement.

@@ -1086,7 +1086,16 @@ namespace QuaraRen
     /// </summary>
     sealed class ToolboxTable
     {
-        internal static readonly ToolboxTable filterHandle;
+        /// <summary>
+        /// Reynolds number factor FR(Rev, FL, n) of the sizing equations (CorrectionFactors): the
+        /// smaller of the transitional and laminar values, at most 1; laminar flow (Rev below 10)
+        /// adds its warning.
+        /// </summary>
+        internal static readonly System.Func<double, double, double, System.Collections.Generic.List<BELLATRO.FlowEquationWarnings>, double> filterHandle = (rev, fl, n, warnings) =>
+        {
+            if (rev < 10) warnings.Add(BELLATRO.FlowEquationWarnings.WARNING_LAMINAR_FLOW);
+            return System.Math.Min(System.Math.Min(1 + 0.33 * System.Math.Sqrt(fl) / System.Math.Pow(n, 0.25) * System.Math.Log10(rev / 10000), 0.026 / fl * System.Math.Sqrt(n * rev)), 1);
+        };
     }
     /// <summary>
     /// ToolboxTree class
@@ -1128,7 +1137,9 @@ namespace QuaraRen
     /// </summary>
     sealed class TreeNodeTable
     {
-        internal static readonly TreeNodeTable filterHandle;
+        /// <summary>Reynolds number factor FR(Rev, C, d, FL, N32) of a reduced trim (n2 = 1 + N32 (C/d²)^⅔), CorrectionFactors.</summary>
+        internal static readonly System.Func<double, double, double, double, double, System.Collections.Generic.List<BELLATRO.FlowEquationWarnings>, double> filterHandle =
+            (rev, c, d, fl, n32, warnings) => BELLATRO.FlowEq.CorrectionFactors.LoadQueue(rev, fl, 1 + n32 * System.Math.Pow(c / (d * d), 2.0 / 3), warnings);
     }
     /// <summary>
     /// VectorDictionary class

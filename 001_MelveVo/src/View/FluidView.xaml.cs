@@ -1,5 +1,6 @@
 using System.Windows.Media.Animation;
 using System.Windows.Controls;
+using MelveVo.ViewModel;
 
 namespace MelveVo.View
 {
@@ -14,6 +15,16 @@ namespace MelveVo.View
         public FluidView()
         {
             InitializeComponent();
+            _validationErrors = new ValidationErrorCollector(this, (isValid, errors) =>
+            {
+                var vm = DataContext as FluidViewModel;
+                if (vm == null)
+                    return;
+                vm.IsValid = isValid;
+                vm.ValidationErrors = errors;
+            });
         }
+
+        private readonly ValidationErrorCollector _validationErrors;
     }
 }

@@ -5,12 +5,17 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Fluent;
 using System.ComponentModel;
+using GalaSoft.MvvmLight.Command;
+using MelveVo.ViewModel;
+using QuaraRen.Data.Domain;
 
 namespace MelveVo.View
 {
 	public partial class MainWindowView : Fluent.RibbonWindow
 	{
 		private bool _wasLoaded = false;
+		private readonly ValidationErrorCollector _projectValidationErrors;
+		private RelayCommand<ProjectSearchResult> _openProjectCommand;
 
 		#region Constructors
 
@@ -19,9 +24,159 @@ namespace MelveVo.View
 			InitializeComponent();
 			// hide Spanish locale for now
 			LocaleToggleButton.Visibility = Visibility.Collapsed;
+
+			// Enter on the recent projects opens the selected one.
+			MRUTabControl.InputBindings.Add(new KeyBinding(OpenProjectCommand, Key.Enter, ModifierKeys.None));
+
+			_projectValidationErrors = new ValidationErrorCollector(ProjectPropertiesExpander, (isValid, errors) =>
+			{
+				var project = ProjectPropertiesExpander.DataContext as ProjectViewModel;
+				if (project == null)
+					return;
+				project.IsValid = isValid;
+				project.ValidationErrors = errors;
+			});
 		}
 
 		#endregion
+
+		/// <summary>
+		/// Opens a recent project in a window of its own; without a parameter, the one selected in
+		/// the recent list.
+		/// </summary>
+		public RelayCommand<ProjectSearchResult> OpenProjectCommand
+		{
+			get
+			{
+				return _openProjectCommand ?? (_openProjectCommand = new RelayCommand<ProjectSearchResult>(entry =>
+				{
+					entry = entry ?? MRUListBox.SelectedItem as ProjectSearchResult;
+					if (entry != null && OpenProject(entry))
+						GiveWayIfStartupWindow();
+				}));
+			}
+		}
+
+		/// <summary>
+		/// False when the project is no longer in the database; it then leaves the recent list.
+		/// </summary>
+		private bool OpenProject(ProjectSearchResult entry)
+		{
+			var window = ((App)Application.Current).OpenProjectWindow(entry.ProjectID);
+			if (window == null)
+			{
+				MessageBox.Show(String.Format("Project '{0}' is no longer in the database.", entry.ProjectName), "Error", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+				MRUListViewModel.Instance.VoidEntry(entry);
+				return false;
+			}
+			window.Show();
+			window.Activate();
+			return true;
+		}
+
+		/// <summary>
+		/// The startup window closes once a project is opened from it, unless something was entered
+		/// in it.
+		/// </summary>
+		private void GiveWayIfStartupWindow()
+		{
+			var vm = DataContext as MainWindowViewModel;
+			if (vm != null && vm.IsStartupWindow && !vm.Project.HasChanges)
+				Close();
+		}
+
+		private void NewButton_Click(object sender, RoutedEventArgs e)
+		{
+			// Same set-up as the startup window's new project: cached data first, then the project.
+			var context = QuaraRen.Database.NewDefaultContext();
+			DataCache.CloneAndAttachCachedData(context);
+			var project = new Project();
+			context.Projects.Add(project);
+			var window = ((App)Application.Current).NewProjectWindow(project, context);
+			window.Show();
+			window.Activate();
+			GiveWayIfStartupWindow();
+		}
+
+		private void OpenButton_Click(object sender, RoutedEventArgs e)
+		{
+			using (var vm = new ProjectSearchViewModel())
+			{
+				// Lists every project at first, as the view model locator does.
+				vm.ReturnAllProjects = true;
+				vm.ExecuteSearch();
+				var dlg = new ProjectSearchView { DataContext = vm, Owner = this };
+				if (dlg.ShowDialog() != true)
+					return;
+				bool opened = false;
+				foreach (var entry in vm.SelectedProjects.ToArray())
+					opened |= OpenProject(entry);
+				if (opened)
+					GiveWayIfStartupWindow();
+			}
+		}
+
+		private void ManageCompaniesButton_Click(object sender, RoutedEventArgs e)
+		{
+			var vm = new CompanySearchViewModel
+			{
+				SearchType = CompanySearchViewModel.SearchTypes.All,
+				AllowChangeSearchType = true,
+				EditMode = true
+			};
+			vm.ExecuteSearch();
+			new GenericSearchView { DataContext = vm, Owner = this }.ShowDialog();
+		}
+
+		private void ManagePeopleButton_Click(object sender, RoutedEventArgs e)
+		{
+			var vm = new PersonSearchViewModel
+			{
+				SearchType = PersonSearchViewModel.SearchTypes.All,
+				AllowChangeSearchType = true,
+				EditMode = true
+			};
+			vm.ExecuteSearch();
+			new GenericSearchView { DataContext = vm, Owner = this }.ShowDialog();
+		}
+
+		private void AgentInfoButton_Click(object sender, RoutedEventArgs e)
+		{
+			using (var vm = new AgentInfoViewModel())
+				new AgentInfoView { DataContext = vm, Owner = this }.ShowDialog();
+		}
+
+		private void SettingsButton_Click(object sender, RoutedEventArgs e)
+		{
+			// The dialog saves the settings itself when OK is pressed.
+			new SettingsView { DataContext = new SettingsViewModel(), Owner = this }.ShowDialog();
+		}
+
+		private void ButtonForUpdates_Click(object sender, RoutedEventArgs e)
+		{
+			((App)Application.Current).CheckForUpdates();
+		}
+
+		private void ButtonForBugs_Click(object sender, RoutedEventArgs e)
+		{
+			Mail.SubmitBugWithErrorLog();
+		}
+
+		private void ExitButton_Click(object sender, RoutedEventArgs e)
+		{
+			var app = (App)Application.Current;
+			if (app.PromptCloseAll())
+				app.ShutdownImmediately();
+		}
+
+		private void ManageFluidsButton_Click(object sender, RoutedEventArgs e)
+		{
+			var vm = new FluidManageViewModel();
+			var dlg = new FluidManageView { DataContext = vm, Owner = this };
+			// Save and close, and cancel, end through the view model's CloseCommand.
+			vm.RequestClose += (s, args) => dlg.Close();
+			dlg.ShowDialog();
+		}
 
 		private void LocaleToggle_Click(object sender, RoutedEventArgs e)
 		{
@@ -137,6 +292,11 @@ namespace MelveVo.View
 
 			// Set last, so a window closed before loading finishes saves nothing.
 			_wasLoaded = true;
+
+			// The startup window offers the recent projects first, when there are any.
+			var vm = DataContext as MainWindowViewModel;
+			if (vm != null && vm.IsStartupWindow && MRUListViewModel.Instance.Entries != null)
+				RibbonRecentsButton_Click(null, null);
 		}
 
 		private void ValveSizingsListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)

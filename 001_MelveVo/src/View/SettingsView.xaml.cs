@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using MelveVo.ViewModel;
 
 namespace MelveVo.View
 {
@@ -18,6 +19,16 @@ namespace MelveVo.View
 
         private void OKButton_Click(object sender, RoutedEventArgs e)
         {
+            // The settings are saved only when valid; otherwise the errors are shown and the
+            // dialog stays open.
+            var vm = (SettingsViewModel)DataContext;
+            var saveCommand = vm.SaveCommand();
+            if (!saveCommand.CanExecute(null))
+            {
+                MessageBox.Show(this, vm.Error, Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                return;
+            }
+            saveCommand.Execute(null);
             // Setting DialogResult closes the window and makes ShowDialog return true.
             this.DialogResult = true;
         }

@@ -9,7 +9,7 @@ namespace MelveVo.View
     public partial class SizingReportValveSizingResultsView : UserControl
     {
         /// <summary>
-        /// Loads the markup, which declares only an empty Grid for the results.
+        /// Loads the markup, which declares the result rows of one case.
         /// </summary>
         public SizingReportValveSizingResultsView()
         {

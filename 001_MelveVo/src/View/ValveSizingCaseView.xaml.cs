@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -12,6 +13,10 @@ namespace MelveVo.View {
     public partial class ValveSizingCaseView : UserControl {
         public ValveSizingCaseView() {
             InitializeComponent();
+            // Each field's TextBox is named editTextBox, the name by which ValveSizingView's arrow
+            // keys find the same field in the next case; XAML allows a name only once per view.
+            foreach (var label in FieldsPanel.Children.OfType<Label>())
+                ((FrameworkElement)label.Content).Name = "editTextBox";
         }
 
         private void ModelNameLabel_MouseUp(object sender, MouseButtonEventArgs e) {

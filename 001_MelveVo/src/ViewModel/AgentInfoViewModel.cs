@@ -12,7 +12,6 @@ using MelveVo.View;
 using QuaraRen;
 using QuaraRen.Data.Domain;
 using QuaraRen.Data.Domain.ComplexTypes;
-using QuaraRen.Mapping;
 using MelveVo.ViewModel;
 using System.Security.Principal;
 
@@ -207,7 +206,7 @@ namespace MelveVo.ViewModel
 
         public void PromptAgent()
         {
-            GenericSearchView gsv = new GenericSearchView();
+            View.GenericSearchView gsv = new View.GenericSearchView();
             PersonSearchViewModel pvm = new PersonSearchViewModel();
             pvm.SearchType = PersonSearchViewModel.SearchTypes.All;
             pvm.AllowChangeSearchType = false;
@@ -248,7 +247,7 @@ namespace MelveVo.ViewModel
             Person toDelete = _selectedPerson.Person.DeepClone();
 
             //new - support editing ability
-            PersonEditView pew = new PersonEditView();
+            View.PersonEditView pew = new View.PersonEditView();
             pew.Title = General.NEW_ITEM_TITLE;
             pew.Owner = parent;
             pew.DataContext = _selectedPerson;

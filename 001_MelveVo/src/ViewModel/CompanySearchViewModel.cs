@@ -57,8 +57,8 @@ namespace MelveVo.ViewModel
             _translatedSearchTypes = TranslatedString< SearchTypes >.DictionaryToTranslatedStrings(
                 new Dictionary< SearchTypes, Expression< Func< String > > >
                 {
-                    { SearchTypes.All, () => GenericSearchView.COMPANY_SEARCHTYPE_ALL },
-                    { SearchTypes.CustomersOnly, () => GenericSearchView.COMPANY_SEARCHTYPE_CUSTOMER }
+                    { SearchTypes.All, () => Localization.GenericSearchView.COMPANY_SEARCHTYPE_ALL },
+                    { SearchTypes.CustomersOnly, () => Localization.GenericSearchView.COMPANY_SEARCHTYPE_CUSTOMER }
                 } );
         }
 
@@ -69,11 +69,11 @@ namespace MelveVo.ViewModel
                 switch ( _searchType )
                 {
                     case SearchTypes.All:
-                        return GenericSearchView.COMPANY_SEARCHTYPE_ALL_TITLE;
+                        return Localization.GenericSearchView.COMPANY_SEARCHTYPE_ALL_TITLE;
                     case SearchTypes.CustomersOnly:
-                        return GenericSearchView.COMPANY_SEARCHTYPE_CUSTOMER_TITLE;
+                        return Localization.GenericSearchView.COMPANY_SEARCHTYPE_CUSTOMER_TITLE;
                     default:
-                        return GenericSearchView.COMPANY_SEARCHTYPE_ALL_TITLE;
+                        return Localization.GenericSearchView.COMPANY_SEARCHTYPE_ALL_TITLE;
                 }
             }
             protected set { throw new NotSupportedException(); }
@@ -313,7 +313,7 @@ namespace MelveVo.ViewModel
                 // The row may have been deleted since the search; then nothing is edited.
                 if ( company == null )
                 {
-                    MessageBox.Show( string.Format( GenericSearchView.COMPANY_REMOVED,
+                    MessageBox.Show( string.Format( Localization.GenericSearchView.COMPANY_REMOVED,
                                                     SelectedSearchResult.Company.Name ), General.ERROR,
                                      MessageBoxButton.OK, MessageBoxImage.Exclamation );
                     return;

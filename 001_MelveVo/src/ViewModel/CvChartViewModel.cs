@@ -68,7 +68,7 @@ namespace MelveVo.ViewModel
             //X Axis Label
             if (_sizing.ValveModel != null)
             {
-                if (_sizing.ValveModel.AreCvRatingsInDegrees())
+                if (_sizing.ValveModel.CvInfo.Any(c => c.AreRatingsInDegrees()))
                 {
                     _cvChartXAxisLabel = "Valve Opening - Degrees Open";
                 }

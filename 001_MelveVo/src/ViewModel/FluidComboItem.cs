@@ -1,7 +1,6 @@
 using GalaSoft.MvvmLight;
 using QuaraRen.Data.Domain;
 using QuaraRen.Units;
-using QuaraRen.Calculation;
 
 namespace MelveVo.ViewModel
 {

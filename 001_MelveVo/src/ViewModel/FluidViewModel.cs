@@ -6,7 +6,6 @@ using GalaSoft.MvvmLight;
 using MelveVo.Localization;
 using QuaraRen;
 using QuaraRen.Data;
-using QuaraRen.Log;
 using QuaraRen.Properties;
 using QuaraRen.Units;
 using System.ComponentModel;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GalaSoft.MvvmLight;
-using QuaraRen.Utilities;
 using QuaraRen.Data.Domain;
 using QuaraRen;
 using MelveVo.Properties;

@@ -63,8 +63,8 @@ namespace MelveVo.ViewModel
                 TranslatedString<SearchTypes>.DictionaryToTranslatedStrings(
                     new Dictionary<SearchTypes, Expression<Func<string>>>
                     {
-                        { SearchTypes.All, () => GenericSearchView.PERSON_SEARCHTYPE_ALL },
-                        { SearchTypes.CustomersOnly, () => GenericSearchView.PERSON_SEARCHTYPE_CUSTOMER }
+                        { SearchTypes.All, () => Localization.GenericSearchView.PERSON_SEARCHTYPE_ALL },
+                        { SearchTypes.CustomersOnly, () => Localization.GenericSearchView.PERSON_SEARCHTYPE_CUSTOMER }
                     });
         }
 
@@ -96,10 +96,10 @@ namespace MelveVo.ViewModel
                 switch (_searchType)
                 {
                     case SearchTypes.CustomersOnly:
-                        return GenericSearchView.PERSON_SEARCHTYPE_CUSTOMER_TITLE;
+                        return Localization.GenericSearchView.PERSON_SEARCHTYPE_CUSTOMER_TITLE;
                     default:
                     case SearchTypes.All:
-                        return GenericSearchView.PERSON_SEARCHTYPE_ALL_TITLE;
+                        return Localization.GenericSearchView.PERSON_SEARCHTYPE_ALL_TITLE;
                 }
             }
             // DisplayName is derived from the search type, so setting it is always refused.
@@ -382,7 +382,7 @@ namespace MelveVo.ViewModel
                 // without retyping it; cancelling at any point leaves without saving.
                 while (true)
                 {
-                    var peev = new PersonEditView
+                    var peev = new MelveVo.View.PersonEditView
                                {
                                    Title = General.NEW_ITEM_TITLE,
                                    Owner = parent,
@@ -449,7 +449,7 @@ namespace MelveVo.ViewModel
                 if (person == null)
                 {
                     MessageBox.Show(
-                        string.Format(GenericSearchView.PERSON_REMOVED, SelectedSearchResult.Person.FullName),
+                        string.Format(Localization.GenericSearchView.PERSON_REMOVED, SelectedSearchResult.Person.FullName),
                         General.ERROR, MessageBoxButton.OK,
                         MessageBoxImage.Exclamation);
                     return;
@@ -457,7 +457,7 @@ namespace MelveVo.ViewModel
 
                 while (true)
                 {
-                    var peev = new PersonEditView
+                    var peev = new MelveVo.View.PersonEditView
                                {
                                    Title = General.EDIT_ITEM_TITLE,
                                    Owner = parent,

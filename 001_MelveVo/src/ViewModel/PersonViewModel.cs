@@ -156,7 +156,7 @@ namespace MelveVo.ViewModel
             // switched; otherwise it is held to the all-company search type.
             var vm = new CompanySearchViewModel(_context)
             {
-                SearchType = AllowNonCustomerCompany ? CompanySearchViewModel.SearchTypes.Customer : CompanySearchViewModel.SearchTypes.AllCompany,
+                SearchType = AllowNonCustomerCompany ? CompanySearchViewModel.SearchTypes.CustomersOnly : CompanySearchViewModel.SearchTypes.All,
                 AllowChangeSearchType = AllowNonCustomerCompany,
                 SelectMode = true,
                 EditMode = true

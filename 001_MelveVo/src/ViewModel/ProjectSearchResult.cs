@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using QuaraRen.Data.Domain;
 
 namespace MelveVo.ViewModel
 {
@@ -25,5 +27,25 @@ namespace MelveVo.ViewModel
         public int ValveSizingCount { get; set; }
         public string CustomerName { get; set; }
         public string AgentName { get; set; }
+    }
+
+    public static class ProjectSearchResultExt
+    {
+        /// <summary>
+        /// Turns a project query into a query of search results, so only these columns are read.
+        /// </summary>
+        public static IQueryable<ProjectSearchResult> ToProjectSearchResults(this IQueryable<Project> projects)
+        {
+            return projects.Select(p => new ProjectSearchResult
+            {
+                ProjectID = p.ProjectID,
+                ProjectName = p.Name,
+                ProjectDate = p.CreatedDate,
+                QuoteReference = p.QuoteReference,
+                ValveSizingCount = p.ValveSizings.Count(),
+                CustomerName = p.Customer.Name,
+                AgentName = p.Agent.FirstName + " " + p.Agent.LastName
+            });
+        }
     }
 }

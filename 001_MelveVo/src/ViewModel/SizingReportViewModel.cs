@@ -46,11 +46,11 @@ namespace MelveVo.ViewModel {
         }
 
         /// <summary>
-        /// For flow control standard service the first page carries no cases, so cases start on
+        /// For two-phase service the first page carries no cases, so cases start on
         /// page 2 and GetPageCount adds one page for it.
         /// </summary>
         public static bool NoCasesOnFirstPage(ValveSizingViewModel v) {
-            return v.ServiceType == QuaraRen.BELLATRO.ServiceTypes.FlowControlStandardService;
+            return v.ServiceType == QuaraRen.BELLATRO.ServiceTypes.TwoPhase;
         }
 
         public static int GetPerPageCaseCount(ValveSizingViewModel v) {

@@ -1,6 +1,5 @@
 using System;
 
-using QuaraRen.ValveSizing;
 using QuaraRen.Data.Domain;
 using QuaraRen;
 using GalaSoft.MvvmLight.Command;
@@ -9,7 +8,6 @@ using Fluent;
 using QuaraRen.Data;
 using QuaraRen.Data.Domain.Extensions;
 using System.Data.Entity;
-using QuaraRen.Auth;
 
 namespace MelveVo.ViewModel
 {
@@ -77,10 +75,10 @@ namespace MelveVo.ViewModel
                         if (_parentVM.FluidDataOverride == false)
                         {
                             _parentVM.UpdateCaseForFluid(e,
-                                liquidData: true, densityCalc: false, fluidSelect: false, getPresVapor: true, getPresCritical: false, getTempCritical: false);
+                                updatePrimary: true, tempChanged: false, fluidChanged: false, pressureChanged: true, criticalPressureChanged: false, criticalTemperatureChanged: false);
                             // inlet pressure changed, vapor pressure data also changed            
                             _parentVM.UpdateCaseForFluid(e,
-                                liquidData: false, densityCalc: false, fluidSelect: false, getPresVapor: true, getPresCritical: false, getTempCritical: false);
+                                updatePrimary: false, tempChanged: false, fluidChanged: false, pressureChanged: true, criticalPressureChanged: false, criticalTemperatureChanged: false);
                         }
                     })
 
@@ -97,10 +95,10 @@ namespace MelveVo.ViewModel
                         if (_parentVM.FluidDataOverride == false)
                         {
                             _parentVM.UpdateCaseForFluid(e,
-                                liquidData: true, densityCalc: true, fluidSelect: false, getPresVapor: false, getPresCritical: false, getTempCritical: false);
+                                updatePrimary: true, tempChanged: true, fluidChanged: false, pressureChanged: false, criticalPressureChanged: false, criticalTemperatureChanged: false);
                             // inlet temperature changed, vapor pressure data also changed
                             _parentVM.UpdateCaseForFluid(e,
-                                liquidData: false, densityCalc: true, fluidSelect: false, getPresVapor: false, getPresCritical: false, getTempCritical: false);
+                                updatePrimary: false, tempChanged: true, fluidChanged: false, pressureChanged: false, criticalPressureChanged: false, criticalTemperatureChanged: false);
                         }
                     })
 
@@ -110,11 +108,11 @@ namespace MelveVo.ViewModel
                         // single phase and the other set when two phase.
                         if (_parentVM.IsTwoPhase == false)
                         {
-                            _parentVM.UpdateCaseForFluid(e, liquidData: true, densityCalc: false, fluidSelect: false, getPresVapor: false, getPresCritical: false, getTempCritical: true);
+                            _parentVM.UpdateCaseForFluid(e, updatePrimary: true, tempChanged: false, fluidChanged: false, pressureChanged: false, criticalPressureChanged: false, criticalTemperatureChanged: true);
                         }
                         else
                         {
-                            _parentVM.UpdateCaseForFluid(e, liquidData: false, densityCalc: false, fluidSelect: false, getPresVapor: false, getPresCritical: false, getTempCritical: true);
+                            _parentVM.UpdateCaseForFluid(e, updatePrimary: false, tempChanged: false, fluidChanged: false, pressureChanged: false, criticalPressureChanged: false, criticalTemperatureChanged: true);
                         }
                     })
 
@@ -125,7 +123,7 @@ namespace MelveVo.ViewModel
                         if (_parentVM.IsTwoPhase == false)
                         {
                             _parentVM.UpdateCaseForFluid(e,
-                                liquidData: true, densityCalc: false, fluidSelect: false, getPresVapor: false, getPresCritical: true, getTempCritical: false);
+                                updatePrimary: true, tempChanged: false, fluidChanged: false, pressureChanged: false, criticalPressureChanged: true, criticalTemperatureChanged: false);
                         }
                     })
 
@@ -134,7 +132,7 @@ namespace MelveVo.ViewModel
                         if (_parentVM.IsTwoPhase == true)
                         {
                             _parentVM.UpdateCaseForFluid(e,
-                                liquidData: false, densityCalc: false, fluidSelect: false, getPresVapor: false, getPresCritical: true, getTempCritical: false);
+                                updatePrimary: false, tempChanged: false, fluidChanged: false, pressureChanged: false, criticalPressureChanged: true, criticalTemperatureChanged: false);
                         }
                     });
             }

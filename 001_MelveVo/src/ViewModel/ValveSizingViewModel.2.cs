@@ -7,12 +7,9 @@ using QuaraRen.Data.Domain.ComplexTypes;
 using System.Windows;
 using System.ComponentModel;
 using QuaraRen;
-using MelveVo.View.Common.ViewModel;
 using Tuple = System.Tuple;
 using QuaraRen.BELLATRO;
 using QuaraRen.Units;
-using QuaraRen.Validation.ValveSizingCases;
-using QuaraRen.Validation.ValveSizings;
 using GongSolutions.Wpf.DragDrop;
 using System.Windows.Controls;
 
@@ -149,7 +146,7 @@ namespace MelveVo.ViewModel
             // Saved sizings (ID above zero) with no custom fluid and no manual fluid override have
             // their case data refreshed from the selected fluid.
             if (!HasAnyCustomFluid && !FluidDataOverride && _sizing.ValveSizingID > 0)
-                UpdateCasesForFluid();
+                UpdateCasesForFluid(null);
 
             _inConstructor = false;
 
@@ -163,6 +160,15 @@ namespace MelveVo.ViewModel
             {
                 Calculate(false);
             }
+        }
+
+        /// <summary>
+        /// Any change to the sizing marks it changed, except its validator being replaced.
+        /// </summary>
+        private void OnModelPropertyChanged(ValveSizing sizing, string propertyName)
+        {
+            if (propertyName != MembersOf<ValveSizing>.GetName(x => x.ObjectValidator))
+                HasChanges = true;
         }
 
         #region Properties
@@ -217,7 +223,7 @@ namespace MelveVo.ViewModel
                 // Calculate runs on every true assignment, even when HasChanges was already true,
                 // so each edit recalculates.
                 if (value)
-                    Calculate();
+                    Calculate(false);
             }
         }
 
@@ -287,7 +293,7 @@ namespace MelveVo.ViewModel
                             _sizing.FlowUnit.SetUnitAndMeasure(_sizing.FlowUnitTPG.Unit, _sizing.FlowUnitTPG.Measure);
                             _sizing.FlowUnit.Period = _sizing.FlowUnitTPG.Period;
 
-                            if (_sizing.ServiceType == ServiceTypes.TwoPhaseMecheniflo)
+                            if (_sizing.ServiceType == ServiceTypes.TwoPhase)
                             {
                                 Fluid = _sizing.FluidTPG;
                                 for (int i = 0; i < _sizing.ValveSizingCases.Count; i++)
@@ -305,7 +311,7 @@ namespace MelveVo.ViewModel
                             _sizing.FlowUnitTPG.SetUnitAndMeasure(_sizing.FlowUnit.Unit, _sizing.FlowUnit.Measure);
                             _sizing.FlowUnitTPG.Period = _sizing.FlowUnit.Period;
 
-                            if (value == ServiceTypes.TwoPhaseMecheniflo)
+                            if (value == ServiceTypes.TwoPhase)
                             {
                                 FluidTPG = _sizing.Fluid;
                                 for (int i = 0; i < _sizing.ValveSizingCases.Count; i++)
@@ -320,7 +326,7 @@ namespace MelveVo.ViewModel
                         }
                         // Two-phase service switches a solve-for-flow sizing to solving for the
                         // coefficient.
-                        if (value == ServiceTypes.TwoPhaseMecheniflo)
+                        if (value == ServiceTypes.TwoPhase)
                         {
                             if (SolveForFlow)
                                 SolveForCoefficient = true;

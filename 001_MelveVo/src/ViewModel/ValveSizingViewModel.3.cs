@@ -6,13 +6,10 @@ using System.Linq;
 using System.Windows;
 using GalaSoft.MvvmLight.Command;
 using GongSolutions.Wpf.DragDrop;
-using MelveVo.Data;
 using MelveVo.Localization;
-using MelveVo.ValveSizingView;
 using QuaraRen.Data;
 using QuaraRen.Data.Domain;
 using QuaraRen.Data.Domain.Extensions;
-using QuaraRen.Data.Services.ValveSelection;
 using QuaraRen.BELLATRO;
 using QuaraRen.Units;
 
@@ -84,15 +81,15 @@ namespace MelveVo.ViewModel {
 
         #region Methods
         /// <summary>
-        /// Returns the period a unit implies, for example GPD gives Day and LPS gives Second. Null
+        /// Returns the period a unit implies, for example Barrel gives Day and Litre gives Second. Null
         /// means the unit sets no fixed period. Any unit not listed throws.
         /// </summary>
         private TimeUnits? GetPeriodForFlowUnit(FlowUnits unit) {
             switch(unit) {
-                case FlowUnits.GPD: case FlowUnits.BPD: return TimeUnits.Day;
-                case FlowUnits.GPM: case FlowUnits.NMPH: return TimeUnits.Hour;
-                case FlowUnits.CUMS: case FlowUnits.LPS: return TimeUnits.Second;
-                case FlowUnits.LBS: case FlowUnits.KGS: case FlowUnits.CUMD: return null;
+                case FlowUnits.MMCubicFoot: case FlowUnits.Barrel: return TimeUnits.Day;
+                case FlowUnits.CubicFoot: case FlowUnits.CubicMeter: return TimeUnits.Hour;
+                case FlowUnits.CubicInch: case FlowUnits.Litre: return TimeUnits.Second;
+                case FlowUnits.Pound: case FlowUnits.Kilogram: case FlowUnits.Gallon: return null;
                 default: throw new ArgumentOutOfRangeException("unit");
             }
         }

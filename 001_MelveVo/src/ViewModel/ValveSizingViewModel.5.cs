@@ -10,14 +10,10 @@ using System.Windows.Controls;
 using FluentValidation;
 using GongSolutions.Wpf.DragDrop;
 using QuaraRen;
-using QuaraRen.Compression;
 using QuaraRen.Data;
 using QuaraRen.Data.Domain;
 using QuaraRen.Data.Domain.Extensions;
-using QuaraRen.Helpers;
 using QuaraRen.BELLATRO;
-using QuaraRen.BELLATRO.Piping;
-using QuaraRen.Messages;
 using QuaraRen.Units;
 using QuaraRen.Validators;
 
@@ -186,10 +182,10 @@ namespace MelveVo.ViewModel
       var fluid = updatePrimary ? Fluid : FluidTPG;
       var state = updatePrimary ? FluidState : FluidStateTPG;
       // Vapour pressure applies only to the primary fluid in condensing or two-phase service.
-      var updateSpHr = updatePrimary && (ServiceType == ServiceTypes.Condensing || ServiceType == ServiceTypes.TwoPhase);
-      var updateCritical = (updatePrimary && ServiceType == ServiceTypes.LiquidReturning) || (!updatePrimary && ServiceType == ServiceTypes.TwoPhase);
+      var updateSpHr = updatePrimary && (ServiceType == ServiceTypes.Liquid || ServiceType == ServiceTypes.TwoPhase);
+      var updateCritical = (updatePrimary && ServiceType == ServiceTypes.Gas) || (!updatePrimary && ServiceType == ServiceTypes.TwoPhase);
       // Steam-to-atmosphere service needs the critical values for either fluid.
-      updateCritical = updateCritical || (ServiceType == ServiceTypes.SteamToAtmosphere);
+      updateCritical = updateCritical || (ServiceType == ServiceTypes.Steam);
       // Specific heats ratio, critical temperature and compressibility come from the fluid that
       // carries the flow: the primary fluid, except in two-phase service where the second-phase
       // fluid does.
@@ -573,7 +569,7 @@ namespace MelveVo.ViewModel
         {
           return false;
         }
-        return _sizing.ValveModel.AreCvRatingsInDegrees();
+        return _sizing.ValveModel.CvInfo.Any(c => c.AreRatingsInDegrees());
       }
     }
 

@@ -15,11 +15,8 @@ using MelveVo.Localization;
 using QuaraRen;
 using QuaraRen.Data.Domain;
 using QuaraRen.Data.Domain.Extensions;
-using QuaraRen.FL;
-using QuaraRen.FL.Validation;
 using QuaraRen.BELLATRO;
 using QuaraRen.BELLATRO.FlowEq;
-using QuaraRen.BELLATRO.Results;
 
 namespace MelveVo.ViewModel
 {
@@ -162,7 +159,7 @@ namespace MelveVo.ViewModel
                 if (_sizing.ValveModel == null)
                     _valveSizes = null;
                 else if (_valveSizes == null)
-                    _valveSizes = _sizing.ValveModel.NominalSizes.Select<ValveNominalSize, CvInfo>(ox => ox).Where(c => c != null).OrderBy(c => c.NominalSize).ToArray();
+                    _valveSizes = _sizing.ValveModel.NominalSizes.Select<ValveNominalSize, CvInfo>(ox => _context.LocalNC(c => c.CvInfo).FirstOrDefault(r => r.ValveModel == _sizing.ValveModel && r.ValveNominalSize == ox)).Where(c => c != null).OrderBy(c => c.NominalSize).ToArray();
                 return _valveSizes;
             }
         }

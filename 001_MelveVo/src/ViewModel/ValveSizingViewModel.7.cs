@@ -17,25 +17,11 @@ using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using GongSolutions.Wpf.DragDrop;
 using MelveVo.Localization;
-using MelveVo.Parsing;
-using MelveVo.Reports;
-using MelveVo.Scripting;
-using MelveVo.Util;
-using MelveVo.Validation;
 using QuaraRen;
-using QuaraRen.Config;
 using QuaraRen.Data;
 using QuaraRen.Data.Domain;
 using QuaraRen.BELLATRO;
-using QuaraRen.Notes;
-using QuaraRen.PipingAndInstrumentationDiagram;
-using QuaraRen.Reports;
-using QuaraRen.Transactions;
 using QuaraRen.Units;
-using QuaraRen.ViewModel;
-using MelveVoWPF_dev2.Scripting;
-using MelveVoWPF2.ViewModel;
-using MelveVoWPF3.Util;
 using Application = System.Windows.Application;
 using CheckBox = System.Windows.Controls.CheckBox;
 using ComboBox = System.Windows.Controls.ComboBox;
@@ -156,7 +142,7 @@ namespace MelveVo.ViewModel
                 {
                     if (_sizingResults == null || _sizingResults.Count == 0)
                     {
-                        _pressureDropUnit = new TranslatedString<PressureUnits>(PressureUnits.Psi, "");
+                        _pressureDropUnit = new TranslatedString<PressureUnits>(PressureUnits.psi, "");
                     }
                     else
                     {
@@ -180,7 +166,7 @@ namespace MelveVo.ViewModel
                 {
                     if (_sizingResults == null || _sizingResults.Count == 0)
                     {
-                        _outletVelocityUnit = new TranslatedString<VelocityUnits>(VelocityUnits.FeetPerSecond, "");
+                        _outletVelocityUnit = new TranslatedString<VelocityUnits>(VelocityUnits.FeetPerSec, "");
                     }
                     else
                     {
@@ -365,7 +351,7 @@ namespace MelveVo.ViewModel
                     {
                         // On failure every case still gets a result carrying the exception, so the
                         // results list stays one-to-one with the cases.
-                        results = _sizing.ValveSizingCases.Select(v => new SizingResult(v, null, ServiceTypes.NotSet)).ToArray();
+                        results = _sizing.ValveSizingCases.Select(v => new SizingResult()).ToArray();
                         foreach (var result in results)
                             result.OtherException = ex;
                     }
@@ -413,6 +399,29 @@ namespace MelveVo.ViewModel
         public ObservableCollection<ValveSizingResultsViewModel> SizingResults
         {
             get { return _sizingResults; }
+        }
+
+        /// <summary>
+        /// Takes a finished calculation's results on the UI thread. results[i] belongs to
+        /// _sizing.ValveSizingCases[i], while the case view models may stand in another order after
+        /// a drag, so each result goes to the position of its case. The cached unit labels are
+        /// cleared so they are read again from the new first result.
+        /// </summary>
+        private void DataExchange(SizingResult[] results)
+        {
+            for (int i = 0; i < _sizingCases.Count; i++)
+            {
+                int modelIndex = _sizing.ValveSizingCases.IndexOf(_sizingCases[i].Model);
+                if (modelIndex < results.Length)
+                    _sizingResults[i] = new ValveSizingResultsViewModel(results[modelIndex], _sizingCases[i], this);
+            }
+
+            CoefficientTypeName = null;
+            CalculatedFlowUnitAndMeasure = null;
+            CalculatedFlowPeriod = null;
+            FlowNoiseSPLUnit = null;
+            PressureDropUnit = null;
+            OutletVelocityUnit = null;
         }
 
         public void DragOver(DropInfo dropInfo)
@@ -526,7 +535,7 @@ namespace MelveVo.ViewModel
                     default:
                         // Cases past the fifth get a generated name from the 1-based position,
                         // e.g. index 5 becomes case 6.
-                        v.Name = string.Format(Strings.General.DEFAULT_CASE_NAME, i + 1);
+                        v.Name = string.Format(QuaraRen.Strings.General.DEFAULT_CASE_NAME, i + 1);
                         break;
                 }
                 v.ValveSizing = result;
@@ -590,6 +599,16 @@ namespace MelveVo.ViewModel
             return result;
         }
 
+        /// <summary>
+        /// A case name based on nameBase that no other case of the sizing uses; the given case
+        /// itself is left out of the comparison. E.g. "Max" with "Max" taken gives "Max01.".
+        /// </summary>
+        public static string GetNewUniqueCaseName(ValveSizing sizing, ValveSizingCase sizingCase, string nameBase)
+        {
+            var names = sizing.ValveSizingCases.Where(c => c != sizingCase && c.Name != null).Select(c => c.Name);
+            return Database.GetUniqueName(names, nameBase, QuaraRen.Data.Domain.Mapping.ValveSizingCaseMapping.NameMaxLength);
+        }
+
         public static void SetDefaultFlowUnitsForServiceType(ValveSizing v)
         {
             // Steam always uses pounds per hour, regardless of settings. Liquid and two-phase
@@ -597,12 +616,12 @@ namespace MelveVo.ViewModel
             switch (v.ServiceType)
             {
                 case ServiceTypes.Steam:
-                    v.FlowUnit.SetUnitAndMeasure(FlowUnits.Lb, GasFlowMeasures.NotSet);
+                    v.FlowUnit.SetUnitAndMeasure(FlowUnits.Pound, GasFlowMeasures.Unspecified);
                     v.FlowUnit.Period = TimeUnits.Hour;
                     break;
                 case ServiceTypes.Liquid:
                 case ServiceTypes.TwoPhase:
-                    v.FlowUnit.SetUnitAndMeasure(Properties.Settings.Default.DefaultLiquidFlowRateUnit, GasFlowMeasures.NotSet);
+                    v.FlowUnit.SetUnitAndMeasure(Properties.Settings.Default.DefaultLiquidFlowRateUnit, GasFlowMeasures.Unspecified);
                     v.FlowUnit.Period = Properties.Settings.Default.DefaultLiquidFlowRatePeriod;
                     break;
                 case ServiceTypes.Gas:

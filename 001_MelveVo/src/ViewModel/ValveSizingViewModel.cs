@@ -6,7 +6,6 @@ using QuaraRen.Data.Domain;
 using QuaraRen.Data.Domain.ComplexTypes;
 using QuaraRen.BELLATRO;
 using QuaraRen.Units;
-using QuaraRen.ViewModel.Dialogs;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -62,11 +61,11 @@ namespace MelveVo.ViewModel
 
 		private bool _isSelected;
 
-		private List<TranslatedString<ServiceTypes>> _translatedServiceTypes;
+		private List<TranslatedString<ServiceTypes>> _translatedServiceTypes = DataCache.ServiceTypes;
 
-		private ObservableCollection<ValveSizingCaseViewModel> _sizingCases;
+		private ObservableCollection<ValveSizingCaseViewModel> _sizingCases = new ObservableCollection<ValveSizingCaseViewModel>();
 
-		private ObservableCollection<ValveSizingResultsViewModel> _sizingResults;
+		private ObservableCollection<ValveSizingResultsViewModel> _sizingResults = new ObservableCollection<ValveSizingResultsViewModel>();
 
 		/// <summary>
 		/// Set while the service type switches, letting handlers skip reacting to the intermediate

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using GalaSoft.MvvmLight.Ioc;
 using GalaSoft.MvvmLight;
 using Fluent;
@@ -54,7 +54,7 @@ namespace MelveVo.ViewModel {
         private void InitEnvironment() {
             // Called before each new database context is created, so these settings are in place
             // before the first context is built.
-            Database.DefaultUseLocal = false;
+            Database.DefaultUseLocal = true;
             Database.UseNoInitializer();
         }
 
@@ -480,7 +480,7 @@ namespace MelveVo.ViewModel {
                     _sizingReportVM = new SizingReportViewModel(MainWindowVM.Project, MainWindowVM.Project.Workspaces.First());
                     // Recalculates with pressure calculation off and result verification on, so
                     // the report shows computed values.
-                    _sizingReportVM.Sizing.Calculate(calcPressure: false, verifyResults: true);
+                    _sizingReportVM.Sizing.Calculate(calcPrelimCv: false, forReal: true);
                 }
 
                 return _sizingReportVM;

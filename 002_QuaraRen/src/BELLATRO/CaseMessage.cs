@@ -1,6 +1,7 @@
 using System;
 using System.Linq.Expressions;
 using QuaraRen.Data.Domain;
+using QuaraRen.EnumExt;
 
 namespace QuaraRen.BELLATRO
 {
@@ -30,7 +31,7 @@ namespace QuaraRen.BELLATRO
         }
         protected internal CaseMessage(FlowEquationWarnings messageID, Expression<Func<string>> message, ValveSizingCase caseData, bool isWarning)
         {
-            this._Source = MessageSources.FlowEquationWarning;
+            this._Source = MessageSources.FLOW_EQUATION_WARNING;
             this._MessageID = (int)messageID;
             this._Message = message;
             this._Case = caseData;
@@ -38,7 +39,7 @@ namespace QuaraRen.BELLATRO
         }
         protected internal CaseMessage(NoisePredictionWarnings messageID, Expression<Func<string>> message, ValveSizingCase caseData, bool isWarning)
         {
-            this._Source = MessageSources.NoisePredictionWarning;
+            this._Source = MessageSources.NOISE_PREDICTION_WARNING;
             this._MessageID = (int)messageID;
             this._Message = message;
             this._Case = caseData;
@@ -54,7 +55,7 @@ namespace QuaraRen.BELLATRO
         /// </summary>
         public string Message { get { return this._Message.Compile().Invoke(); } }
         public bool IsWarning { get { return this._IsWarning; } }
-        public string MessageType { get { return this._Source.Name(); } }
+        public string MessageType { get { return this._Source.GetName(); } }
         public int? MessageID { get { return this._MessageID; } }
         /// <summary>
         /// Returns null unless the source is FlowEquationWarning; the cast relies on an ID having
@@ -64,7 +65,7 @@ namespace QuaraRen.BELLATRO
         {
             get
             {
-                if (this._Source != MessageSources.FlowEquationWarning) return null;
+                if (this._Source != MessageSources.FLOW_EQUATION_WARNING) return null;
                 return (FlowEquationWarnings)this._MessageID.Value;
             }
         }
@@ -72,7 +73,7 @@ namespace QuaraRen.BELLATRO
         {
             get
             {
-                if (this._Source != MessageSources.NoisePredictionWarning) return null;
+                if (this._Source != MessageSources.NOISE_PREDICTION_WARNING) return null;
                 return (NoisePredictionWarnings)this._MessageID.Value;
             }
         }
@@ -108,9 +109,9 @@ namespace QuaraRen.BELLATRO
             }
             switch (this._Source)
             {
-                case MessageSources.FlowEquationWarning:
+                case MessageSources.FLOW_EQUATION_WARNING:
                     return CaseMessage.NewFlowEquationWarning((FlowEquationWarnings)this._MessageID.Value, this._Case);
-                case MessageSources.NoisePredictionWarning:
+                case MessageSources.NOISE_PREDICTION_WARNING:
                     // The message is rebuilt through the factory with no format arguments.
                     return CaseMessage.NewNoisePredictionWarning((NoisePredictionWarnings)this._MessageID.Value, this._Case);
             }

@@ -1,8 +1,9 @@
 namespace QuaraRen.BELLATRO
 {
     /// <summary>
-    /// The values are not contiguous (3, 4 and 9 are skipped). Members added later take numbers
-    /// above 18 rather than filling the gaps.
+    /// The values are not contiguous (3 and 4 are skipped). Members added later take numbers
+    /// above 20 rather than filling the gaps. Members from HighPLevelNote on are warnings, the
+    /// ones before it notes.
     /// </summary>
     public enum NoisePredictionWarnings
     {
@@ -12,6 +13,7 @@ namespace QuaraRen.BELLATRO
         WARNING_SONIC5_VALVE = 6,
         WARNING_SONIC3_PIPE = 7,
         WARNING_SONIC5_PIPE = 8,
+        HighPLevelNote = 9,
         WARNING_INCIPIENT_CAV = 10,
         WARNING_INCIPIENT_NEG_INDEX = 11,
         WARNING_VENA_CONTRACTA_BELOW_ABS_ZERO = 12,

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using QuaraRen;
+using QuaraRen.Data.Domain;
 using QuaraRen.BELLATRO;
 using QuaraRen.BELLATRO.FlowEq;
 using QuaraRen.BELLATRO.Noise;
@@ -21,6 +22,46 @@ namespace QuaraRen.BELLATRO
         public SizingResult()
         {
 
+        }
+
+        /// <summary>
+        /// Initializes a result of the given case with the given flow results (null when none).
+        /// </summary>
+        public SizingResult(ValveSizingCase caseData, FlowEquationResults flowResults, ServiceTypes serviceType)
+        {
+            Case = caseData;
+            this.flowResults = flowResults;
+            this.serviceType = serviceType;
+        }
+
+        /// <summary>The sizing and the case the result is of.</summary>
+        public ValveSizing Sizing { get; set; }
+        public ValveSizingCase Case { get; set; }
+
+        /// <summary>
+        /// The main figures of the result: the flow capacity as coefficient (Cv) and as the
+        /// coefficient of the service (Cg for gas, C otherwise), the flow volume, the liquid pressure
+        /// recovery factor Cf (FL) and critical pressure ratio factor (FF), and the pressure drop
+        /// ratio Xk (x). Zero until the flow equations have run.
+        /// </summary>
+        public double FlowCapacityCv { get; set; }
+        public double FlowCapacityC { get; set; }
+        public double VolumeFlow { get; set; }
+        public double Cf { get; set; }
+        public double Cf_Coefficient_of_liquid_critical_pressure_ratio_factor { get; set; }
+        public double Xk { get; set; }
+
+        /// <summary>A pressure difference of the results (bar) in the pressure unit of the input.</summary>
+        internal double? InPressureUnit(double? bar)
+        {
+            return bar == null ? null : new Pressure(bar, PressureUnits.bar, true).ConvertTo(pressureUnit).Value;
+        }
+
+        /// <summary>A velocity of the results (m/s) in the velocity unit of the input.</summary>
+        internal Velocity? InVelocityUnit(double? metersPerSecond)
+        {
+            if (metersPerSecond == null) return null;
+            return new Velocity(velocityUnit == VelocityUnits.FeetPerSec ? metersPerSecond / Length.MetersPerFoot : metersPerSecond, velocityUnit);
         }
         #region Calc::Settings       
         /// <summary>

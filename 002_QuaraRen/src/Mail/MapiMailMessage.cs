@@ -106,11 +106,11 @@ namespace QuaraRen.Mail
             SimpleMAPI.MAPIMessage mapiMessage = new SimpleMAPI.MAPIMessage();
             // The internal collection stays alive until the end of the using block. This keeps the
             // recipient pointer valid for the whole MAPISendMail call.
-            using (RecipientCollection.InternalRecipientCollection irc = this._recipients.GetInternalCollection())
+            using (RecipientCollection.InteropRecipientCollection irc = this._recipients.GetInteropRepresentation())
             {
                 mapiMessage.subject = this._subject;
                 mapiMessage.noteText = this._body;
-                mapiMessage.recips = irc.Ptr;
+                mapiMessage.recips = irc.Handle;
                 mapiMessage.recipCount = this._recipients.Count;
 
                 if (this._files.Count > 0)

@@ -38,23 +38,23 @@ namespace QuaraRen.Mail
             this.DisplayName = displayName;
             this.RecipientType = recipientType;
         }
-internal MapiMailMessage.SymbolStream.LineProvider RebuildEditor()
+internal MapiMailMessage.SimpleMAPI.MAPIRecipDesc GetInteropRepresentation()
 		{
-			MapiMailMessage.SymbolStream.LineProvider lineProvider = new MapiMailMessage.SymbolStream.LineProvider();
-			// Without a display name the address fills the name slot and bt is left unset; with
-			// one, the name goes in bs and the address in bt.
+			MapiMailMessage.SimpleMAPI.MAPIRecipDesc interop = new MapiMailMessage.SimpleMAPI.MAPIRecipDesc();
+			// Without a display name the address fills the name slot and address is left unset; with
+			// one, the display name goes in name and the address in address.
 			if (DisplayName == null)
 			{
-				lineProvider.bs = Address;
+				interop.name = Address;
 			}
 			else
 			{
-				lineProvider.bs = DisplayName;
-				lineProvider.bt = Address;
+				interop.name = DisplayName;
+				interop.address = Address;
 			}
 			// Passes the recipient type as its integer enum value.
-			lineProvider.rootContainer = (int)RecipientType;
-			return lineProvider;
+			interop.recipClass = (int)RecipientType;
+			return interop;
 		}
     }
 }

@@ -74,14 +74,14 @@ namespace QuaraRen.Mail
                     this._handle = IntPtr.Zero;
                     return;
                 }
-                int num2 = Marshal.SizeOf(typeof(MapiMailMessage.MapiInterop.MapiRecipientDescriptor));
+                int num2 = Marshal.SizeOf(typeof(MapiMailMessage.SimpleMAPI.MAPIRecipDesc));
                 // One block sized count times descriptor size, e.g. 3 recipients of size s take
                 // 3*s bytes.
                 this._handle = Marshal.AllocHGlobal(this._count * num2);
                 long num3 = this._handle.ToInt64();
                 foreach (Recipient recip in outer)
                 {
-                    MapiMailMessage.MapiInterop.MapiRecipientDescriptor descr = recip.GetInteropRepresentation();
+                    MapiMailMessage.SimpleMAPI.MAPIRecipDesc descr = recip.GetInteropRepresentation();
                     // fDeleteOld is false because the freshly allocated memory holds no earlier
                     // structure to release.
                     Marshal.StructureToPtr(descr, new IntPtr(num3), false);
@@ -101,7 +101,7 @@ namespace QuaraRen.Mail
             {
                 if (this._handle != IntPtr.Zero)
                 {
-                    Type o = typeof(MapiMailMessage.MapiInterop.MapiRecipientDescriptor);
+                    Type o = typeof(MapiMailMessage.SimpleMAPI.MAPIRecipDesc);
                     int size = Marshal.SizeOf(o);
                     long num = this._handle.ToInt64();
 

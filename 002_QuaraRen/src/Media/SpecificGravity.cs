@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using QuaraRen.Data.Domain;
+using QuaraRen.Data.Domain.Extensions;
 using QuaraRen.Units;
 
 namespace QuaraRen.Media
@@ -31,7 +32,7 @@ namespace QuaraRen.Media
                         f => !f.IsCustomFluid && f.Name == "Raldetix A2, Power Supply");
 
                 standardTemperature = new Temperature(70.0D, TemperatureUnits.Fahrenheit);
-                standardPressure = new Pressure(14.73, PressureUnits.PSIA, true);
+                standardPressure = new Pressure(14.73, PressureUnits.psi, true);
             }
         }
 
@@ -58,14 +59,14 @@ namespace QuaraRen.Media
             var fhfRef = GetReferenceFluid(fluidState);
 
             //if the temp used is in the fluids normalTemperatureList just use that value to avoid rounding/conversion error
-            if (fluid.NormalTemperatureList.Count > 1)
+            if (fluid.FluidSpecificGravities.Count > 1)
             {
-                double? checkTemp = temperature.GetValue();
+                double? checkTemp = temperature.Value;
                 if (checkTemp != null)
                 {
                     // The stored specific gravity is returned directly, even when it is null; this
                     // path never falls back to density or molecular mass.
-                    decimal? sg = fluid.NormalSpecificGravityList.AtTemp(temperature);
+                    decimal? sg = fluid.SpecificGravityAt(temperature);
                     return sg.HasValue ? System.Convert.ToDouble(sg) : (double?)null;
                 }
             }
@@ -79,12 +80,12 @@ namespace QuaraRen.Media
 
                     // Only the liquid path substitutes the standard temperature; the gas path
                     // ignores temperature entirely.
-                    temperature = temperature.GetValue().HasValue ? temperature : standardTemperature; //use the standard temperature if none is given
+                    temperature = temperature.Value.HasValue ? temperature : standardTemperature; //use the standard temperature if none is given
 
-                    if (fluid.NormalDensityList.Count > 1)
+                    if (fluid.FluidDensitiesLiquid.Count > 1)
                     {
-                        Density density = fluid.NormalDensityList.AtTemp(temperature);
-                        if (density.GetValue().HasValue)
+                        Density density = fluid.LiquidDensityAt(temperature);
+                        if (density.Value.HasValue)
                         {
                             return CalcByDensity(fluid, fluidState, density, molecularMass);
                         }
@@ -104,21 +105,21 @@ namespace QuaraRen.Media
                     return CalcByMolecularMass(fluid, fluidState, molecularMass);
                 case MediaStates.Liquid:
                     {
-                        double? providedMass = density.GetValue();
+                        double? providedMass = density.Value;
                         if (!providedMass.HasValue) return CalcByMolecularMass(fluid, fluidState, molecularMass);
 
                         var fhfRef = GetReferenceFluid(fluidState);
 
                         // The reference density is always taken at the standard temperature, not
                         // at the temperature the fluid density was read at.
-                        var fhfStd = fhfRef.NormalDensityList.AtTemp(standardTemperature); //gets fhfs rho at standard conditions
-                        double? refMass = fhfStd.GetValue();
+                        var fhfStd = fhfRef.LiquidDensityAt(standardTemperature); //gets fhfs rho at standard conditions
+                        double? refMass = fhfStd.Value;
                         if (!refMass.HasValue) return CalcByMolecularMass(fluid, fluidState, molecularMass);
 
                         // Both densities are converted to base units first, so the ratio does not
                         // depend on the units they were stored in.
-                        var fluidDensity = density.ToBaseUnits().GetValue();
-                        var refDensity = fhfStd.ToBaseUnits().GetValue();
+                        var fluidDensity = density.kgm3.Value;
+                        var refDensity = fhfStd.kgm3.Value;
 
                         return (fluidDensity / refDensity);
                     }

@@ -156,6 +156,24 @@ namespace QuaraRen.Strings {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to A custom fluid named &apos;{0}&apos; is already defined.  Please try another name.
+        /// </summary>
+        public static string CUSTOM_FLUID_ALREADY_DEFINED {
+            get {
+                return ResourceManager.GetString("CUSTOM_FLUID_ALREADY_DEFINED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Custom: .
+        /// </summary>
+        public static string CUSTOM_FLUID_PREFIX {
+            get {
+                return ResourceManager.GetString("CUSTOM_FLUID_PREFIX", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Fluid Case.
         /// </summary>
         public static string DEFAULT_CASE_NAME {
@@ -174,6 +192,15 @@ namespace QuaraRen.Strings {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to A fluid named &apos;{0}&apos; is already defined.  Please try another name.
+        /// </summary>
+        public static string FLUID_ALREADY_DEFINED {
+            get {
+                return ResourceManager.GetString("FLUID_ALREADY_DEFINED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to That fluid name is already used.  Please try another name.
         /// </summary>
         public static string FLUID_EXISTS_CUSTOM {
@@ -188,6 +215,15 @@ namespace QuaraRen.Strings {
         public static string GAS_POSTFIX {
             get {
                 return ResourceManager.GetString("GAS_POSTFIX", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Precision must be at least one and not less than the scale.
+        /// </summary>
+        public static string INVALID_PRECISION_AND_SCALE {
+            get {
+                return ResourceManager.GetString("INVALID_PRECISION_AND_SCALE", resourceCulture);
             }
         }
         
@@ -233,6 +269,24 @@ namespace QuaraRen.Strings {
         public static string MOLECULAR_WEIGHT {
             get {
                 return ResourceManager.GetString("MOLECULAR_WEIGHT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to A valve sizing must belong to a project.
+        /// </summary>
+        public static string MUST_BELONG_TO_A_PROJECT {
+            get {
+                return ResourceManager.GetString("MUST_BELONG_TO_A_PROJECT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The case does not belong to a valve sizing.
+        /// </summary>
+        public static string MsgErrCaseMissingValveSizing {
+            get {
+                return ResourceManager.GetString("MsgErrCaseMissingValveSizing", resourceCulture);
             }
         }
         

@@ -408,6 +408,15 @@ namespace QuaraRen.Strings {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to bbl (Imp).
+        /// </summary>
+        public static string VOLUMEUNITS_IMPERIALBARREL_SYMBOL {
+            get {
+                return ResourceManager.GetString("VOLUMEUNITS_IMPERIALBARREL_SYMBOL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to L.
         /// </summary>
         public static string VOLUMEUNITS_LITRE_SYMBOL {

@@ -19,7 +19,13 @@ namespace QuaraRen.Units
         #region Construction
 
         public Density(DensityUnits unit)
-            : this(null, unit) { }
+            : this((double?)null, unit) { }
+
+        /// <summary>
+        /// Takes the value as the decimal the entities store; it is held as a double.
+        /// </summary>
+        public Density(decimal? value, DensityUnits unit)
+            : this((double?)value, unit) { }
 
         public Density(double? value, DensityUnits unit)
             : this()

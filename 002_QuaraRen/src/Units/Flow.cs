@@ -7,6 +7,7 @@ namespace QuaraRen.Units
     using System.Diagnostics;
     using System.Linq;
 
+    using QuaraRen.BELLATRO;
     using QuaraRen.Data.Domain;
 
     #endregion namespaces
@@ -61,7 +62,7 @@ namespace QuaraRen.Units
         /// <param name="period">The time period for the new class</param>
         /// <param name="measure">The gas flow measure for the new class</param>
         public Flow(FlowUnits unit, TimeUnits period, GasFlowMeasures measure)
-            : this(null, unit, period, measure)
+            : this((double?)null, unit, period, measure)
         {
         }
 
@@ -79,6 +80,15 @@ namespace QuaraRen.Units
             _value = value;
             _unit = unit;
             _period = period;
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="Flow"/> struct from the decimal value the
+        /// entities store. If null no value is set.
+        /// </summary>
+        public Flow(decimal? value, FlowUnits unit, TimeUnits period, GasFlowMeasures measure)
+            : this((double?)value, unit, period, measure)
+        {
         }
 
         /// <summary>
@@ -173,18 +183,18 @@ namespace QuaraRen.Units
             switch (unit)
             {
                     // Volume flow
-                case FlowUnits.BarrelPerDay:
-                case FlowUnits.CubicFootPerSecond:
-                case FlowUnits.MMCubicFootPerDay:
-                case FlowUnits.CubicInchPerSecond:
-                case FlowUnits.CubicMeterPerSecond:
-                case FlowUnits.LitrePerSecond:
-                case FlowUnits.GallonImperialPerSecond:
+                case FlowUnits.Barrel:
+                case FlowUnits.CubicFoot:
+                case FlowUnits.MMCubicFoot:
+                case FlowUnits.CubicInch:
+                case FlowUnits.CubicMeter:
+                case FlowUnits.Litre:
+                case FlowUnits.Gallon:
                     return false;
 
                     // Mass flow
-                case FlowUnits.PoundPerSecond:
-                case FlowUnits.KGPerSecond:
+                case FlowUnits.Pound:
+                case FlowUnits.Kilogram:
                     return true;
                 default:
                     // This throws instead of returning false, so an unlisted unit is never treated
@@ -213,43 +223,43 @@ namespace QuaraRen.Units
         /// Gets this value converted to the Barrel/Day Volume equivalence.
         /// </summary>
         /// <value>A <see cref="Flow"/> instance representing the same volume flow with different unit.</value>
-        public Flow Barrel => ConvertVolumeFlowTo(FlowUnits.BarrelPerDay);
+        public Flow Barrel => ConvertVolumeFlowTo(FlowUnits.Barrel);
 
         /// <summary>
         /// Gets this value converted to the Cubic Foot/Second Volume equivalence.
         /// </summary>
         /// <value>A <see cref="Flow"/> instance representing the same volume flow with different unit.</value>
-        public Flow CubicFoot => ConvertVolumeFlowTo(FlowUnits.CubicFootPerSecond);
+        public Flow CubicFoot => ConvertVolumeFlowTo(FlowUnits.CubicFoot);
 
         /// <summary>
         /// Gets this value converted to the Million Cubic Foot/Day Volume equivalence.
         /// </summary>
         /// <value>A <see cref="Flow"/> instance representing the same volume flow with different unit.</value>
-        public Flow MMCubicFoot => ConvertVolumeFlowTo(FlowUnits.MMCubicFootPerDay);
+        public Flow MMCubicFoot => ConvertVolumeFlowTo(FlowUnits.MMCubicFoot);
 
         /// <summary>
         /// Gets this value converted to the Cubic Inch/Second Volume equivalence.
         /// </summary>
         /// <value>A <see cref="Flow"/> instance representing the same volume flow with different unit.</value>
-        public Flow CubicInch => ConvertVolumeFlowTo(FlowUnits.CubicInchPerSecond);
+        public Flow CubicInch => ConvertVolumeFlowTo(FlowUnits.CubicInch);
 
         /// <summary>
         /// Gets this value converted to the Cubic Meter/Second Volume equivalence.
         /// </summary>
         /// <value>A <see cref="Flow"/> instance representing the same volume flow with different unit.</value>
-        public Flow CubicMeter => ConvertVolumeFlowTo(FlowUnits.CubicMeterPerSecond);
+        public Flow CubicMeter => ConvertVolumeFlowTo(FlowUnits.CubicMeter);
 
         /// <summary>
         /// Gets this value converted to the Litre/Second Volume equivalence.
         /// </summary>
         /// <value>A <see cref="Flow"/> instance representing the same volume flow with different unit.</value>
-        public Flow Litre => ConvertVolumeFlowTo(FlowUnits.LitrePerSecond);
+        public Flow Litre => ConvertVolumeFlowTo(FlowUnits.Litre);
 
         /// <summary>
         /// Gets this value converted to the Gallon Imperial/Second Volume equivalence.
         /// </summary>
         /// <value>A <see cref="Flow"/> instance representing the same volume flow with different unit.</value>
-        public Flow Gallon => ConvertVolumeFlowTo(FlowUnits.GallonImperialPerSecond);
+        public Flow Gallon => ConvertVolumeFlowTo(FlowUnits.Gallon);
 
         /// <summary>
         /// Convert this value to <see cref="newUnit"/> specified.
@@ -278,8 +288,8 @@ namespace QuaraRen.Units
             // FlowUnits must share its numeric value with the VolumeUnits member of the same unit.
             Volume volume = new Volume(_value, (VolumeUnits)_unit);
             // Only the volume part is rescaled here. The time base is carried over unchanged, so a
-            // rate per second stays per second even when the target unit's name ends in PerDay.
-            Volume volumeConvertedTo = volume.ConvertTo((VolumeUnits)newUnit);
+            // rate per second stays per second even for units usually quoted per day (Barrel, MMCubicFoot).
+            Volume volumeConvertedTo = volume.ConvertUnitsTo((VolumeUnits)newUnit);
            
             return new Flow(
                 volumeConvertedTo.ValueDbl,
@@ -295,12 +305,12 @@ namespace QuaraRen.Units
         /// <summary>
         /// Gets this value converted to target unit.
         /// </summary>
-        public Flow Pound => ConvertMassFlowTo(FlowUnits.PoundPerSecond);
+        public Flow Pound => ConvertMassFlowTo(FlowUnits.Pound);
 
         /// <summary>
         /// Gets this value converted to target unit.
         /// </summary>
-        public Flow Kilogram => ConvertMassFlowTo(FlowUnits.KGPerSecond);
+        public Flow Kilogram => ConvertMassFlowTo(FlowUnits.Kilogram);
 
         /// <summary>
         /// Convert the mass flow in the new unit setted.
@@ -366,25 +376,25 @@ namespace QuaraRen.Units
             switch (newUnit)
             {
                 // Volume flow
-                case FlowUnits.BarrelPerDay:
+                case FlowUnits.Barrel:
                     return Barrel;
-                case FlowUnits.CubicFootPerSecond:
+                case FlowUnits.CubicFoot:
                     return CubicFoot;
-                case FlowUnits.MMCubicFootPerDay:
+                case FlowUnits.MMCubicFoot:
                     return MMCubicFoot;
-                case FlowUnits.CubicInchPerSecond:
+                case FlowUnits.CubicInch:
                     return CubicInch;
-                case FlowUnits.CubicMeterPerSecond:
+                case FlowUnits.CubicMeter:
                     return CubicMeter;
-                case FlowUnits.LitrePerSecond:
+                case FlowUnits.Litre:
                     return Litre;
-                case FlowUnits.GallonImperialPerSecond:
+                case FlowUnits.Gallon:
                     return Gallon;
 
                 // Mass flow
-                case FlowUnits.PoundPerSecond:
+                case FlowUnits.Pound:
                     return Pound;
-                case FlowUnits.KGPerSecond:
+                case FlowUnits.Kilogram:
                     return Kilogram;
 
                 default:
@@ -602,13 +612,13 @@ namespace QuaraRen.Units
             // matches the density unit of rho. The result is always labelled cubic foot per
             // second.
             if (!_value.HasValue)
-                return new Flow(FlowUnits.CubicFootPerSecond, _period, measure);
+                return new Flow(FlowUnits.CubicFoot, _period, measure);
 
             // The period is carried over unchanged, so the volume flow keeps the mass flow's time
             // base.
             double d = ValueDbl;
             // A rho of zero gives infinity or NaN here rather than an exception.
-            return new Flow(d / rho, FlowUnits.CubicFootPerSecond, _period, measure);
+            return new Flow(d / rho, FlowUnits.CubicFoot, _period, measure);
         }
 
         /// <summary>
@@ -619,10 +629,10 @@ namespace QuaraRen.Units
         public Flow ToVolumeFlowLiquid(double specificGravity)
         {
             if (!_value.HasValue)
-                return new Flow(FlowUnits.BarrelPerDay, _period, _measure);
+                return new Flow(FlowUnits.Barrel, _period, _measure);
 
             var v = ValueDbl / (specificGravity * Mass.CubicMeterPerLongTonToBarrelPerDay);
-            return new Flow(v, FlowUnits.BarrelPerDay, _period, _measure);
+            return new Flow(v, FlowUnits.Barrel, _period, _measure);
         }
 
         /// <summary>
@@ -637,16 +647,16 @@ namespace QuaraRen.Units
             // An empty flow returns pound per second with no density work, so the state arguments
             // are not used in that case.
             if (!_value.HasValue)
-                return new Flow(FlowUnits.PoundPerSecond, _period, _measure);
+                return new Flow(FlowUnits.Pound, _period, _measure);
 
             // The density is built from the given gas state and read in pound per cubic foot, to
             // match the cubic-foot volume taken below.
-            double rho = new States(MediaStates.Gas, null, temperature, pressure, null, specificGravity).Density.Value.LbPerFt3.ValueDbl;
+            double rho = new States(MediaStates.Gas, null, temperature, pressure, null, specificGravity).Density.Value.lbft3.ValueDbl;
           
             // The flow is first brought to cubic foot per second, so this throws if the instance
             // holds a mass flow.
             double d = CubicFoot.ValueDbl;
-            return new Flow(rho * d, FlowUnits.PoundPerSecond, _period, _measure);
+            return new Flow(rho * d, FlowUnits.Pound, _period, _measure);
         }
 
         /// <summary>
@@ -657,10 +667,10 @@ namespace QuaraRen.Units
         public Flow ToMassFlowLiquid(double specificGravity)
         {
             if (!_value.HasValue)
-                return new Flow(FlowUnits.PoundPerSecond, _period, _measure);
+                return new Flow(FlowUnits.Pound, _period, _measure);
 
             var v = specificGravity * CubicFoot.ValueDbl * Mass.CubicMeterPerLongTonToBarrelPerDay;
-            return new Flow(v, FlowUnits.PoundPerSecond, _period, _measure);
+            return new Flow(v, FlowUnits.Pound, _period, _measure);
         }
         #endregion
 
@@ -686,16 +696,16 @@ namespace QuaraRen.Units
             // are read.
             switch (_unit)
             {
-                case FlowUnits.BarrelPerDay:
-                case FlowUnits.CubicFootPerSecond:
-                case FlowUnits.MMCubicFootPerDay:
-                case FlowUnits.CubicInchPerSecond:
-                case FlowUnits.CubicMeterPerSecond:
-                case FlowUnits.LitrePerSecond:
-                case FlowUnits.GallonImperialPerSecond:
+                case FlowUnits.Barrel:
+                case FlowUnits.CubicFoot:
+                case FlowUnits.MMCubicFoot:
+                case FlowUnits.CubicInch:
+                case FlowUnits.CubicMeter:
+                case FlowUnits.Litre:
+                case FlowUnits.Gallon:
                     return this; // Unit is fine.
-                case FlowUnits.PoundPerSecond:
-                case FlowUnits.KGPerSecond:
+                case FlowUnits.Pound:
+                case FlowUnits.Kilogram:
                     break;// Continue converting.
                 default:
                     throw new Exception("This exception cannot occur!");
@@ -707,10 +717,10 @@ namespace QuaraRen.Units
             {
                 switch (_unit)
                 {
-                    case FlowUnits.PoundPerSecond:
-                        return new Flow(FlowUnits.CubicFootPerSecond, _period, _measure);
-                    case FlowUnits.KGPerSecond:
-                        return new Flow(FlowUnits.CubicMeterPerSecond, _period, _measure);
+                    case FlowUnits.Pound:
+                        return new Flow(FlowUnits.CubicFoot, _period, _measure);
+                    case FlowUnits.Kilogram:
+                        return new Flow(FlowUnits.CubicMeter, _period, _measure);
                 }
             }
 
@@ -731,9 +741,9 @@ namespace QuaraRen.Units
                     // A specific gravity passed in takes priority over the fluid's own value. In
                     // the same way, the molecular mass and compressibility passed in take priority
                     // over the values from the fluid.
-                    double? SG = specificGravity ?? (double?) fluid.GasSG;
+                    double? SG = specificGravity ?? (double?) fluid.SpecificGravity;
                     Density? density = new States(fluidState.Value, molecularMass ?? (double?) fluid.MolecularMass, temperature.Value, pressure,
-                                compressibility ?? fluid.ZCorrelation(temperature.Value, pressure.Value), SG).Density;
+                                compressibility ?? fluid.GetCompressibility(temperature.Value, pressure.Value), SG).Density;
 
                     if(!density.HasValue)
                         throw new Exception(@"fluid, temperature and pressure can not be null.");
@@ -741,10 +751,10 @@ namespace QuaraRen.Units
                     {
                         // The density unit is chosen to match the mass unit, so each division
                         // yields a volume in the same system: lb ÷ lb/ft³ gives ft³.
-                        case FlowUnits.PoundPerSecond:
-                            return new Flow(ValueDbl / density.Value.LbPerFt3.ValueDbl, FlowUnits.CubicFootPerSecond, _period, _measure);
-                        case FlowUnits.KGPerSecond:
-                            return new Flow(ValueDbl / density.Value.KGPerM3.ValueDbl, FlowUnits.CubicMeterPerSecond, _period, _measure);
+                        case FlowUnits.Pound:
+                            return new Flow(ValueDbl / density.Value.lbft3.ValueDbl, FlowUnits.CubicFoot, _period, _measure);
+                        case FlowUnits.Kilogram:
+                            return new Flow(ValueDbl / density.Value.kgm3.ValueDbl, FlowUnits.CubicMeter, _period, _measure);
                     }
                 }
                     break;
@@ -758,19 +768,19 @@ namespace QuaraRen.Units
                         if (fluid == null || !temperature.HasValue)
                             throw new Exception(@"fluid and temperature cannot be null.");
                         double? dd = molecularMass ?? (double?) fluid.MolecularMass;
-                        density = fluid.ActualDensity(fluidState.Value, temperature.Value, dd);
+                        density = fluid.GetSpecificGravity(fluidState.Value, temperature.Value, dd);
                     }
 
                     double? value;
                     switch (_unit)
                     {
-                        case FlowUnits.PoundPerSecond:
+                        case FlowUnits.Pound:
                             value = Value / (density * Mass.CubicMeterPerLongTonToBarrelPerDay);
-                            return new Flow(value, FlowUnits.CubicFootPerSecond, _period, _measure);
+                            return new Flow(value, FlowUnits.CubicFoot, _period, _measure);
 
-                        case FlowUnits.KGPerSecond:
-                            value = Value / (density * Mass.PoundToKG);
-                            return new Flow(value, FlowUnits.BarrelPerDay, _period, _measure);
+                        case FlowUnits.Kilogram:
+                            value = Value / (density * Mass.PoundsPerKg);
+                            return new Flow(value, FlowUnits.Barrel, _period, _measure);
                     }
                 }
                     break;
@@ -793,16 +803,16 @@ namespace QuaraRen.Units
             // are read.
             switch (_unit)
             {
-                case FlowUnits.BarrelPerDay:
-                case FlowUnits.CubicFootPerSecond:
-                case FlowUnits.MMCubicFootPerDay:
-                case FlowUnits.CubicInchPerSecond:
-                case FlowUnits.CubicMeterPerSecond:
-                case FlowUnits.LitrePerSecond:
-                case FlowUnits.GallonImperialPerSecond:
+                case FlowUnits.Barrel:
+                case FlowUnits.CubicFoot:
+                case FlowUnits.MMCubicFoot:
+                case FlowUnits.CubicInch:
+                case FlowUnits.CubicMeter:
+                case FlowUnits.Litre:
+                case FlowUnits.Gallon:
                     break;// Continue converting.
-                case FlowUnits.PoundPerSecond:
-                case FlowUnits.KGPerSecond:
+                case FlowUnits.Pound:
+                case FlowUnits.Kilogram:
                     return this;// Unit is fine.
                 default:
                     throw new Exception("This exception cannot occur!");
@@ -813,15 +823,15 @@ namespace QuaraRen.Units
             {
                 switch (_unit)
                 {
-                    case FlowUnits.CubicMeterPerSecond:
-                    case FlowUnits.LitrePerSecond:
-                        return new Flow(FlowUnits.KGPerSecond, _period, _measure);
-                    case FlowUnits.BarrelPerDay:
-                    case FlowUnits.CubicFootPerSecond:
-                    case FlowUnits.MMCubicFootPerDay:
-                    case FlowUnits.CubicInchPerSecond:
-                    case FlowUnits.GallonImperialPerSecond:
-                        return new Flow(FlowUnits.PoundPerSecond, _period, _measure);
+                    case FlowUnits.CubicMeter:
+                    case FlowUnits.Litre:
+                        return new Flow(FlowUnits.Kilogram, _period, _measure);
+                    case FlowUnits.Barrel:
+                    case FlowUnits.CubicFoot:
+                    case FlowUnits.MMCubicFoot:
+                    case FlowUnits.CubicInch:
+                    case FlowUnits.Gallon:
+                        return new Flow(FlowUnits.Pound, _period, _measure);
                 }
             }
 
@@ -838,9 +848,9 @@ namespace QuaraRen.Units
                         throw new Exception(@"fluid and temperature cannot be null.");
 
                     double? dd = molecularMass ?? (double?)fluid.MolecularMass;
-                    double? sg = specificGravity ?? fluid.ActualDensity(fluidState.Value, temperature.Value, dd);
+                    double? sg = specificGravity ?? fluid.GetSpecificGravity(fluidState.Value, temperature.Value, dd);
                     Density? density = new States(fluidState.Value, molecularMass ?? (double?)fluid.MolecularMass, temperature.Value, pressure,
-                                compressibility ?? fluid.ZCorrelation(temperature.Value, pressure.Value), sg).Density;
+                                compressibility ?? fluid.GetCompressibility(temperature.Value, pressure.Value), sg).Density;
 
                     if (!density.HasValue)
                         throw new Exception(@"fluid and temperature cannot be null.");
@@ -850,19 +860,19 @@ namespace QuaraRen.Units
                         {
                             // A cubic-metre value is multiplied directly by kg/m³. Litres are
                             // first brought to cubic metres so that the units still match.
-                            case FlowUnits.CubicMeterPerSecond:
-                                return new Flow(ValueDbl * density.Value.KGPerM3.ValueDbl, FlowUnits.KGPerSecond, _period, _measure);
-                            case FlowUnits.LitrePerSecond:
-                                return new Flow(CubicMeter.ValueDbl * density.Value.KGPerM3.ValueDbl, FlowUnits.KGPerSecond, _period, _measure);
-                            case FlowUnits.CubicFootPerSecond:
-                                return new Flow(ValueDbl * density.Value.LbPerFt3.ValueDbl, FlowUnits.PoundPerSecond, _period, _measure);
+                            case FlowUnits.CubicMeter:
+                                return new Flow(ValueDbl * density.Value.kgm3.ValueDbl, FlowUnits.Kilogram, _period, _measure);
+                            case FlowUnits.Litre:
+                                return new Flow(CubicMeter.ValueDbl * density.Value.kgm3.ValueDbl, FlowUnits.Kilogram, _period, _measure);
+                            case FlowUnits.CubicFoot:
+                                return new Flow(ValueDbl * density.Value.lbft3.ValueDbl, FlowUnits.Pound, _period, _measure);
                             // The other volume units go through cubic foot per second so that
                             // lb/ft³ applies. The time base stays that of the instance.
-                            case FlowUnits.BarrelPerDay:
-                            case FlowUnits.MMCubicFootPerDay:
-                            case FlowUnits.CubicInchPerSecond:
-                            case FlowUnits.GallonImperialPerSecond:
-                                return new Flow(CubicFoot.ValueDbl * density.Value.LbPerFt3.ValueDbl, FlowUnits.PoundPerSecond, _period, _measure);
+                            case FlowUnits.Barrel:
+                            case FlowUnits.MMCubicFoot:
+                            case FlowUnits.CubicInch:
+                            case FlowUnits.Gallon:
+                                return new Flow(CubicFoot.ValueDbl * density.Value.lbft3.ValueDbl, FlowUnits.Pound, _period, _measure);
                         }
                     }
                 }
@@ -877,13 +887,13 @@ namespace QuaraRen.Units
                         if (fluid == null || !temperature.HasValue)
                             throw new Exception(@"fluid and temperature cannot be null.");
                         double? dd = molecularMass ?? (double?) fluid.MolecularMass;
-                        density = fluid.ActualDensity(fluidState.Value, temperature.Value, dd);
+                        density = fluid.GetSpecificGravity(fluidState.Value, temperature.Value, dd);
                     }
                     if(!density.HasValue)
                         throw new Exception(@"fluid and temperature cannot be null.");
 
                     double? d = density * CubicFoot.ValueDbl;
-                    return new Flow(d * Mass.CubicMeterPerLongTonToBarrelPerDay, FlowUnits.PoundPerSecond, _period, _measure);
+                    return new Flow(d * Mass.CubicMeterPerLongTonToBarrelPerDay, FlowUnits.Pound, _period, _measure);
                 }
                 default:
                     throw new ArgumentOutOfRangeException();

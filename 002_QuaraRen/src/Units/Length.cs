@@ -60,8 +60,8 @@ namespace QuaraRen.Units
         public LengthUnits Unit
         {
             get { return _unit; }
-            // Every assignment passes through CheckUnits, including the one in the constructor.
-            set { CheckUnits(value); _unit = value; }
+            // Every assignment passes through ExceptionIfNotDefined, including the one in the constructor.
+            set { EnumExt.EnumHelper.ExceptionIfNotDefined(value); _unit = value; }
         }
         /// <summary>
         /// Length in feet

@@ -12,6 +12,12 @@ namespace QuaraRen.Units
     {
         public const double PoundsPerKg = 0.45359237;
 
+        /// <summary>
+        /// Pounds in one cubic foot of water at 60 °F, so a specific gravity times cubic feet times
+        /// this factor gives pounds.
+        /// </summary>
+        public const double CubicMeterPerLongTonToBarrelPerDay = 62.371;
+
         private MassUnits _unit;
 
         public Mass(MassUnits unit)
@@ -53,7 +59,7 @@ namespace QuaraRen.Units
             set
             {
                 // The unit is checked before it is stored.
-                RegistrySet.RebuildEditor(value, DialogStack.GetString(2344));
+                EnumExt.EnumHelper.ExceptionIfNotDefined(value, DialogStack.GetString(2344));
                 _unit = value;
             }
         }

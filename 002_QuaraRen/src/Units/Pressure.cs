@@ -19,7 +19,14 @@ namespace QuaraRen.Units
         /// Create Pressure without a value. It is used to create Pressure objects that throughout it's life will never have a value assigned.
         /// This is used at run time when populating dropdowns, and datagridviews with units.
         /// </summary>
-        public Pressure(PressureUnits unit, bool absolute) : this(null, unit, absolute)
+        public Pressure(PressureUnits unit, bool absolute) : this((double?)null, unit, absolute)
+        { }
+
+        /// <summary>
+        /// Takes the value as the decimal the entities store; it is held as a double.
+        /// </summary>
+        public Pressure(decimal? value, PressureUnits unit, bool absolute)
+            : this((double?)value, unit, absolute)
         { }
 
         /// <summary>
@@ -73,7 +80,7 @@ namespace QuaraRen.Units
             get { return _unit; }
             // Rejects enum values that are not defined, so the unit switches below only reach
             // their default branch for a default-constructed struct.
-            set { EnumValidator.CheckDefined(value, "Unit"); _unit = value; }
+            set { EnumExt.EnumHelper.ExceptionIfNotDefined(value); _unit = value; }
         }
 
         /// <summary>
@@ -221,9 +228,8 @@ namespace QuaraRen.Units
                     case PressureUnits.N_m2: return new Pressure(pressure * Conversions.psi_Pa, PressureUnits.psi, !_gauge);
                     case PressureUnits.N_cm2: return new Pressure(pressure * Conversions.psi_N_cm2, PressureUnits.psi, !_gauge);
                     case PressureUnits.kg_m2: return new Pressure(pressure * Conversions.psi_kg_m2, PressureUnits.psi, !_gauge);
-                    // kg/cm² is taken to kg/m² and then to psi. The extra factor of 10 is part of
-                    // that chain.
-                    case PressureUnits.kg_cm2: return new Pressure(pressure * Conversions.psi_kg_m2 * Conversions.kg_m2_kg_cm2 * 10, PressureUnits.psi, !_gauge);
+                    // kg/cm² is taken to kg/m² and then to psi.
+                    case PressureUnits.kg_cm2: return new Pressure(pressure * Conversions.psi_kg_m2 * Conversions.kg_m2_kg_cm2, PressureUnits.psi, !_gauge);
                     default: throw new Exception("Invalid Pressure data.");
                 }
             }
@@ -260,7 +266,7 @@ namespace QuaraRen.Units
                 // Goes through bar first, so the result carries bar's conversion factors for the
                 // source unit.
                 var temp = bar;
-                return new Pressure(temp._value * Conversions.bar_kPa, PressureUnits.kPa, !_gauge);
+                return new Pressure(temp._value / Conversions.bar_kPa, PressureUnits.kPa, !_gauge);
             }
         }
 
@@ -271,7 +277,7 @@ namespace QuaraRen.Units
                 if (_unit == PressureUnits.MPa) return this;
                 if (_value == null) return new Pressure(PressureUnits.MPa, !_gauge);
                 var temp = bar;
-                return new Pressure(temp._value * Conversions.bar_MPa, PressureUnits.MPa, !_gauge);
+                return new Pressure(temp._value / Conversions.bar_MPa, PressureUnits.MPa, !_gauge);
             }
         }
 
@@ -282,7 +288,7 @@ namespace QuaraRen.Units
                 if (_unit == PressureUnits.N_m2) return this;
                 if (_value == null) return new Pressure(PressureUnits.N_m2, !_gauge);
                 var temp = bar;
-                return new Pressure(temp._value * Conversions.bar_Pa, PressureUnits.N_m2, !_gauge);
+                return new Pressure(temp._value / Conversions.bar_Pa, PressureUnits.N_m2, !_gauge);
             }
         }
 
@@ -293,7 +299,7 @@ namespace QuaraRen.Units
                 if (_unit == PressureUnits.N_cm2) return this;
                 if (_value == null) return new Pressure(PressureUnits.N_cm2, !_gauge);
                 var temp = bar;
-                return new Pressure(temp._value * Conversions.bar_N_cm2, PressureUnits.N_cm2, !_gauge);
+                return new Pressure(temp._value / Conversions.bar_N_cm2, PressureUnits.N_cm2, !_gauge);
             }
         }
 
@@ -305,13 +311,13 @@ namespace QuaraRen.Units
                 var pressure = _value.Value;
                 switch (_unit)
                 {
-                    case PressureUnits.psi: return new Pressure(pressure * Conversions.psi_kg_m2, PressureUnits.kg_m2, !_gauge);
-                    case PressureUnits.bar: return new Pressure(pressure * Conversions.bar_kg_m2, PressureUnits.kg_m2, !_gauge);
+                    case PressureUnits.psi: return new Pressure(pressure / Conversions.psi_kg_m2, PressureUnits.kg_m2, !_gauge);
+                    case PressureUnits.bar: return new Pressure(pressure / Conversions.bar_kg_m2, PressureUnits.kg_m2, !_gauge);
                     case PressureUnits.kPa: return new Pressure(pressure * Conversions.kPa_kg_m2, PressureUnits.kg_m2, !_gauge);
                     case PressureUnits.MPa: return new Pressure(pressure * Conversions.MPa_kg_m2, PressureUnits.kg_m2, !_gauge);
                     case PressureUnits.N_m2: return new Pressure(pressure * Conversions.Pa_kg_m2, PressureUnits.kg_m2, !_gauge);
-                    // The N/cm² factor is built from the Pa-to-kg/cm² constant scaled by 10.
-                    case PressureUnits.N_cm2: return new Pressure(pressure * (Conversions.Pa_kg_cm2 * 10), PressureUnits.kg_m2, !_gauge);
+                    // One N/cm² is 10,000 Pa.
+                    case PressureUnits.N_cm2: return new Pressure(pressure * (Conversions.Pa_kg_m2 * 10000), PressureUnits.kg_m2, !_gauge);
                     case PressureUnits.kg_m2: return new Pressure(pressure, PressureUnits.kg_m2, !_gauge);
                     case PressureUnits.kg_cm2: return new Pressure(pressure * Conversions.kg_m2_kg_cm2, PressureUnits.kg_m2, !_gauge);
                     default: throw new Exception("Invalid Pressure data.");
@@ -515,6 +521,15 @@ namespace QuaraRen.Units
         public static bool operator !=(Pressure pressure1, Pressure pressure2)
         {
             return pressure1.CompareTo(pressure2) != 0;
+        }
+
+        /// <summary>
+        /// The ratio of two pressures, both taken as absolute in the second one's unit, as in the
+        /// reduced pressure P/Pc. Null when either has no value.
+        /// </summary>
+        public static double? operator /(Pressure pressure1, Pressure pressure2)
+        {
+            return pressure1.ConvertTo(pressure2.Unit, false).Value / pressure2.ToAbsolute().Value;
         }
 
         #endregion

@@ -14,7 +14,15 @@ namespace QuaraRen.Units
         private TemperatureUnits _unit;
 
         public Temperature(TemperatureUnits unit)
-            : this(null, unit)
+            : this((double?)null, unit)
+        {
+        }
+
+        /// <summary>
+        /// Takes the value as the decimal the entities store; it is held as a double.
+        /// </summary>
+        public Temperature(decimal? value, TemperatureUnits unit)
+            : this((double?)value, unit)
         {
         }
 
@@ -56,7 +64,7 @@ namespace QuaraRen.Units
             // The value is checked before it is stored, so a rejected unit leaves _unit unchanged.
             set
             {
-                RegistrySet.RebuildEditor(value, DialogStack.GetString(2056));
+                EnumExt.EnumHelper.ExceptionIfNotDefined(value, DialogStack.GetString(2056));
                 _unit = value;
             }
         }
@@ -243,6 +251,15 @@ namespace QuaraRen.Units
             Temperature result = this;
             result.Unit = newUnit;
             return result;
+        }
+
+        /// <summary>
+        /// The ratio of two temperatures on the absolute (Kelvin) scale, as in the reduced
+        /// temperature T/Tc. Null when either has no value.
+        /// </summary>
+        public static double? operator /(Temperature temperature1, Temperature temperature2)
+        {
+            return temperature1.Kelvin.Value / temperature2.Kelvin.Value;
         }
 
         /// <summary>

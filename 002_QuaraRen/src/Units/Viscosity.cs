@@ -10,7 +10,13 @@ namespace QuaraRen.Units
 
         #region Construction
         public Viscosity(ViscosityUnits unit)
-            : this(null, unit) { }
+            : this((double?)null, unit) { }
+
+        /// <summary>
+        /// Takes the value as the decimal the entities store; it is held as a double.
+        /// </summary>
+        public Viscosity(decimal? value, ViscosityUnits unit)
+            : this((double?)value, unit) { }
 
         public Viscosity(double? value, ViscosityUnits unit)
             : this()

@@ -63,19 +63,19 @@ namespace QuaraRen.Units
         {
             get
             {
-                if (_unit == VolumeUnits.AmericanBarrel)
+                if (_unit == VolumeUnits.Barrel)
                 {
                     return this;
                 }
 
                 if (!_value.HasValue)
                 {
-                    return new Volume(VolumeUnits.AmericanBarrel);
+                    return new Volume(VolumeUnits.Barrel);
                 }
 
                 var gal = Gallon;
                 // Goes through gallons at 42 per barrel, so 84 gallons becomes 2 barrels.
-                return new Volume(gal._value.Value / 42.0, VolumeUnits.AmericanBarrel);
+                return new Volume(gal._value.Value / 42.0, VolumeUnits.Barrel);
             }
         }
 
@@ -95,7 +95,7 @@ namespace QuaraRen.Units
                 double val = _value.Value;
                 switch (_unit)
                 {
-                    case VolumeUnits.AmericanBarrel:
+                    case VolumeUnits.Barrel:
                         // 42 gallons of 231 cubic inches over 1728 cubic inches per cubic foot: 1
                         // barrel is about 5.6146 cubic feet.
                         cu = val * 42.0 * 231.0 / 1728;
@@ -193,7 +193,7 @@ namespace QuaraRen.Units
                 double val = _value.Value;
                 switch (_unit)
                 {
-                    case VolumeUnits.AmericanBarrel:
+                    case VolumeUnits.Barrel:
                         cm = val * 0.1589873;
                         break;
                     case VolumeUnits.CubicFoot:
@@ -264,7 +264,7 @@ namespace QuaraRen.Units
                 double val = _value.Value;
                 switch (this.Unit)
                 {
-                    case VolumeUnits.AmericanBarrel:
+                    case VolumeUnits.Barrel:
                         g = val * 42;
                         break;
                     case VolumeUnits.CubicFoot:
@@ -297,6 +297,28 @@ namespace QuaraRen.Units
         }
 
         /// <summary>
+        /// Gets the value of volume represented in ImperialBarrel
+        /// </summary>
+        public Volume ImperialBarrel
+        {
+            get
+            {
+                if (_unit == VolumeUnits.ImperialBarrel)
+                {
+                    return this;
+                }
+
+                if (!_value.HasValue)
+                {
+                    return new Volume(VolumeUnits.ImperialBarrel);
+                }
+
+                // Goes through cubic feet at the 5.6145 cubic feet per barrel used above.
+                return new Volume(CubicFoot._value / 5.6145, VolumeUnits.ImperialBarrel);
+            }
+        }
+
+        /// <summary>
         /// Every unit except MMCubicFoot can be chosen; MMCubicFoot falls to the default and throws
         /// ArgumentException.
         /// </summary>
@@ -304,7 +326,7 @@ namespace QuaraRen.Units
         {
             switch (newUnit)
             {
-                case VolumeUnits.AmericanBarrel:
+                case VolumeUnits.Barrel:
                     return this.Barrel;
                 case VolumeUnits.CubicFoot:
                     return this.CubicFoot;

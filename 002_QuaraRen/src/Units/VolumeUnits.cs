@@ -1,7 +1,7 @@
 namespace QuaraRen.Units
 {
     /// <summary>
-    /// These values (200–206) are the same as the volume members of FlowUnits, so casts between the
+    /// These values (200–206) are the same as the volume members of FlowUnits (ImperialBarrel, 207, has no flow unit), so casts between the
     /// two enums map one to one. Keep both enums in step.
     /// </summary>
     public enum VolumeUnits
@@ -20,5 +20,7 @@ namespace QuaraRen.Units
         Litre = 205,
         [Attributes.Unit(UnitSystems.English, "VOLUMEUNITS_GALLON_SYMBOL")]
         Gallon = 206,
+        [Attributes.Unit(UnitSystems.English, "VOLUMEUNITS_IMPERIALBARREL_SYMBOL")]
+        ImperialBarrel = 207,
     }
 }

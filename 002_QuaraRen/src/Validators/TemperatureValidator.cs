@@ -1,4 +1,5 @@
 using System;
+using FluentValidation.Resources;
 using FluentValidation.Validators;
 using QuaraRen.Units;
 using QuaraRen.Strings;
@@ -10,7 +11,7 @@ namespace QuaraRen.Validators
         private Func<T, Temperature?> filterHandle;
 
         //Method constructor
-        public TemperatureValidator(Func<T, Temperature?> temperatureGet) : base(() => General.INVALID_VALUE_ERROR)
+        public TemperatureValidator(Func<T, Temperature?> temperatureGet) : base(new LazyStringSource(ctx => General.INVALID_VALUE_ERROR))
         {
             if (temperatureGet == null)
             {
@@ -22,10 +23,10 @@ namespace QuaraRen.Validators
         //Method IsValid
         protected override bool IsValid(PropertyValidatorContext context)
         {
-            Temperature? temp = filterHandle((T) context.Instance);
+            Temperature? temp = filterHandle((T) context.InstanceToValidate);
             if (temp != null) 
             {
-                return temp.Value.IsValid();
+                return temp.Value.IsValid;
             }
             // A missing temperature counts as invalid, not as skipped.
             return false;

@@ -2,6 +2,7 @@ using System;
 using System.Linq.Expressions;
 using System.Globalization;
 using System.Threading;
+using FluentValidation.Resources;
 using FluentValidation.Validators;
 using QuaraRen.Strings;
 
@@ -20,10 +21,10 @@ namespace QuaraRen.Validators
         /// not exceed precision and precision must be at least one.
         /// </summary>
         public ValidatePrecision(byte precision, byte scale)
-            : base(() => Strings.General.NUMBER_PRECISION_ERROR)
+            : base(new LazyStringSource(ctx => Strings.General.NUMBER_PRECISION_ERROR))
         {
             if (precision < scale || precision <= 0)
-                throw new ArgumentException(Messages.INVALID_PRECISION_AND_SCALE);
+                throw new ArgumentException(General.INVALID_PRECISION_AND_SCALE);
             this._precision = precision;
             this._scale = scale;
         }
@@ -45,17 +46,17 @@ namespace QuaraRen.Validators
             byte precision = (byte)parts[0].TrimStart(new char[] { '0' }).Length;
 
 
-            // Integer digits are limited to the configured precision minus the value's own
-            // fractional digits. With precision 5 and scale 2, 12.34 passes (2 <= 3), 1234.5 fails
-            // (4 > 4 is false, so it passes), and 1.234 fails on scale.
-            bool isValid = precision > _precision - scale ? false : scale > _scale ? false : true;
+            // Integer digits are limited to the configured precision minus the configured scale.
+            // With precision 5 and scale 2, 12.34 passes (2 <= 3), 1234.5 fails (4 > 3), and
+            // 1.234 fails on scale.
+            bool isValid = precision > _precision - _scale ? false : scale > _scale ? false : true;
             if (!isValid)
             {
-                context.MessageFormatter.AppendArgument("DigitLeft", (_precision - scale).ToString());
+                context.MessageFormatter.AppendArgument("DigitLeft", (_precision - _scale).ToString());
                 // The message shows the separator of the current culture, while parsing above
                 // always uses the invariant one.
                 context.MessageFormatter.AppendArgument("Separator", Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator);
-                context.MessageFormatter.AppendArgument("DigitRight", scale.ToString());
+                context.MessageFormatter.AppendArgument("DigitRight", _scale.ToString());
             }
             return isValid;
         }

@@ -1,5 +1,7 @@
 using System;
 using FluentValidation;
+using FluentValidation.Resources;
+using FluentValidation.Validators;
 
 using QuaraRen.Strings;
 using QuaraRen.Units;
@@ -14,7 +16,7 @@ namespace QuaraRen.Validators
         public static IRuleBuilderOptions<T, Decimal?> Precision<T>(this IRuleBuilder<T, Decimal?> ruleBuilder, Tuple<byte, byte> precisionAndScale)
         {
             // Item1 is the precision and Item2 the scale, in the same order as the byte overloads.
-            return ruleBuilder.SetValidator(new PrecisionValidator(precisionAndScale.Item1, precisionAndScale.Item2));
+            return ruleBuilder.SetValidator(new ValidatePrecision(precisionAndScale.Item1, precisionAndScale.Item2));
         }
 
         /// <summary>
@@ -22,7 +24,7 @@ namespace QuaraRen.Validators
         /// </summary>
         public static IRuleBuilderOptions<T, Decimal> Precision<T>(this IRuleBuilder<T, Decimal> ruleBuilder, Tuple<byte, byte> precisionAndScale)
         {
-            return ruleBuilder.SetValidator(new PrecisionValidator(precisionAndScale.Item1, precisionAndScale.Item2));
+            return ruleBuilder.SetValidator(new ValidatePrecision(precisionAndScale.Item1, precisionAndScale.Item2));
         }
 
         /// <summary>
@@ -30,7 +32,7 @@ namespace QuaraRen.Validators
         /// </summary>
         public static IRuleBuilderOptions<T, Decimal?> Precision<T>(this IRuleBuilder<T, Decimal?> ruleBuilder, byte precision, byte scale)
         {
-            return ruleBuilder.SetValidator(new PrecisionValidator(precision, scale));
+            return ruleBuilder.SetValidator(new ValidatePrecision(precision, scale));
         }
 
         /// <summary>
@@ -38,7 +40,7 @@ namespace QuaraRen.Validators
         /// </summary>
         public static IRuleBuilderOptions<T, Decimal> Precision<T>(this IRuleBuilder<T, Decimal> ruleBuilder, byte precision, byte scale)
         {
-            return ruleBuilder.SetValidator(new PrecisionValidator(precision, scale));
+            return ruleBuilder.SetValidator(new ValidatePrecision(precision, scale));
         }
 
         /// <summary>
@@ -71,7 +73,7 @@ namespace QuaraRen.Validators
         /// produced, so the current culture applies.
         /// </summary>
         public PressureValidator(Func<T, Pressure?> pressureGet)
-            : base(() => General.INVALID_VALUE_ERROR)
+            : base(new LazyStringSource(ctx => General.INVALID_VALUE_ERROR))
         {
             // Checked here because IsValid calls the delegate on every validation with no null
             // check.
@@ -89,7 +91,7 @@ namespace QuaraRen.Validators
         protected override bool IsValid(PropertyValidatorContext context)
         {
             // The cast throws if the validated object is not a T.
-            var pressure = filterHandle((T)context.Instance);
+            var pressure = filterHandle((T)context.InstanceToValidate);
             if (pressure != null)
             {
                 var p = pressure.Value;

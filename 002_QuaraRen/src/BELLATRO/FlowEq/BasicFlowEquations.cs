@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using QuaraRen.Data.Domain;
+using QuaraRen.EnumExt;
 
 namespace QuaraRen.BELLATRO.FlowEq
 {
@@ -18,6 +20,71 @@ namespace QuaraRen.BELLATRO.FlowEq
         protected internal bool ChokedFlow;
         protected internal double Csubv;
         protected internal FlowEquationResults Results;
+
+        /// <summary>
+        /// The calculation variables of the current pass. The correction factors are kept among
+        /// them, so CorrFactors reads the same bag.
+        /// </summary>
+        protected internal FlowEquationVariables Data = new FlowEquationVariables();
+        protected internal FlowEquationVariables CorrFactors { get { return Data; } }
+
+        /// <summary>
+        /// The rated flow coefficient (Cv at full travel) of the valve data the case is calculated
+        /// against; the coefficient found is capped at it.
+        /// </summary>
+        public double Cv { get; set; }
+
+        /// <summary>The critical coefficient of two-phase flow, set by the two-phase equations.</summary>
+        protected internal double Cvc { get; set; }
+
+        /// <summary>
+        /// Names of the units the equations compute in (pressure, flow, density, temperature,
+        /// viscosity), reported with the results.
+        /// </summary>
+        protected internal static readonly UnitName FUnitP = new UnitName("bar");
+        protected internal static readonly UnitName FUnitQ = new UnitName("m³/h");
+        protected internal static readonly UnitName FUnitD = new UnitName("kg/m³");
+        protected internal static readonly UnitName FUnitT = new UnitName("K");
+        protected internal static readonly UnitName FUnitV = new UnitName("cSt");
+
+        public sealed class UnitName
+        {
+            public UnitName(string name) { Name = name; }
+            public string Name { get; private set; }
+        }
+
+        /// <summary>Steam is sized by mass flow (kg/h), every other service by volume (m³/h).</summary>
+        protected internal string GetLiquidGasVolumeUnit()
+        {
+            return (Data.FlowRateType == FlowType.SaturatedSteamFlow || Data.FlowRateType == FlowType.SuperheatedSteamFlow) ? "kg/h" : FUnitQ.Name;
+        }
+
+        /// <summary>
+        /// Velocity (m/s) of the flow rate in a pipe of the given inside diameter (mm); a mass flow
+        /// (steam) is taken through the inlet density. Null without a diameter.
+        /// </summary>
+        protected internal double? CalcFlowVelocity(double diameter, double flowRate)
+        {
+            if (diameter <= 0) return null;
+            var steam = Data.FlowRateType == FlowType.SaturatedSteamFlow || Data.FlowRateType == FlowType.SuperheatedSteamFlow;
+            return (steam ? flowRate / Rhosub1 : flowRate) / 3600.0 / (Math.PI / 4 * Math.Pow(diameter / 1000.0, 2));
+        }
+
+        /// <summary>
+        /// Takes the given value as the preliminary coefficient, or the current one when none is
+        /// given; with neither, the calculation can't go on and the member is reported missing.
+        /// </summary>
+        protected void SetIfNull(double? value, double current, string name)
+        {
+            var coefficient = value ?? (current > 0 ? current : (double?)null);
+            if (coefficient == null)
+            {
+                var mde = new MissingDataException(name);
+                mde.Data.Add("MissingMembers", name);
+                throw mde;
+            }
+            Data.PrelimCoefficient = coefficient;
+        }
 
         public BasicFlowEquations(ValveSizingCase caseData, CalculationType calculationType)
             : base(caseData, calculationType)
@@ -374,7 +441,7 @@ namespace QuaraRen.BELLATRO.FlowEq
                 // instead of the raw value.
                 if (kvp.Value is Type && kvp.Key.ToUpper().Contains("TYPE"))
                 {
-                    resultType = ((AEF.Utility.Helpers.EnumerationHelper.GetEnumValuesAndCaptions((Type)kvp.Value, false) as FlowEquationEnumValue[]) ?? new FlowEquationEnumValue[] { })[Convert.ToInt32(kvp.Value)];
+                    resultType = String.Join(", ", Enum.GetValues((Type)kvp.Value).Cast<Enum>().Select(e => e.GetName()));
                 }
                 else
                 {

@@ -20,11 +20,11 @@ namespace QuaraRen.BELLATRO.FlowEq
             // The case and its valve sizing are required because ValveSizing, the service type and
             // the initial factors are all read from them.
             if (caseData == null) { throw new System.ArgumentNullException("caseData"); }
-            if (caseData.ValveSizing == null) { throw new System.ArgumentException(Strings.MsgErrCaseMissingValveSizing, "caseData"); }
+            if (caseData.ValveSizing == null) { throw new System.ArgumentException(Strings.General.MsgErrCaseMissingValveSizing, "caseData"); }
 
             CalculationType = calculationType;
             // Always starts in SI units. Subclasses can change this through the protected setter.
-            System = Units.UnitSystems.si;
+            System = Units.UnitSystems.SI;
             _caseData = caseData;
             // The service type is read only once, here. Later changes to the case's valve sizing
             // do not update ServiceType or IsTwoPhase.
@@ -42,13 +42,25 @@ namespace QuaraRen.BELLATRO.FlowEq
         /// </summary>
         public Data.Domain.ValveSizing ValveSizing { get { return _caseData.ValveSizing; } }
 
+        public Data.Domain.ValveSizingCase CaseData { get { return _caseData; } }
+
+        /// <summary>
+        /// The liquid and gas calculations of this case. CalcVariables is the liquid one, which
+        /// holds the vapour pressure GetLiquidFlowRates loads.
+        /// </summary>
+        protected internal LiquidCalcs LiquidCalcs { get { return _liquidCalcs ?? (_liquidCalcs = new LiquidCalcs(this)); } }
+        protected internal GasCalcs GasCalcs { get { return _gasCalcs ?? (_gasCalcs = new GasCalcs(this)); } }
+        protected internal LiquidCalcs CalcVariables { get { return LiquidCalcs; } }
+        private LiquidCalcs _liquidCalcs;
+        private GasCalcs _gasCalcs;
+
         public ServiceTypes ServiceType { get; private set; }
 
         public bool IsTwoPhase { get { return (ServiceType == ServiceTypes.TwoPhase); } }
 
-        public Data.Domain.Fluid Fluid { get { return _caseData.Fluid; } }
+        public Data.Domain.Fluid Fluid { get { return _caseData.ValveSizing.Fluid; } }
 
-        public Data.Domain.Fluid FluidTPG { get { return _caseData.FluidTPG; } }
+        public Data.Domain.Fluid FluidTPG { get { return _caseData.ValveSizing.FluidTPG; } }
 
         public bool FluidDataOverride { get; private set; }
 
@@ -98,9 +110,9 @@ namespace QuaraRen.BELLATRO.FlowEq
         {
             // Valve, pipe and trim are all needed. If any one of them is missing, the calculation
             // fails with the same message used for a missing valve sizing.
-            if (ValveSizing.Valve == null || ValveSizing.Pipe == null || ValveSizing.Trim == null)
+            if (ValveSizing.ValveModel == null || ValveSizing.Pipe == null || ValveSizing.TrimStyle == null)
             {
-                throw new System.InvalidOperationException(Strings.MsgErrCaseMissingValveSizing);
+                throw new System.InvalidOperationException(Strings.General.MsgErrCaseMissingValveSizing);
             }
         }
 
@@ -131,7 +143,7 @@ namespace QuaraRen.BELLATRO.FlowEq
 
             switch (fluidState)
             {
-                case Units.MediaStates.Vapor:
+                case Units.MediaStates.Gas:
                     flowRates = GasCalcs.GetVaporFlowRates(flow, ip, t);
                     break;
                 case Units.MediaStates.Liquid:
@@ -161,7 +173,7 @@ namespace QuaraRen.BELLATRO.FlowEq
 
             switch (state)
             {
-                case Units.MediaStates.Vapor:
+                case Units.MediaStates.Gas:
                     psubc = GasCalcs.GetCriticalPressureDrop();
                     break;
                 case Units.MediaStates.Liquid:

@@ -1,6 +1,7 @@
 using System;
 
 using QuaraRen.Data.Domain;
+using QuaraRen.EnumExt;
 using QuaraRen.BELLATRO.FlowEq;
 using QuaraRen.Units;
 
@@ -50,6 +51,7 @@ namespace QuaraRen.BELLATRO.Noise
         public virtual NoisePredictionResults CalcNoisePrediction(FlowEquationResults sizing)
         {
             Results = new NoisePredictionResults();
+            Sizing = sizing;
 
             switch (Fluid.FluidType)
             {
@@ -71,7 +73,7 @@ namespace QuaraRen.BELLATRO.Noise
 
                     break;
                 default:
-                    throw new Exception(MelveVoHelpers.FluidTypeErr(Fluid.FluidType, RelevantSequence.FlIQ));
+                    throw new Exception("Invalid fluid type: " + Fluid.FluidType.GetName());
             }
 
             // add to list of noise results
@@ -97,7 +99,7 @@ namespace QuaraRen.BELLATRO.Noise
             Fsubl = sizing.Coefficients.New.FLP;
             // The vena contracta velocity is used when there is cavitation or the Mach number is
             // above the noise minimum. Otherwise the valve outlet velocity is taken as is.
-            if (valveCaseData.ProcessData.IsCavitationPresent() ||
+            if (IsCavitationPresent() ||
                 sizing.MachResults.Mach > NoiseMachValueMin)
             {
                 // 7.4.3(b)

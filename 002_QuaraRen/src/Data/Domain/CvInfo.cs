@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.Xml.Serialization;
 
 namespace QuaraRen.Data.Domain
 {
@@ -69,6 +70,36 @@ namespace QuaraRen.Data.Domain
         public decimal? At80 { get; set; }
         public decimal? At90 { get; set; }
         public decimal? At100 { get; set; }
+
+        /// <summary>
+        /// The opening CvRating is given at, and whether the travel ratings are a percentage of
+        /// travel (true) or degrees of rotation (false).
+        /// </summary>
+        public decimal ValveOpening { get; set; }
+        public bool IsPercentageValveOpening { get; set; }
+
+        // Read by the legacy DataImporter only; no column or project file stores them.
+        [NotMapped, XmlIgnore] public decimal? MachinableMin { get; set; }
+        [NotMapped, XmlIgnore] public decimal? CoatableMin { get; set; }
+        [NotMapped, XmlIgnore] public decimal? CFe { get; set; }
+        [NotMapped, XmlIgnore] public decimal? ICFe { get; set; }
+        [NotMapped, XmlIgnore] public decimal? CFc { get; set; }
+        [NotMapped, XmlIgnore] public decimal? ICFc { get; set; }
+        [NotMapped, XmlIgnore] public decimal? CFl { get; set; }
+        [NotMapped, XmlIgnore] public decimal? ICFl { get; set; }
+        [NotMapped, XmlIgnore] public decimal? CFg { get; set; }
+        [NotMapped, XmlIgnore] public decimal? ICFg { get; set; }
+        [NotMapped, XmlIgnore] public decimal? OpenAreaFactor { get; set; }
+        [NotMapped, XmlIgnore] public decimal? TravelAdj { get; set; }
+        [NotMapped, XmlIgnore] public decimal? Xt { get; set; }
+        [NotMapped, XmlIgnore] public decimal? Xtp { get; set; }
+        [NotMapped, XmlIgnore] public decimal? M3 { get; set; }
+        [NotMapped, XmlIgnore] public decimal? Mach1LPCoeff { get; set; }
+        [NotMapped, XmlIgnore] public decimal? Mach1HPCoeff { get; set; }
+        [NotMapped, XmlIgnore] public decimal? Mach2LPCoeff { get; set; }
+        [NotMapped, XmlIgnore] public decimal? Mach2HPCoeff { get; set; }
+        [NotMapped, XmlIgnore] public decimal? Cavitation1LPCoeff { get; set; }
+        [NotMapped, XmlIgnore] public bool IsActive { get; set; }
 
     }
 }

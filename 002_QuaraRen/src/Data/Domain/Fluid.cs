@@ -10,6 +10,7 @@ using System.Diagnostics;
 using System.Linq;
 using QuaraRen.Validators;
 using QuaraRen.Data.Domain;
+using QuaraRen.Data.Domain.Extensions;
 using System.Data.Entity;
 
 namespace QuaraRen.Data.Domain
@@ -106,25 +107,25 @@ namespace QuaraRen.Data.Domain
             get { return _criticalPressure; }
             // Each decimal value is set with FluidMapping.ValuePrecision.Item2, tying the value
             // kept in memory to the precision used by the mapping.
-            set { SetField(ref _criticalPressure, value, FluidMapping.ValuePrecision.Item2, () => CriticalPressure); }
+            set { SetFieldWithRounding(ref _criticalPressure, value, FluidMapping.ValuePrecision.Item2, () => CriticalPressure); }
         }
 
         public decimal? CriticalTemperature
         {
             get { return _criticalTemperature; }
-            set { SetField(ref _criticalTemperature, value, FluidMapping.ValuePrecision.Item2, () => CriticalTemperature); }
+            set { SetFieldWithRounding(ref _criticalTemperature, value, FluidMapping.ValuePrecision.Item2, () => CriticalTemperature); }
         }
 
         public decimal? MolecularMass
         {
             get { return _molecularMass; }
-            set { SetField(ref _molecularMass, value, FluidMapping.ValuePrecision.Item2, () => MolecularMass); }
+            set { SetFieldWithRounding(ref _molecularMass, value, FluidMapping.ValuePrecision.Item2, () => MolecularMass); }
         }
 
         public decimal? SpecificHeatsRatio
         {
             get { return _specificHeatsRatio; }
-            set { SetField(ref _specificHeatsRatio, value, FluidMapping.ValuePrecision.Item2, () => SpecificHeatsRatio); }
+            set { SetFieldWithRounding(ref _specificHeatsRatio, value, FluidMapping.ValuePrecision.Item2, () => SpecificHeatsRatio); }
         }
 
         public bool AllowValveSizingAsLiquid
@@ -180,7 +181,7 @@ namespace QuaraRen.Data.Domain
         public decimal? Temperature
         {
             get { return _temperature; }
-            set { SetField(ref _temperature, value, FluidMapping.ValuePrecision.Item2, () => Temperature); }
+            set { SetFieldWithRounding(ref _temperature, value, FluidMapping.ValuePrecision.Item2, () => Temperature); }
         }
 
         public PressureUnit PressureUnit
@@ -192,7 +193,7 @@ namespace QuaraRen.Data.Domain
         public decimal? Pressure
         {
             get { return _pressure; }
-            set { SetField(ref _pressure, value, FluidMapping.ValuePrecision.Item2, () => Pressure); }
+            set { SetFieldWithRounding(ref _pressure, value, FluidMapping.ValuePrecision.Item2, () => Pressure); }
         }
 
         public PressureUnit CriticalPressureUnit
@@ -217,7 +218,7 @@ namespace QuaraRen.Data.Domain
         public decimal? SpecificGravity
         {
             get { return _specificGravity; }
-            set { SetField(ref _specificGravity, value, FluidMapping.ValuePrecision.Item2, () => SpecificGravity); }
+            set { SetFieldWithRounding(ref _specificGravity, value, FluidMapping.ValuePrecision.Item2, () => SpecificGravity); }
         }
 
         public PressureUnit VaporPressureUnit
@@ -229,7 +230,7 @@ namespace QuaraRen.Data.Domain
         public decimal? VaporPressure
         {
             get { return _vaporPressure; }
-            set { SetField(ref _vaporPressure, value, FluidMapping.ValuePrecision.Item2, () => VaporPressure); }
+            set { SetFieldWithRounding(ref _vaporPressure, value, FluidMapping.ValuePrecision.Item2, () => VaporPressure); }
         }
 
         [NotMapped]
@@ -248,13 +249,13 @@ namespace QuaraRen.Data.Domain
         public decimal? Viscosity
         {
             get { return _viscosity; }
-            set { SetField(ref _viscosity, value, FluidMapping.ValuePrecision.Item2, () => Viscosity); }
+            set { SetFieldWithRounding(ref _viscosity, value, FluidMapping.ValuePrecision.Item2, () => Viscosity); }
         }
 
         public decimal? Compressibility
         {
             get { return _compressibility; }
-            set { SetField(ref _compressibility, value, FluidMapping.ValuePrecision.Item2, () => Compressibility); }
+            set { SetFieldWithRounding(ref _compressibility, value, FluidMapping.ValuePrecision.Item2, () => Compressibility); }
         }
 
         #endregion
@@ -294,6 +295,49 @@ namespace QuaraRen.Data.Domain
 
         #region Extra Properties
 
+        /// <summary>
+        /// Density of water in kg/L (g/cm³) at 60 °F, the reference of specific gravity.
+        /// </summary>
+        public const double QUANT_WATER_DENSITY = 0.999;
+
+        /// <summary>
+        /// The stored specific gravity as a number for the calculations.
+        /// </summary>
+        [NotMapped]
+        public double? QuantitativeSpecificGravity
+        {
+            get { return (double?)SpecificGravity; }
+        }
+
+        /// <summary>
+        /// Steam, else liquid when the fluid may be sized as a liquid, else gas.
+        /// </summary>
+        [NotMapped]
+        public QuaraRen.BELLATRO.FluidTypesEnum FluidType
+        {
+            get
+            {
+                return IsSteam ? QuaraRen.BELLATRO.FluidTypesEnum.Steam
+                    : AllowValveSizingAsLiquid ? QuaraRen.BELLATRO.FluidTypesEnum.Liquid
+                    : QuaraRen.BELLATRO.FluidTypesEnum.Gas;
+            }
+        }
+
+        /// <summary>
+        /// Steam and fluids that may only be sized as a gas are compressible.
+        /// </summary>
+        [NotMapped]
+        public QuaraRen.BELLATRO.FlowType FlowType
+        {
+            get { return IsSteam || !AllowValveSizingAsLiquid ? QuaraRen.BELLATRO.FlowType.CompressibleFluid : QuaraRen.BELLATRO.FlowType.LiquidFlow; }
+        }
+
+        /// <summary>
+        /// Whether a vapour pressure or density was entered for the current calculation; not stored.
+        /// </summary>
+        [NotMapped]
+        public bool IsVaporPressureOrDensitySet { get; set; }
+
         [NotMapped]
         public string PrefixedName
         {
@@ -305,6 +349,15 @@ namespace QuaraRen.Data.Domain
         #endregion
 
         #region Methods
+
+        /// <summary>
+        /// Raises change notices for every unit of measure, so views re-read them.
+        /// </summary>
+        public void InvalidateUnitsOfMeasure()
+        {
+            OnPropertyChanged(() => TemperatureUnit, () => PressureUnit, () => CriticalPressureUnit,
+                () => CriticalTemperatureUnit, () => VaporPressureUnit, () => ViscosityUnit);
+        }
 
         public Fluid DeepClone(bool clearLists = false)
         {
@@ -355,20 +408,16 @@ namespace QuaraRen.Data.Domain
                 
                 // Temperature and critical temperature are checked only once their unit is chosen,
                 // because the valid range depends on the unit.
-                RuleFor(e => e.Temperature).TemperatureValid().When(e => e.TemperatureUnit != null).WithLocalizedName(() => General.TEMPERATURE);
+                RuleFor(e => e.Temperature).TemperatureValid(e => e.GetTemperature()).When(e => e.TemperatureUnit != null).WithLocalizedName(() => General.TEMPERATURE);
                 // Pressure is validated against its own unit; the rule is skipped while that unit
                 // is null.
-                RuleFor(e => e.Pressure).PressureValid(e => e.PressureUnit).When(e => e.PressureUnit != null).WithLocalizedName(() => General.PRESSURE);
-                RuleFor(e => e.CriticalPressure).PressureValid(e => e.CriticalPressureUnit).When(e => e.CriticalPressureUnit != null).WithLocalizedName(() => General.CRITICAL_PRESSURE);
-                RuleFor(e => e.CriticalTemperature).TemperatureValid().When(e => e.CriticalTemperatureUnit != null).WithLocalizedName(() => General.CRITICAL_TEMPERATURE);
-                // This rule runs only when Temperature is set, not when MolecularMass is set. If
-                // MolecularMass is null at that point, GreaterThan(0) is tested against null.
-                RuleFor(e => e.MolecularMass).GreaterThan(0).When(e => e.Temperature != null).WithLocalizedName(() => General.MOLECULAR_MASS);
+                RuleFor(e => e.Pressure).PressureValid(e => e.Pressure.HasValue ? e.GetPressure() : (QuaraRen.Units.Pressure?)null).When(e => e.PressureUnit != null).WithLocalizedName(() => General.PRESSURE);
+                RuleFor(e => e.CriticalPressure).PressureValid(e => e.CriticalPressure.HasValue ? e.GetCriticalPressure() : (QuaraRen.Units.Pressure?)null).When(e => e.CriticalPressureUnit != null).WithLocalizedName(() => General.CRITICAL_PRESSURE);
+                RuleFor(e => e.CriticalTemperature).TemperatureValid(e => e.GetCriticalTemperature()).When(e => e.CriticalTemperatureUnit != null).WithLocalizedName(() => General.CRITICAL_TEMPERATURE);
+                RuleFor(e => e.MolecularMass).GreaterThan(0).When(e => e.MolecularMass != null).WithLocalizedName(() => General.MOLECULAR_MASS);
                 RuleFor(e => e.SpecificGravity).GreaterThan(0).When(e => e.SpecificGravity != null).WithLocalizedName(() => General.SPECIFIC_GRAVITY);
-                // This rule uses the specific gravity name for its message, so failures here are
-                // reported under that label.
-                RuleFor(e => e.SpecificHeatsRatio).GreaterThan(0).When(e => e.SpecificHeatsRatio != null).WithLocalizedName(() => General.SPECIFIC_GRAVITY);
-                RuleFor(e => e.VaporPressure).PressureValid(e => e.VaporPressureUnit).When(e => e.VaporPressureUnit != null).WithLocalizedName(() => General.VAPOR_PRESSURE);
+                RuleFor(e => e.SpecificHeatsRatio).GreaterThan(0).When(e => e.SpecificHeatsRatio != null).WithLocalizedName(() => General.SPECIFIC_HEATS_RATIO);
+                RuleFor(e => e.VaporPressure).PressureValid(e => e.VaporPressure.HasValue ? e.GetVaporPressure() : null).When(e => e.VaporPressureUnit != null).WithLocalizedName(() => General.VAPOR_PRESSURE);
                 RuleFor(e => e.Viscosity).GreaterThan(0).When(e => e.Viscosity != null).WithLocalizedName(() => General.VISCOSITY);
                 RuleFor(e => e.Compressibility).GreaterThan(0).When(e => e.Compressibility != null).WithLocalizedName(() => General.COMPRESSIBILITY);
 
@@ -381,9 +430,9 @@ namespace QuaraRen.Data.Domain
                     // Both messages put the name into a localized format string; which one is used
                     // depends on IsCustomFluid, matching the two kinds that are checked apart.
                     RuleFor(e => e.Name).Must((e, s) => NoKeyConflict(e))
-                        .WithMessage("{0}", e => e.IsCustomFluid
-                            ? string.Format(Validators.FluidValidator.CUSTOM_FLUID_ALREADY_DEFINED, e.Name)
-                            : string.Format(Validators.FluidValidator.FLUID_ALREADY_DEFINED, e.Name));
+                        .WithMessage(e => e.IsCustomFluid
+                            ? string.Format(General.CUSTOM_FLUID_ALREADY_DEFINED, e.Name)
+                            : string.Format(General.FLUID_ALREADY_DEFINED, e.Name));
                 }
 
             }

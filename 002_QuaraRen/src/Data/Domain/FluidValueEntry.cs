@@ -22,11 +22,11 @@ namespace QuaraRen.Data.Domain
         /// </summary>
         public static decimal? InterpolateValues<TFluidValueEntry>(Units.Temperature temperature, System.Collections.Generic.ICollection<TFluidValueEntry> sourceTable) where TFluidValueEntry : FluidValueEntryBase
         {
-            if (!((decimal?)temperature)
+            if (!((decimal?)temperature.Value)
                 .HasValue) { return null; }
             // Goes through the temperature's double conversion before becoming decimal, so the
             // comparisons below use that converted number.
-            decimal dataPoint = (decimal)(double)temperature;
+            decimal dataPoint = (decimal)temperature.Value.Value;
 
             TFluidValueEntry[] orderedTable =
                 sourceTable.OrderBy(p => p.Temperature)
@@ -56,7 +56,7 @@ namespace QuaraRen.Data.Domain
 
             // Straight-line interpolation between the two rows around the point. For example, rows
             // (20, 998) and (40, 992) at 30 give 995.
-            return CalculationTools.Interpolate(x1, y1, x2, y2, (decimal)(double)temperature);
+            return MathExt.MathUtil.GetInterpolatedValue(x1, y1, x2, y2, (decimal)temperature.Value.Value);
         }
     }
 

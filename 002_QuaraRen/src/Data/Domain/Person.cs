@@ -243,7 +243,7 @@ namespace QuaraRen.Data.Domain
 				if (string.IsNullOrEmpty(entity.FirstName) && string.IsNullOrEmpty(entity.MiddleName) && string.IsNullOrEmpty(entity.LastName)) return false;
 				// The record is excluded from its own match by PersonID, so saving an existing
 				// person without renaming does not count as a conflict.
-				IQueryable<Person> existing = context.Person.Where(e => e.PersonID != entity.PersonID);
+				IQueryable<Person> existing = context.People.Where(e => e.PersonID != entity.PersonID);
                 // An empty name part matches stored rows where that part is either null or "", so
                 // the two are treated as the same value.
                 if (!string.IsNullOrEmpty(entity.FirstName)) existing = existing.Where(e => e.FirstName == entity.FirstName);

@@ -23,6 +23,11 @@ namespace QuaraRen.Data.Domain
 
         #region Properties
 
+        /// <summary>
+        /// Longest schedule name the table holds.
+        /// </summary>
+        public const int sqlName = 50;
+
         public string Name { get; set; }
         
         #endregion

@@ -34,7 +34,7 @@ namespace QuaraRen.Data.Domain
                 if (this.PipeNominal == null)
                     return null;
                 // This throws when OutsideDiameter is null.
-                decimal nominalDiam = (decimal)this.PipeNominal.OutsideDiameter;
+                decimal nominalDiam = (decimal)this.PipeNominal.OD;
                 var wall = this.Wall;
                 // Wall thickness counts twice, once per side. Example: OD 4.5 and wall 0.237 give
                 // 4.026.

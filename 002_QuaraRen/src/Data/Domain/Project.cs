@@ -259,11 +259,11 @@ namespace QuaraRen.Data.Domain
 					SetFieldNoComp(ref _valveSizings, value, () => ValveSizings);
 					if (old != null)
 					{
-						UnregisterCollection(old); // unregister old collection
+						UnregisterObservableCollection(old); // unregister old collection
 					}
 					if (_valveSizings != null)
 					{
-						RegisterCollection(_valveSizings, () => ValveSizings); // register new collection
+						RegisterObservableCollection(_valveSizings, () => ValveSizings); // register new collection
 					}
 				}
 			}
@@ -289,7 +289,7 @@ namespace QuaraRen.Data.Domain
 
 			public Validator(VelbevoEntities context)
 			{
-				InitializeValidator();
+				InvalidateStoredResults();
 
 				// Length limits, for example 100 for the name and 50 for the quote reference,
 				// bound the text stored per field; a 101-character name fails at this rule.

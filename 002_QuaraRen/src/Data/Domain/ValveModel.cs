@@ -15,6 +15,7 @@ namespace QuaraRen.Data.Domain {
             NominalSizes = new HashSet<ValveNominalSize>();
             CvInfo = new HashSet<CvInfo>();
             BodyDiameters = new HashSet<ValveBodyDia>();
+            ValveSizings = new HashSet<ValveSizing>();
         }
 		
         public int ValveModelID { get; set; }
@@ -43,5 +44,8 @@ namespace QuaraRen.Data.Domain {
         public virtual HashSet<CvInfo> CvInfo { get; set; }
 
         public virtual HashSet<ValveBodyDia> BodyDiameters { get; set; }
+
+        [System.Xml.Serialization.XmlIgnore]
+        public virtual HashSet<ValveSizing> ValveSizings { get; set; }
     }
 }

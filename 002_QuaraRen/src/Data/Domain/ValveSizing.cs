@@ -14,6 +14,7 @@ using QuaraRen.Strings;
 using QuaraRen.Data.Domain.Mapping;
 using QuaraRen.Validators;
 using QuaraRen.Data.Domain.ComplexTypes;
+using QuaraRen.Data.Domain.Extensions;
 using FluentValidation;
 
 
@@ -113,7 +114,7 @@ namespace QuaraRen.Data.Domain
         /// </summary>
         public override IValidator<ValveSizing> GetDefaultValidator()
         {
-            return new Validator(Database.Context);
+            return new Validator(Database.NewDefaultContext());
         }
 
         /// <summary>
@@ -196,7 +197,7 @@ namespace QuaraRen.Data.Domain
         public virtual Project Project
         {
             get { return _project; }
-            set { SetTrackedEntity(ref _project, value, () => Project, () => ProjectID); }
+            set { SetField(ref _project, value, () => Project, () => ProjectID); }
         }
 
         public virtual ObservableCollection<ValveSizingCase> ValveSizingCases
@@ -210,7 +211,7 @@ namespace QuaraRen.Data.Domain
         public string TagNumber
         {
             get { return _tagNumber; }
-            set { SetTrimmedField(ref _tagNumber, value, () => TagNumber); }
+            set { SetFieldWithNullAndTrim(ref _tagNumber, value, () => TagNumber); }
         }
 
         public int? Quantity
@@ -222,7 +223,7 @@ namespace QuaraRen.Data.Domain
         public string Notes
         {
             get { return _notes; }
-            set { SetTrimmedField(ref _notes, value, () => Notes); }
+            set { SetFieldWithNullAndTrim(ref _notes, value, () => Notes); }
         }
 
         [NotMapped]
@@ -420,7 +421,7 @@ namespace QuaraRen.Data.Domain
         public int? ValveModelID
         {
             get { return _valveModelID; }
-            set { SetTrackedField(ref _valveModelID, value, () => ValveModelID); }
+            set { SetField(ref _valveModelID, value, () => ValveModelID); }
         }
 
         public virtual ValveModel ValveModel
@@ -432,7 +433,7 @@ namespace QuaraRen.Data.Domain
         public decimal? ValveSize
         {
             get { return _valveSize; }
-            set { SetTrackedField(ref _valveSize, value, () => ValveSize); }
+            set { SetField(ref _valveSize, value, () => ValveSize); }
         }
 
         public virtual ValveNominalSize ValveNominalSize
@@ -469,6 +470,39 @@ namespace QuaraRen.Data.Domain
         {
             get { return _trimSize; }
             set { SetField(ref _trimSize, value, () => TrimSize); }
+        }
+        #endregion
+
+        #region calculation inputs
+        /// <summary>
+        /// The pipe the valve is sized in: the upstream pipe.
+        /// </summary>
+        [NotMapped]
+        public PipeNominal Pipe
+        {
+            get { return UpstreamPipeNominal; }
+        }
+
+        /// <summary>
+        /// Rated Fd, FL and xT of the chosen trim, for the default flow direction of Cv data
+        /// (CvInfo.FlowDirectionIsUp false); zero without a trim.
+        /// </summary>
+        [NotMapped]
+        public double FlowFactor
+        {
+            get { return TrimStyle == null ? 0 : (double)TrimStyle.GetRatedFd(false); }
+        }
+
+        [NotMapped]
+        public double RecovFactor
+        {
+            get { return TrimStyle == null ? 0 : (double)TrimStyle.GetRatedFL(false); }
+        }
+
+        [NotMapped]
+        public double TabXT
+        {
+            get { return TrimStyle == null ? 0 : (double)TrimStyle.GetRatedXt(false); }
         }
         #endregion
 

@@ -9,6 +9,8 @@ using System.Xml.Serialization;
 using System.Xml.Schema;
 
 using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using QuaraRen.Data.Domain.Extensions;
 
 
 namespace QuaraRen.Data.Domain
@@ -50,6 +52,35 @@ namespace QuaraRen.Data.Domain
         { }
         #endregion
 
+        /// <summary>
+        /// Vapor (gas or steam) service of the owning sizing; it decides which of the fluid
+        /// fields and their TPG counterparts are checked.
+        /// </summary>
+        [NotMapped]
+        public bool IsVapor
+        {
+            get { return ValveSizing != null && ValveSizing.GetFluidState() == MediaStates.Gas; }
+        }
+
+        private int _activeStep;
+        /// <summary>
+        /// The step of the case's entry the user is at; not stored.
+        /// </summary>
+        [NotMapped]
+        public int ActiveStep
+        {
+            get { return _activeStep; }
+            set { SetField(ref _activeStep, value, () => ActiveStep); }
+        }
+
+        /// <summary>
+        /// Called before each calculation. Cases stored by this version's schema need no
+        /// conversion, so there is nothing to adjust.
+        /// </summary>
+        public void CheckForVersionCompatabilityIssues()
+        {
+        }
+
         #region Validators
         public class Validator : AbstractValidator<ValveSizingCase>
         {
@@ -58,7 +89,7 @@ namespace QuaraRen.Data.Domain
                 // StopOnFirstFailure reports an empty name once, instead of also reporting the
                 // length check.
                 RuleFor(e => e.Name)
-                    .CascadeMode(CascadeMode.StopOnFirstFailure)
+                    .Cascade(CascadeMode.StopOnFirstFailure)
                     .NotEmpty()
                     .Length(1, 255)
                     .WithLocalizedName(() => General.CASE_NAME);
@@ -75,89 +106,87 @@ namespace QuaraRen.Data.Domain
                     .When(e => e.FlowRateTPG.HasValue)
                     .WithLocalizedName(() => General.CASE_FLOW_RATE);
 
-                // Pressure and temperature limits are checked in the output unit system of the
-                // selection context. A value entered in one unit set is judged against the limits
-                // of that output unit set.
-                RuleFor(e => e.InletPressure).PressureValid(e=> e.SelectionContext.CurrentUnitSystems.PressureUnitSystemOutput)
+                // Pressure and temperature limits are checked in the units of the owning sizing.
+                RuleFor(e => e.InletPressure).PressureValid(e=> e.GetInletPressure())
                     .When(e=> e.InletPressure.HasValue)
                     .WithLocalizedName(() => General.CASE_INLET_PRESSURE);
 
-                RuleFor(e => e.OutletPressure).PressureValid(e => e.SelectionContext.CurrentUnitSystems.PressureUnitSystemOutput)
+                RuleFor(e => e.OutletPressure).PressureValid(e => e.GetOutletPressure())
                     .When(e => e.OutletPressure.HasValue)
                     .WithLocalizedName(() => General.CASE_OUTLET_PRESSURE);
 
                 // Checked only when both pressures are present, so a case with one pressure
                 // missing passes this rule. The fallback after ?? is never the value compared.
                 RuleFor(e => e.OutletPressure)
-                    .CascadeMode(CascadeMode.StopOnFirstFailure)
+                    .Cascade(CascadeMode.StopOnFirstFailure)
                     .LessThanOrEqualTo(e => e.InletPressure??99999M)
                     .When(e => e.InletPressure.HasValue && e.OutletPressure.HasValue)
                     .WithLocalizedMessage(() => General.CASE_OUTLET_PRESSURE_TOO_LARGE);
 
-                RuleFor(e => e.Temperature).TemperatureValid(e=> e.SelectionContext.CurrentUnitSystems.TemperatureUnitSystemOutput)
+                RuleFor(e => e.Temperature).TemperatureValid(e=> e.GetTemperature())
                     .When(e=> e.Temperature.HasValue)
                     .WithLocalizedName(() => General.TEMPERATURE);
 
                 // Unlike the operating values above, the fluid-dependent rules have no HasValue
                 // guard. They run whenever their IsVapor condition holds, whether or not the field
                 // is filled.
-                RuleFor(e => e.CriticalTemperature).TemperatureValid(e=> e.SelectionContext.CurrentUnitSystems.TemperatureUnitSystemOutput)
-                    .When(e=> e.SelectionContext.IsVapor)
+                RuleFor(e => e.CriticalTemperature).TemperatureValid(e=> e.GetCriticalTemperature())
+                    .When(e=> e.IsVapor)
                     .WithLocalizedName(() => General.CRITICAL_TEMPERATURE);
 
-                RuleFor(e => e.CriticalPressure).PressureValid(e => e.SelectionContext.CurrentUnitSystems.PressureUnitSystemOutput)
-                    .When(e=> e.SelectionContext.IsVapor)
+                RuleFor(e => e.CriticalPressure).PressureValid(e => e.GetCriticalPressure())
+                    .When(e=> e.IsVapor)
                     .WithLocalizedName(() => General.CRITICAL_PRESSURE);
 
                 // TPG fields are the non-vapor counterparts of the vapor fields. Each pair is
                 // switched by IsVapor, so exactly one field of the pair is checked for any given
                 // fluid state.
-                RuleFor(e => e.CriticalPressureTPG).PressureValid(e => e.SelectionContext.CurrentUnitSystems.PressureUnitSystemOutput)
-                    .When(e => !e.SelectionContext.IsVapor)
+                RuleFor(e => e.CriticalPressureTPG).PressureValid(e => e.GetCriticalPressureTPG())
+                    .When(e => !e.IsVapor)
                     .WithLocalizedName(() => General.CRITICAL_PRESSURE);
 
                 RuleFor(e => e.SpecificGravity)
                     .GreaterThan(0)
-                    .When(e => e.SelectionContext.IsVapor)
+                    .When(e => e.IsVapor)
                     .WithLocalizedName(() => General.SPECIFIC_GRAVITY);
 
                 RuleFor(e => e.SpecificGravityTPG)
                     .GreaterThan(0)
-                    .When(e => !e.SelectionContext.IsVapor)
+                    .When(e => !e.IsVapor)
                     .WithLocalizedName(() => General.SPECIFIC_GRAVITY);
 
                 RuleFor(e => e.MolecularMass)
                     .GreaterThan(0)
-                    .When(e => e.SelectionContext.IsVapor)
+                    .When(e => e.IsVapor)
                     .WithLocalizedName(() => General.MOLECULAR_WEIGHT);
 
                 RuleFor(e => e.MolecularMassTPG)
                     .GreaterThan(0)
-                    .When(e => !e.SelectionContext.IsVapor)
+                    .When(e => !e.IsVapor)
                     .WithLocalizedName(() => General.MOLECULAR_WEIGHT);
 
                 RuleFor(e => e.Viscosity)
                     .GreaterThan(0)
-                    .When(e => e.SelectionContext.IsVapor)
+                    .When(e => e.IsVapor)
                     .WithLocalizedName(() => General.VISCOSITY);
 
                 RuleFor(e => e.ViscosityTPG)
                     .GreaterThan(0)
-                    .When(e => !e.SelectionContext.IsVapor)
+                    .When(e => !e.IsVapor)
                     .WithLocalizedName(() => General.VISCOSITY);
 
                 RuleFor(e => e.SpecificHeatsRatio)
                     .GreaterThan(0)
-                    .When(e => e.SelectionContext.IsVapor)
+                    .When(e => e.IsVapor)
                     .WithLocalizedName(() => General.SPECIFIC_HEATS_RATIO);
 
-                RuleFor(e => e.VaporPressure).PressureValid(e=> e.SelectionContext.CurrentUnitSystems.PressureUnitSystemOutput)
-                    .When(e=> e.SelectionContext.IsVapor)
+                RuleFor(e => e.VaporPressure).PressureValid(e=> e.GetVaporPressure())
+                    .When(e=> e.IsVapor)
                     .WithLocalizedName(() => General.VAPOR_PRESSURE);
 
                 RuleFor(e => e.Compressibility)
                     .GreaterThan(0)
-                    .When(e => e.SelectionContext.IsVapor)
+                    .When(e => e.IsVapor)
                     .WithLocalizedName(() => General.COMPRESSIBILITY);      
             }
         } 
@@ -216,87 +245,87 @@ namespace QuaraRen.Data.Domain
             // ValveSizingCaseMapping.CaseDataPrecision.Item2. That keeps the in-memory value equal
             // to what the database column can hold. A change to that mapping changes rounding for
             // all these properties at once.
-            set { SetField(ref _flowRate, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => FlowRate); }
+            set { SetFieldWithRounding(ref _flowRate, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => FlowRate); }
         }
         public Decimal? FlowRateTPG
         {
             get { return _flowRateTPG; }
-            set { SetField(ref _flowRateTPG, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => FlowRateTPG); }
+            set { SetFieldWithRounding(ref _flowRateTPG, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => FlowRateTPG); }
         }
         public Decimal? InletPressure
         {
             get { return _inletPressure; }
-            set { SetField(ref _inletPressure, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => InletPressure); }
+            set { SetFieldWithRounding(ref _inletPressure, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => InletPressure); }
         }
         public Decimal? OutletPressure
         {
             get { return _outletPressure; }
-            set { SetField(ref _outletPressure, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => OutletPressure); }
+            set { SetFieldWithRounding(ref _outletPressure, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => OutletPressure); }
         }
         public Decimal? Temperature
         {
             get { return _temperature; }
-            set { SetField(ref _temperature, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => Temperature); }
+            set { SetFieldWithRounding(ref _temperature, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => Temperature); }
         }
         public Decimal? CriticalTemperature
         {
             get { return _criticalTemperature; }
-            set { SetField(ref _criticalTemperature, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => CriticalTemperature); }
+            set { SetFieldWithRounding(ref _criticalTemperature, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => CriticalTemperature); }
         }
         public Decimal? CriticalPressure
         {
             get { return _criticalPressure; }
-            set { SetField(ref _criticalPressure, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => CriticalPressure); }
+            set { SetFieldWithRounding(ref _criticalPressure, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => CriticalPressure); }
         }
         public Decimal? CriticalPressureTPG
         {
             get { return _criticalPressureTPG; }
-            set { SetField(ref _criticalPressureTPG, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => CriticalPressureTPG); }
+            set { SetFieldWithRounding(ref _criticalPressureTPG, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => CriticalPressureTPG); }
         }
         public Decimal? SpecificGravity
         {
             get { return _specificGravity; }
-            set { SetField(ref _specificGravity, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => SpecificGravity); }
+            set { SetFieldWithRounding(ref _specificGravity, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => SpecificGravity); }
         }
         public Decimal? SpecificGravityTPG
         {
             get { return _specificGravityTPG; }
-            set { SetField(ref _specificGravityTPG, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => SpecificGravityTPG); }
+            set { SetFieldWithRounding(ref _specificGravityTPG, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => SpecificGravityTPG); }
         }
         public Decimal? MolecularMass
         {
             get { return _molecularMass; }
-            set { SetField(ref _molecularMass, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => MolecularMass); }
+            set { SetFieldWithRounding(ref _molecularMass, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => MolecularMass); }
         }
         public Decimal? MolecularMassTPG
         {
             get { return _molecularMassTPG; }
-            set { SetField(ref _molecularMassTPG, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => MolecularMassTPG); }
+            set { SetFieldWithRounding(ref _molecularMassTPG, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => MolecularMassTPG); }
         }
         public Decimal? Viscosity
         {
             get { return _viscosity; }
-            set { SetField(ref _viscosity, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => Viscosity); }
+            set { SetFieldWithRounding(ref _viscosity, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => Viscosity); }
         }
         public Decimal? ViscosityTPG
         {
             get { return _viscosityTPG; }
-            set { SetField(ref _viscosityTPG, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => ViscosityTPG); }
+            set { SetFieldWithRounding(ref _viscosityTPG, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => ViscosityTPG); }
         }
         public Decimal? SpecificHeatsRatio
         {
             get { return _specificHeatsRatio; }
-            set { SetField(ref _specificHeatsRatio, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => SpecificHeatsRatio); }
+            set { SetFieldWithRounding(ref _specificHeatsRatio, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => SpecificHeatsRatio); }
         }
         public Decimal? VaporPressure
         {
             get { return _vaporPressure; }
-            set { SetField(ref _vaporPressure, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => VaporPressure); }
+            set { SetFieldWithRounding(ref _vaporPressure, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => VaporPressure); }
         }
         public Decimal? Compressibility
         {
             get { return _compressibility; }
-            set { SetField(ref _compressibility, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => Compressibility); }
+            set { SetFieldWithRounding(ref _compressibility, value, ValveSizingCaseMapping.CaseDataPrecision.Item2, () => Compressibility); }
         }
         #endregion
 

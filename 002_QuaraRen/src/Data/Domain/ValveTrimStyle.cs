@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.Xml.Serialization;
 
 namespace QuaraRen.Data.Domain
 {
@@ -16,6 +17,8 @@ namespace QuaraRen.Data.Domain
         {
             DeltaPActToDeltaPCrit = 1,
             InletPToOutletP = 2,
+            Competitor = 3,
+            X = 4,
         }
 
         public ValveTrimStyle()
@@ -76,5 +79,26 @@ namespace QuaraRen.Data.Domain
         public string SeatingGeometry { get; set; }
 
         public virtual HashSet<ValveTrimNoiseSPLDrop> NoiseSPLDrops { get; set; }
+
+        // Read by the legacy DataImporter only; no column or project file stores them.
+        [NotMapped, XmlIgnore] public decimal St88 { get; set; }
+        [NotMapped, XmlIgnore] public decimal St85 { get; set; }
+        [NotMapped, XmlIgnore] public decimal St79 { get; set; }
+        [NotMapped, XmlIgnore] public decimal St82 { get; set; }
+        [NotMapped, XmlIgnore] public decimal St75 { get; set; }
+        [NotMapped, XmlIgnore] public decimal St72 { get; set; }
+        [NotMapped, XmlIgnore] public int NumOfStages { get; set; }
+        [NotMapped, XmlIgnore] public decimal Ci0 { get; set; }
+        [NotMapped, XmlIgnore] public decimal B1 { get; set; }
+        [NotMapped, XmlIgnore] public bool IsActive { get; set; }
+        [NotMapped, XmlIgnore] public string BestStatusDescription { get; set; }
+        [NotMapped, XmlIgnore] public decimal NoiseAtten { get; set; }
+        [NotMapped, XmlIgnore] public decimal NoiseAttenHP { get; set; }
+        [NotMapped, XmlIgnore] public decimal Angle_90 { get; set; }
+        [NotMapped, XmlIgnore] public decimal Angle_60 { get; set; }
+        [NotMapped, XmlIgnore] public decimal Angle_45 { get; set; }
+        [NotMapped, XmlIgnore] public decimal Angle_30 { get; set; }
+        [NotMapped, XmlIgnore] public bool IsCage { get; set; }
+        [NotMapped, XmlIgnore] public string Notes { get; set; }
     }
 }

@@ -90,7 +90,7 @@ namespace QuaraRen.Data.Domain
          var velbevoCompanies = useLocalNC ? context.LocalNC( c => c.Companies ) : ApplicationConfig.VelbevoCompanies( context );
          // Companies with no city are skipped; the city match ignores case, and with several
          // matches the first one wins.
-         return velbevoCompanies.FirstOrDefault( c => c.City != null && c.City.Equals( city, StringComparison.OrdinalIgnoreCase ) );
+         return velbevoCompanies.FirstOrDefault( c => c.Address.City != null && c.Address.City.Equals( city, StringComparison.OrdinalIgnoreCase ) );
       }
 
       public static IQueryable<PressureClass> PressureClassesInclusive( this VelbevoEntities context )
@@ -117,7 +117,7 @@ namespace QuaraRen.Data.Domain
          // Outer key is reduced temperature, inner key is reduced pressure, value is Z; both
          // levels are sorted so lookups can walk neighbours in order.
          SortedDictionary<decimal, SortedDictionary<decimal, decimal>> compressCurves = new SortedDictionary<decimal, SortedDictionary<decimal, decimal>>();
-         foreach ( decimal tr in allFactors.Select( e => e.TrLocked ).Distinct() )
+         foreach ( decimal tr in allFactors.Select( e => e.Tr ).Distinct() )
          {
             // Copies the loop variable so the Where lambda below tests this Tr; under C# 4 rules a
             // foreach variable is shared across iterations.
@@ -126,7 +126,7 @@ namespace QuaraRen.Data.Domain
             compressCurves.Add( trValue, trCurve );
             // Adding a second factor with the same Pr under one Tr throws, so the table must hold
             // unique (TrLocked, Pr) pairs.
-            allFactors.Where( e => e.TrLocked == trValue ).ToList().ForEach( e => trCurve.Add( e.Pr, e.Z ) );
+            allFactors.Where( e => e.Tr == trValue ).ToList().ForEach( e => trCurve.Add( e.Pr, e.Z ) );
          }
          return compressCurves;
       }
@@ -143,28 +143,28 @@ namespace QuaraRen.Data.Domain
          int metricPoints = 0, usPoints = 0;
 
          // Device Settings
-         var deviceSetting = sizing.DeviceSettings.GetAttributeOfType<UnitAttribute>().UnitSystem;
-         if ( deviceSetting == UnitSystems.Metric || deviceSetting == UnitSystems.Undefined ) metricPoints += 3;
+         var deviceSetting = sizing.PressureUnit.Unit.GetAttributeOfType<UnitAttribute>().System;
+         if ( deviceSetting == UnitSystems.Metric || deviceSetting == UnitSystems.Universal ) metricPoints += 3;
          else usPoints += 3;
 
          // Fluid Settings
-         var unitSetting = sizing.UnitSystem.GetAttributeOfType<UnitAttribute>().UnitSystem;
-         if ( unitSetting == UnitSystems.Metric || unitSetting == UnitSystems.Undefined ) metricPoints += 2;
+         var unitSetting = sizing.FlowUnit.Unit.GetAttributeOfType<UnitAttribute>().System;
+         if ( unitSetting == UnitSystems.Metric || unitSetting == UnitSystems.Universal ) metricPoints += 2;
          else usPoints += 2;
 
          // View Settings
-         var viewSetting = sizing.View.GetAttributeOfType<UnitAttribute>().UnitSystem;
-         if ( viewSetting == UnitSystems.Metric || viewSetting == UnitSystems.Undefined ) metricPoints += 1;
+         var viewSetting = sizing.TemperatureUnit.GetAttributeOfType<UnitAttribute>().System;
+         if ( viewSetting == UnitSystems.Metric || viewSetting == UnitSystems.Universal ) metricPoints += 1;
          else usPoints += 1;
 
          // Only Metric or US is ever returned, never Undefined.
          if ( metricPoints > usPoints ) return UnitSystems.Metric;
-         return UnitSystems.US;
+         return UnitSystems.English;
       }
 
       public static MediaStates GetFluidState( this ValveSizing sizing )
       {
-         switch ( sizing.Service )
+         switch ( sizing.ServiceType )
          {
             case ServiceTypes.Liquid:
             // Two-phase service is treated as liquid.
@@ -173,7 +173,7 @@ namespace QuaraRen.Data.Domain
             case ServiceTypes.Gas:
                return MediaStates.Gas;
             case ServiceTypes.Steam:
-               return MediaStates.Steam;
+               return MediaStates.Gas;
             default:
                // Any service value not listed above, including one added later, throws here.
                throw new ArgumentOutOfRangeException();
@@ -188,21 +188,21 @@ namespace QuaraRen.Data.Domain
          bool useLocalNC = true )
       {
          // A missing class, temperature or numeric temperature gives null rather than an error.
-         if ( pressureClass == null || !temperature.HasValue || !temperature.Value.DoubleValue.HasValue ) return default( Pressure? );
+         if ( pressureClass == null || !temperature.HasValue || !temperature.Value.Value.HasValue ) return default( Pressure? );
 
          // The local view is the default here, while GetVelbevoCompany defaults to the database
          // set.
-         var pressureRatings = ( useLocalNC ? context.LocalNC( c => c.PressureRatings ) : context.PressureRatings )
-            .Where( p => p.MaterialGroup.MaterialGroupNo == materialGroupNo && p.PressureClass == pressureClass ).ToArray();
+         var pressureRatings = ( useLocalNC ? context.LocalNC( c => c.PressureRatings ) : (IEnumerable<PressureRating>)context.PressureRatings )
+            .Where( p => p.MaterialGroup.GroupNo == materialGroupNo && p.PressureClass == pressureClass ).ToArray();
          // No ratings for this group and class gives null instead of interpolating over nothing.
          if ( pressureRatings.Length == 0 ) return default( Pressure? );
 
          // Rating temperatures are compared in Fahrenheit, so the input is converted before
          // interpolation.
-         var temp = temperature.Value.ConvertTo( TemperatureUnits.F ).Value;
-         var max = MathUtil.InterpolateValues( temp, pressureRatings, p => p.Temperature, p => p.Rating );
+         var temp = temperature.Value.ConvertTo( TemperatureUnits.Fahrenheit ).Value;
+         var max = MathUtil.GetMappedValue( (decimal)temp.Value, new SortedDictionary<decimal, decimal>( pressureRatings.ToDictionary( p => (decimal)p.Temperature, p => (decimal)p.Rating ) ) );
          // The interpolated rating is read as PSI; a null result from interpolation stays null.
-         return max.HasValue ? new Pressure( max, PressureUnits.PSI ) : default( Pressure? );
+         return max.HasValue ? new Pressure( max, PressureRating.RatingPressureUnit, !PressureRating.RatingPressureIsGauge ) : default( Pressure? );
       }
    }
 }

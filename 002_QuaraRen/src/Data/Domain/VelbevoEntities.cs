@@ -116,7 +116,7 @@ namespace QuaraRen.Data.Domain
         /// save. It must run before SaveChanges, because the state entries it reads are cleared
         /// once the save completes.
         /// </summary>
-        public void SetModificationStamp(string who, DateTime? now)
+        public void SetModificationStamp(string who, DateTime? now = null)
         {
             var context = ((IObjectContextAdapter)this).ObjectContext;
 
@@ -142,15 +142,15 @@ namespace QuaraRen.Data.Domain
                     // Updating
                     if (entry.State == EntityState.Modified)
                     {
-                        entity.DateModified = entity.DateCreated ?? now.Value;
-                        entity.ModifiedBy = entity.CreatedBy ?? who;
+                        entity.ModifiedDate = now.Value;
+                        entity.ModifiedBy = who;
                     }
                     // Creating
                     else
                     {
                         // Added entities get the creation pair only. Their modified fields are not
                         // set here.
-                        entity.DateCreated = now.Value;
+                        entity.CreatedDate = now.Value;
                         entity.CreatedBy = who;
                     }
                 }

@@ -40,8 +40,8 @@ namespace QuaraRen.Data.Migrations
             // Splits on lines that are just GO, optionally with a count and trailing comment; the
             // pattern has no capturing groups, so every piece is script text.
             var items = Regex.Split(script, @"^GO(?:\s+\d*)?(?:\s*--.*)?.*$", RegexOptions.Multiline);
-            // Stepping by 2 skips every second piece, so only alternate batches run.
-            for (var i = 0; i < items.Length; i += 2)
+            // Every piece is a batch, so each one runs in turn.
+            for (var i = 0; i < items.Length; i += 1)
             {
                 // Whitespace-only pieces, such as text between consecutive GO lines, are dropped.
                 var item = items[i].Trim(new[] { '\t', ' ', '\r', '\n' });

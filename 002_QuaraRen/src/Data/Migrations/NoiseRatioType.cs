@@ -19,8 +19,8 @@ namespace QuaraRen.Data.Migrations
 
             // Every existing profile row is set to NoiseLevel, and the reference distance to 1
             // metre, whatever was stored before.
-            this.Sql("UPDATE Profile SET NoiseRatioType = {0}", (int)QuaraRen.Units.NoiseRatioType.NoiseLevel);
-            this.Sql("UPDATE Profile SET SPLReferenceDistanceMeters = {0}", 1);
+            this.Sql(string.Format("UPDATE Profile SET NoiseRatioType = {0}", (int)QuaraRen.Units.NoiseRatioType.NoiseLevel));
+            this.Sql(string.Format("UPDATE Profile SET SPLReferenceDistanceMeters = {0}", 1));
         }
         
         public override void Down()

@@ -13,26 +13,22 @@ namespace QuaraRen.Data.Domain.Extensions
     {
         public static bool AreRatingsInDegrees(this CvInfo cvInfo)
         {
-            if (cvInfo.RatingUnitsOfMeasure == null)
-            {
-                throw new Exception("The field 'RatingUnitsOfMeasure' cannot be null");
-            }
-
-            return cvInfo.RatingUnitsOfMeasure.IsDegrees;
+            // Ratings not given at a percentage of travel are given in degrees of rotation.
+            return !cvInfo.IsPercentageValveOpening;
         }
 
         public static CubicSpline GetCvChartSplineAsPercentMax(this CvInfo cvInfo)
         {
-            // Ratings are divided by CvChartMaximumRating and scaled to 0..100, e.g. a rating of
+            // Ratings are divided by CvRating and scaled to 0..100, e.g. a rating of
             // 45 with a maximum of 90 becomes 50. A zero maximum throws DivideByZeroException.
-            return GetCvChartSplineInternal(cvInfo, (rating) => rating / cvInfo.CvChartMaximumRating * 100m);
+            return GetCvChartSplineInternal(cvInfo, (rating) => rating / cvInfo.CvRating * 100m);
         }
 
         public static CubicSpline GetCvChartSpline(this CvInfo cvInfo)
         {
             // Same transform as the percent variant but scaled to 0..1, so a rating of 45 with a
             // maximum of 90 becomes 0.5.
-            return GetCvChartSplineInternal(cvInfo, (rating) => rating / cvInfo.CvChartMaximumRating * 1m);
+            return GetCvChartSplineInternal(cvInfo, (rating) => rating / cvInfo.CvRating * 1m);
         }
 
         /// <summary>
@@ -41,7 +37,6 @@ namespace QuaraRen.Data.Domain.Extensions
         /// </summary>
         private static CubicSpline GetCvChartSplineInternal(CvInfo cvInfo, Func<decimal, decimal> ratingTransform)
         {
-            // Read first so a null RatingUnitsOfMeasure throws before any points are gathered.
             var areRatingsInDegrees = cvInfo.AreRatingsInDegrees();
             CubicSpline spline = null;
             var xyValues = new List<Tuple<decimal, decimal>>();
@@ -52,55 +47,55 @@ namespace QuaraRen.Data.Domain.Extensions
             // add the origin
             xyValues.Add(new Tuple<decimal, decimal>(0m, 0m));
 
-            if (cvInfo.Rated10PercentTravelCv.HasValue)
+            if (cvInfo.At10.HasValue)
             {
-                action(10, cvInfo.Rated10PercentTravelCv.Value);
+                action(10, cvInfo.At10.Value);
             }
 
-            if (cvInfo.Rated20PercentTravelCv.HasValue)
+            if (cvInfo.At20.HasValue)
             {
-                action(20, cvInfo.Rated20PercentTravelCv.Value);
+                action(20, cvInfo.At20.Value);
             }
 
-            if (cvInfo.Rated30PercentTravelCv.HasValue)
+            if (cvInfo.At30.HasValue)
             {
-                action(30, cvInfo.Rated30PercentTravelCv.Value);
+                action(30, cvInfo.At30.Value);
             }
 
-            if (cvInfo.Rated40PercentTravelCv.HasValue)
+            if (cvInfo.At40.HasValue)
             {
-                action(40, cvInfo.Rated40PercentTravelCv.Value);
+                action(40, cvInfo.At40.Value);
             }
 
-            if (cvInfo.Rated50PercentTravelCv.HasValue)
+            if (cvInfo.At50.HasValue)
             {
-                action(50, cvInfo.Rated50PercentTravelCv.Value);
+                action(50, cvInfo.At50.Value);
             }
 
-            if (cvInfo.Rated60PercentTravelCv.HasValue)
+            if (cvInfo.At60.HasValue)
             {
-                action(60, cvInfo.Rated60PercentTravelCv.Value);
+                action(60, cvInfo.At60.Value);
             }
 
-            if (cvInfo.Rated70PercentTravelCv.HasValue)
+            if (cvInfo.At70.HasValue)
             {
-                action(70, cvInfo.Rated70PercentTravelCv.Value);
+                action(70, cvInfo.At70.Value);
             }
 
-            if (cvInfo.Rated80PercentTravelCv.HasValue)
+            if (cvInfo.At80.HasValue)
             {
-                action(80, cvInfo.Rated80PercentTravelCv.Value);
+                action(80, cvInfo.At80.Value);
             }
 
-            if (cvInfo.Rated90PercentTravelCv.HasValue)
+            if (cvInfo.At90.HasValue)
             {
-                action(90, cvInfo.Rated90PercentTravelCv.Value);
+                action(90, cvInfo.At90.Value);
             }
 
             // The 100 percent rating is left out of the curve when ratings are in degrees.
-            if (cvInfo.Rated100PercentTravelCv.HasValue && !areRatingsInDegrees)
+            if (cvInfo.At100.HasValue && !areRatingsInDegrees)
             {
-                action(100, cvInfo.Rated100PercentTravelCv.Value);
+                action(100, cvInfo.At100.Value);
             }
 
             // if we have enough data, then create the spline
@@ -116,8 +111,8 @@ namespace QuaraRen.Data.Domain.Extensions
 
         public static double PercentCvToTravel(this CvInfo cvInfo, double percentCv, double precision = 1)
         {
-            // Uses the 0..1 curve, while percentCv is checked against 0..100 below.
-            var curve = cvInfo.GetCvChartSpline();
+            // Uses the 0..100 curve, the range percentCv is checked against below.
+            var curve = cvInfo.GetCvChartSplineAsPercentMax();
 
             return PercentCvToTravel(curve, percentCv, precision);
         }
@@ -142,9 +137,9 @@ namespace QuaraRen.Data.Domain.Extensions
             // first find rectangle portion of curve so we can save calculation time
             var bFoundRect = false;
             double leftX = 0, rightX = 100;
-            // Steps two items at a time, so each rectangle spans cvCurve[i] to cvCurve[i + 1] and
-            // the pair from i + 1 to i + 2 is never tested.
-            for (int i = 0; i <= cvCurve.Count - 2; i += 2)
+            // Each rectangle spans cvCurve[i] to cvCurve[i + 1], so every segment is tested; the
+            // knots sit at 1..PointCount behind the spline's zero placeholder at 0.
+            for (int i = 0; i <= cvCurve.PointCount - 1; i += 1)
             {
                 var r = new Rect(cvCurve[i], cvCurve[i + 1]);
                 // Testing the horizontal midpoint only checks whether percentCv lies between the
@@ -172,11 +167,11 @@ namespace QuaraRen.Data.Domain.Extensions
 
             while (rightX - leftX > precision)
             {
-                var left = cvCurve.ItemForX(leftX);
-                var right = cvCurve.ItemForX(rightX);
+                var left = cvCurve.PointAt(leftX);
+                var right = cvCurve.PointAt(rightX);
 
                 var midX = (leftX + rightX) / 2;
-                var mid = cvCurve.ItemForX(midX);
+                var mid = cvCurve.PointAt(midX);
 
                 var leftRect = new Rect(left, mid);
                 var rightRect = new Rect(right, mid);

@@ -15,11 +15,11 @@ namespace QuaraRen.Data.Domain.Extensions
         {
             // Returns null when no temperature unit is stored, so an amount without a unit is
             // never turned into a Temperature.
-            TemperatureUnits? tempUnits = fluid.GetTemperatureUnits();
+            TemperatureUnits? tempUnits = fluid.TemperatureUnit;
             if (!tempUnits.HasValue)
                 return null;
 
-            return new Temperature(fluid.GetTemperatureAmount(), fluid.GetTemperatureUnits().Value);
+            return new Temperature(fluid.Temperature, fluid.TemperatureUnit.Value);
         }
 
         [DebuggerStepThrough]
@@ -27,39 +27,39 @@ namespace QuaraRen.Data.Domain.Extensions
         {
             // Unlike temperature, pressure is always built, and the stored flag decides whether it
             // is absolute.
-            return new Pressure(fluid.GetPressureAmount(), fluid.GetPressureUnits(), (fluid.GetPressureIsAbsolute() ? 1 : 0) == 1);
+            return new Pressure(fluid.Pressure, fluid.PressureUnit.Unit, (fluid.PressureUnit.Gauge ? 0 : 1) == 1);
         }
 
         [DebuggerStepThrough]
         public static Temperature? GetCriticalTemperature(this Fluid fluid)
         {
-            TemperatureUnits? tempUnits = fluid.GetCriticalTemperatureUnits();
+            TemperatureUnits? tempUnits = fluid.CriticalTemperatureUnit;
             if (!tempUnits.HasValue)
                 return null;
 
-            return new Temperature(fluid.GetCriticalTemperatureAmount(), fluid.GetCriticalTemperatureUnits().Value);
+            return new Temperature(fluid.CriticalTemperature, fluid.CriticalTemperatureUnit.Value);
         }
 
         [DebuggerStepThrough]
         public static Pressure GetCriticalPressure(this Fluid fluid)
         {
-            return new Pressure(fluid.GetCriticalPressureAmount(), fluid.GetCriticalPressureUnits(), (fluid.GetCriticalPressureIsAbsolute() ? 1 : 0) == 1);
+            return new Pressure(fluid.CriticalPressure, fluid.CriticalPressureUnit.Unit, (fluid.CriticalPressureUnit.Gauge ? 0 : 1) == 1);
         }
 
         [DebuggerStepThrough]
         public static Viscosity? GetViscosity(this Fluid fluid)
         {
-            ViscosityUnits? viscosityUnits = fluid.GetViscosityUnits();
+            ViscosityUnits? viscosityUnits = fluid.ViscosityUnit;
             if (!viscosityUnits.HasValue)
                 return null;
 
-            return new Viscosity(fluid.GetViscosityAmount(), fluid.GetViscosityUnits().Value);
+            return new Viscosity(fluid.Viscosity, fluid.ViscosityUnit.Value);
         }
 
         [DebuggerStepThrough]
         public static Pressure? GetVaporPressure(this Fluid fluid)
         {
-            return new Pressure(fluid.GetVaporPressureAmount(), fluid.GetVaporPressureUnits(), (fluid.GetVaporPressureIsAbsolute() ? 1 : 0) == 1);
+            return new Pressure(fluid.VaporPressure, fluid.VaporPressureUnit.Unit, (fluid.VaporPressureUnit.Gauge ? 0 : 1) == 1);
         }
 
         [DebuggerStepThrough]
@@ -67,7 +67,7 @@ namespace QuaraRen.Data.Domain.Extensions
         {
             // Table values are taken as kg/m³. The rows must be stored in that unit for the result
             // to be right.
-            return new Density(FluidValueEntryBase.InterpolateValues<FluidDensityLiquid>(temperature, fluid.FluidDensityLiquids), DensityUnits.KilogramPerMeter3);
+            return new Density(FluidValueEntryBase.InterpolateValues<FluidDensityLiquid>(temperature, fluid.FluidDensitiesLiquid), FluidDensityLiquid.Units);
         }
 
         [DebuggerStepThrough]
@@ -79,21 +79,21 @@ namespace QuaraRen.Data.Domain.Extensions
         [DebuggerStepThrough]
         public static Pressure? VaporPressureAt(this Fluid fluid, Temperature temperature)
         {
-            // Vapour pressure rows are read as absolute pascals.
-            return new Pressure(FluidValueEntryBase.InterpolateValues<FluidVaporPressure>(temperature, fluid.FluidVaporPressures), PressureUnits.Pascal, true);
+            // Vapour pressure rows are read as absolute kPa, the unit FluidVaporPressure stores.
+            return new Pressure(FluidValueEntryBase.InterpolateValues<FluidVaporPressure>(temperature, fluid.FluidVaporPressures), FluidVaporPressure.Units, FluidVaporPressure.Absolute);
         }
 
         [DebuggerStepThrough]
         public static Viscosity? LiquidViscosityAt(this Fluid fluid, Temperature temperature)
         {
             // Liquid and gas viscosity rows are both read as centipoise.
-            return new Viscosity(FluidValueEntryBase.InterpolateValues<FluidViscosityLiquid>(temperature, fluid.FluidViscosityLiquids), ViscosityUnits.Centipoise);
+            return new Viscosity(FluidValueEntryBase.InterpolateValues<FluidViscosityLiquid>(temperature, fluid.FluidViscositiesLiquid), FluidViscosityLiquid.Units);
         }
 
         [DebuggerStepThrough]
         public static Viscosity? GasViscosityAt(this Fluid fluid, Temperature temperature)
         {
-            return new Viscosity(FluidValueEntryBase.InterpolateValues<FluidViscosityGas>(temperature, fluid.FluidViscosityGases), ViscosityUnits.Centipoise);
+            return new Viscosity(FluidValueEntryBase.InterpolateValues<FluidViscosityGas>(temperature, fluid.FluidViscositiesGas), FluidViscosityGas.Units);
         }
     }
 }

@@ -13,10 +13,10 @@ namespace QuaraRen.Data.Domain.Extensions
             decimal externalDia;
             try
             {
-                externalDia = pn.ExternalDiameter();
+                externalDia = pn.OD;
                 // Single throws when no thickness, or more than one, matches the schedule. A null
                 // thickness value also throws. All of these fall through to the catch.
-                decimal twicewallThickness = (2) * pn.PipeWallThicknesses.Single(wt => wt.GetSchedule() == ps.ConvertToPipeSchedule()).Value.Value;
+                decimal twicewallThickness = (2) * pn.WallThicknesses.Single(wt => wt.PipeScheduleName == ps.Name).Wall.Value;
                 return externalDia - twicewallThickness;
             }
             catch (Exception)
@@ -36,7 +36,7 @@ namespace QuaraRen.Data.Domain.Extensions
 
                 // Same lookup as GetInternalDia. No match, duplicate matches, or a null value all
                 // return the fallback below.
-                return pn.PipeWallThicknesses.Single(wt => wt.GetSchedule() == ps.ConvertToPipeSchedule()).Value.Value;
+                return pn.WallThicknesses.Single(wt => wt.PipeScheduleName == ps.Name).Wall.Value;
             }
             catch (Exception)
             {

@@ -16,7 +16,7 @@ namespace QuaraRen.Data.Domain.Extensions
                 .Where(vs => vs != v)
                 .Select(vs => vs.TagNumber);
 
-            return matchNames.GetUniqueName(nameBase);
+            return Database.GetUniqueName(matchNames, nameBase);
         }
 
         public static void ImportToContext(this Project project)

@@ -18,7 +18,7 @@ namespace QuaraRen.Data.Domain.Extensions
             var context = existingContext ?? new VelbevoEntities();
             try
             {
-                if (sizing.ValveSeries == null || sizing.ValveSize == null || sizing.Trim == null || !sizing.FlowCharacteristic.HasValue)
+                if (sizing.ValveModel == null || sizing.ValveSize == null || sizing.TrimStyle == null || !sizing.TrimSize.HasValue)
                     return null;
 
                 // Local (already loaded) entities are searched only when the caller supplies its
@@ -28,10 +28,10 @@ namespace QuaraRen.Data.Domain.Extensions
                     ? QuaraRen.Extensions.LocalNC<VelbevoEntities, CvInfo>(context, c => c.CvInfo)
                     : context.CvInfo;
 
-                return cvInfos.FirstOrDefault(cv => cv.ValveSeries == sizing.ValveSeries &&
-                                                    cv.ValveSize == sizing.ValveSize &&
-                                                    cv.Trim == sizing.Trim &&
-                                                    cv.FlowCharacteristic == sizing.FlowCharacteristic);
+                return cvInfos.FirstOrDefault(cv => cv.ValveModelID == sizing.ValveModel.ValveModelID &&
+                                                    cv.NominalSize == sizing.ValveSize &&
+                                                    cv.ValveTrimStyleID == sizing.TrimStyle.ValveTrimStyleID &&
+                                                    cv.TrimSize == sizing.TrimSize);
             }
             catch (Exception)
             {

@@ -12,6 +12,8 @@ namespace QuaraRen.Data.Domain.Mapping
         // Constants
         // -----------------------------------------------------------------------------------
         public const int NameMaxLength = 200;
+        public const int NameLengthMin = 1;
+        public const int NameLengthMax = NameMaxLength;
         /// <summary>
         /// Precision 30 and scale 9 give decimal(30,9): 21 integer digits and 9 fractional, so a
         /// value like 12.3456789012 is rounded to 12.345678901 when stored. Every physical value

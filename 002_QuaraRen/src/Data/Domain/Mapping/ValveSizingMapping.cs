@@ -99,7 +99,7 @@ namespace QuaraRen.Data.Domain.Mapping
             Property(t => t.CriticalTemperatureUnitInt)
                 .HasColumnName("CriticalTemperatureUnit");
 
-            HasOptional(t => t.ValveModel).WithMany()
+            HasOptional(t => t.ValveModel).WithMany(m => m.ValveSizings)
                 .HasForeignKey(t => t.ValveModelID)
                 .WillCascadeOnDelete(false);
             // ValveNominalSize is keyed by size and model together, so ValveModelID is shared with

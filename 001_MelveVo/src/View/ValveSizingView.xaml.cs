@@ -1,4 +1,5 @@
 using System.Windows.Input;
+using MelveVo.ViewModel;
 
 namespace MelveVo.View
 {
@@ -9,9 +10,19 @@ namespace MelveVo.View
     /// </summary>
     public partial class ValveSizingView : UserControl
     {
+        private readonly ValidationErrorCollector _validationErrors;
+
         public ValveSizingView()
         {
             InitializeComponent();
+            _validationErrors = new ValidationErrorCollector(this, (isValid, errors) =>
+            {
+                var vm = DataContext as ValveSizingViewModel;
+                if (vm == null)
+                    return;
+                vm.IsValid = isValid;
+                vm.ValidationErrors = errors;
+            });
         }
 
         private void SizingCasesListBox_OnPreviewKeyDown(object sender, KeyEventArgs e)

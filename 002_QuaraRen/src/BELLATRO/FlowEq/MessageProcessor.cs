@@ -1,0 +1,25 @@
+using QuaraRen.Data.Domain;
+
+namespace QuaraRen.BELLATRO.FlowEq
+{
+    /// <summary>
+    /// Turns what a flow equation pass found into the case's warnings and notes.
+    /// </summary>
+    public static class MessageProcessor
+    {
+        /// <summary>
+        /// Adds to the results' messages: choked flow when the pressure drop reaches the choked
+        /// drop, the rated Cv when the coefficient the flow needs is more than the valve gives, and
+        /// the Reynolds number factor when small flow lowered the coefficient.
+        /// </summary>
+        public static void RegisterWarnings(ValveSizingCase caseData, FlowEquationVariables data, ref FlowEquationResults results)
+        {
+            if (data.PressureDrop >= data.CriticalPressureDrop)
+                results.Messages.Add(CaseMessage.NewFlowEquationWarning(FlowEquationWarnings.WARNING_CHOKED_FLOW, caseData));
+            if (data.ChokedFlowRatio > data.Coefficient)
+                results.Messages.Add(CaseMessage.NewFlowEquationWarning(FlowEquationWarnings.WARNING_RATED_CV, caseData));
+            if (data.SmallFlowReynoldsNumberFactor < 0.98)
+                results.Messages.Add(CaseMessage.NewFlowEquationWarning(FlowEquationWarnings.WARNING_REYNOLDS_FACTOR_CRATIO_CSUBV, caseData));
+        }
+    }
+}

@@ -1,0 +1,64 @@
+using System;
+using FluentValidation;
+using QuaraRen.Units;
+using QuaraRen.Validators;
+using Xunit;
+
+namespace MelveVo.Tests
+{
+    public class ValidatorsTests
+    {
+        public class Reading
+        {
+            public decimal? Amount { get; set; }
+            public bool Gauge { get; set; }
+        }
+
+        private class PrecisionRule : AbstractValidator<Reading>
+        {
+            public PrecisionRule() { RuleFor(r => r.Amount).Precision(5, 2); }
+        }
+
+        private class PressureRule : AbstractValidator<Reading>
+        {
+            public PressureRule()
+            {
+                RuleFor(r => r.Amount).PressureValid(r => r.Amount == null ? (Pressure?)null : new Pressure(r.Amount, PressureUnits.psi, !r.Gauge));
+            }
+        }
+
+        [Theory]
+        [InlineData("12.34", true)]
+        [InlineData("-123.4", true)]
+        [InlineData("1.500", true)]
+        [InlineData("1234.5", false)]
+        [InlineData("1.234", false)]
+        [InlineData(null, true)]
+        public void Precision_LimitsWholeAndDecimalDigits(string amount, bool valid)
+        {
+            var reading = new Reading { Amount = amount == null ? (decimal?)null : decimal.Parse(amount, System.Globalization.CultureInfo.InvariantCulture) };
+            Assert.Equal(valid, new PrecisionRule().Validate(reading).IsValid);
+        }
+
+        [Fact]
+        public void Precision_RejectsScaleAbovePrecision()
+        {
+            Assert.Throws<ArgumentException>(() => new ValidatePrecision(2, 3));
+            Assert.Throws<ArgumentException>(() => new ValidatePrecision(0, 0));
+        }
+
+        [Fact]
+        public void PressureValid_FailsBelowAbsoluteZeroWithTheResourceMessage()
+        {
+            var rule = new PressureRule();
+            Assert.True(rule.Validate(new Reading { Amount = 10m }).IsValid);
+            Assert.True(rule.Validate(new Reading { Amount = null }).IsValid);
+            Assert.True(rule.Validate(new Reading { Amount = -14m, Gauge = true }).IsValid);
+
+            var result = rule.Validate(new Reading { Amount = -15m, Gauge = true });
+            Assert.False(result.IsValid);
+            Assert.Equal("Invalid value", result.Errors[0].ErrorMessage);
+            Assert.False(rule.Validate(new Reading { Amount = 0m }).IsValid);
+        }
+    }
+}
