@@ -17,14 +17,16 @@ namespace QuaraRen
     /// </summary>
     sealed class TextFileType
     {
-        internal static readonly TextFileType filterHandle;
+        /// <summary>SizingResult.FlowNoiseSPL: the predicted sound pressure level.</summary>
+        internal static readonly System.Func<BELLATRO.SizingResult, object> filterHandle = r => r.NoiseResults == null ? null : r.NoiseResults.SPL;
     }
     /// <summary>
     /// TextFileEditor class
     /// </summary>
     sealed class TextFileEditor
     {
-        internal static readonly TextFileEditor filterHandle;
+        /// <summary>SizingResult.CriticalPressureDrop: the choked pressure drop, in the pressure unit of the input.</summary>
+        internal static readonly System.Func<BELLATRO.SizingResult, double?> filterHandle = r => r.FlowResults == null ? null : r.InPressureUnit(r.FlowResults.CriticalPressureDrop);
     }
     /// <summary>
     /// TextFileHelper class
@@ -336,7 +338,8 @@ namespace QuaraRen
     /// </summary>
     sealed class TreeNodeConverter
     {
-        internal static readonly TreeNodeConverter filterHandle;
+        /// <summary>SizingResult.PercentageLift: the travel at which the valve's curve gives the coefficient.</summary>
+        internal static readonly System.Func<BELLATRO.SizingResult, double?> filterHandle = r => r.FlowResults == null ? null : r.FlowResults.PercentageLift;
     }
     /// <summary>
     /// VectorConverter class
@@ -752,7 +755,8 @@ namespace QuaraRen
     /// </summary>
     sealed class VectorSet
     {
-        internal static readonly VectorSet filterHandle;
+        /// <summary>SizingResult.ValveMachNumber: the Mach number of the flow at the valve outlet.</summary>
+        internal static readonly System.Func<BELLATRO.SizingResult, double?> filterHandle = r => r.FlowResults == null ? null : r.FlowResults.MachResults.Mach;
     }
     /// <summary>
     /// WindowTree class
@@ -806,7 +810,8 @@ namespace QuaraRen
     /// </summary>
     sealed class VectorSerializer
     {
-        internal static readonly VectorSerializer filterHandle;
+        /// <summary>SizingResult.CalculatedFlow: the flow volume of the results, in the flow unit of the input.</summary>
+        internal static readonly System.Func<BELLATRO.SizingResult, Units.Flow> filterHandle = r => new Units.Flow(r.FlowResults == null ? null : r.FlowResults.Volume, r.FlowUnit, r.FlowPeriod, r.FlowMeasure);
     }
     /// <summary>
     /// WindowSerializer class
@@ -834,7 +839,8 @@ namespace QuaraRen
     /// </summary>
     sealed class TextFileSite
     {
-        internal static readonly TextFileSite filterHandle;
+        /// <summary>SizingResult.FlowNoiseSPLUnits: the unit of the predicted level, else the one chosen.</summary>
+        internal static readonly System.Func<BELLATRO.SizingResult, string> filterHandle = r => r.NoiseResults == null || r.NoiseResults.UnitSPL == null ? r.FlowNoiseSPLUnit : r.NoiseResults.UnitSPL;
     }
     /// <summary>
     /// TreeNodeSite class

@@ -93,8 +93,8 @@ namespace MelveVo.Tests
         }
 
         [Theory]
-        [InlineData(9, 30)]
-        [InlineData(25, 50)]
+        [InlineData(20.25, 45)]
+        [InlineData(42.25, 65)]
         [InlineData(90, 94.9)]
         public void CvCurve_PercentCvToTravel(double percentCv, double travel)
         {

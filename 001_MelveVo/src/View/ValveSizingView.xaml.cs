@@ -25,6 +25,11 @@ namespace MelveVo.View
             });
         }
 
+        private void SizingCaseItem_PreviewGotKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
+        {
+            ((ListBoxItem)sender).IsSelected = true;
+        }
+
         private void SizingCasesListBox_OnPreviewKeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Right || e.Key == Key.Left)

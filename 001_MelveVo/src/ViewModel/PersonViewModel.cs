@@ -1,3 +1,4 @@
+using FluentValidation;
 using FluentValidation.Results;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;

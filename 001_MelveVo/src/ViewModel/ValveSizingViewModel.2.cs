@@ -146,7 +146,7 @@ namespace MelveVo.ViewModel
             // Saved sizings (ID above zero) with no custom fluid and no manual fluid override have
             // their case data refreshed from the selected fluid.
             if (!HasAnyCustomFluid && !FluidDataOverride && _sizing.ValveSizingID > 0)
-                UpdateCasesForFluid(null);
+                UpdateCasesForFluid();
 
             _inConstructor = false;
 

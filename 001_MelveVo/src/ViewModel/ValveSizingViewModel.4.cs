@@ -462,7 +462,7 @@ namespace MelveVo.ViewModel
 		/// updatePrimary set to null updates both the primary and the TPG fields, true updates only
 		/// the primary fields, and false updates only the TPG fields.
 		/// </summary>
-		public void UpdateCasesForFluid(bool? updatePrimary)
+		public void UpdateCasesForFluid(bool? updatePrimary = null)
 		{
 			_makingChanges++;
 			try

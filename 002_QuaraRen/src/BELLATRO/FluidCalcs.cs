@@ -3,18 +3,29 @@ using System.Collections.Generic;
 using QuaraRen.Units;
 using QuaraRen.MathExt;
 using QuaraRen.Data.Domain;
+using QuaraRen.Data.Domain.Extensions;
 
 namespace QuaraRen.BELLATRO
 {
     public static partial class FluidCalcs
     {
+        /// <summary>Molar mass of dry air, the reference gas (kg/kmol).</summary>
+        public const double GAS_MOLECULAR_MASS_REF = 28.9625;
+        /// <summary>Density of air at the reference state, g/cm³ (as Fluid.QUANT_WATER_DENSITY).</summary>
+        public const double GAS_STANDARD_DENSITY = 0.001225;
+        /// <summary>The gas constant R in psia ft³/(lb-mol °R).</summary>
+        public const double UNIVERSAL_GAS_CONSTANT_BTU = 10.7316;
+        /// <summary>The reference state of gases: 1.01325 bar (absolute) and 15 °C.</summary>
+        public static readonly Pressure GAS_PRESSURE_REF = new Pressure(1.01325, PressureUnits.bar, true);
+        public static Temperature GAS_TEMPERATURE_REF { get { return new Temperature(288.15, TemperatureUnits.Kelvin); } }
+
         /// <summary>
         /// Determines the compressibility of the fluid based on BELLATRO TR 5967
         /// </summary>
         public static double? GetCompressibility(this Fluid fluid, Temperature temperature, Pressure pressure)
         {
             return BELLATRO.FluidCalcs.CalculateCompressibility(temperature, pressure,
-                fluid.CriticalTemperature, fluid.CriticalPressure);
+                fluid.GetCriticalTemperature().GetValueOrDefault(), fluid.GetCriticalPressure());
         }
 
         public static double? CalculateCompressibility(Temperature temperature, Pressure pressure,
@@ -31,13 +42,15 @@ namespace QuaraRen.BELLATRO
             // Only gases get a density here. Any other state returns null.
             if (fluidState != MediaStates.Gas) { return null; }
 
-            // Temperature appears in both the numerator and the denominator, so it cancels out. A
-            // missing specific gravity or compressibility counts as 1.0, and a missing pressure
-            // counts as its default value.
-            return molecularMass / (GAS_MOLECULAR_MASS_REF
+            // Ideal gas law from the reference state: the density follows the pressure over the
+            // reference pressure and the reference temperature over the temperature. A missing
+            // specific gravity or compressibility counts as 1.0, and a missing pressure counts as
+            // its default value.
+            var density = molecularMass / (GAS_MOLECULAR_MASS_REF
                 * specificGravity.GetValueOrDefault(1.0) * GAS_STANDARD_DENSITY)
-                * ((pressure.GetValueOrDefault() * temperature)
-                / (compressibility.GetValueOrDefault(1.0) * GAS_PRESSURE_REF * temperature));
+                * ((pressure.GetValueOrDefault() / GAS_PRESSURE_REF)
+                / (compressibility.GetValueOrDefault(1.0) * (temperature / GAS_TEMPERATURE_REF)));
+            return density == null ? (Density?)null : new Density(density, DensityUnits.kgm3);
         }
 
         /// <summary>
@@ -94,18 +107,19 @@ namespace QuaraRen.BELLATRO
             {
                 // If compressibility or molecular mass is null, the lifted arithmetic makes the
                 // result null.
-                _mass = ((molecularMass *
-                        pressure.GetValueOrDefault()) /
+                var mass = ((molecularMass *
+                        pressure.GetValueOrDefault().psi_a.Value) /
                         (compressibility
                         * UNIVERSAL_GAS_CONSTANT_BTU
-                        * temperature));
+                        * temperature.Rankine.Value));
+                _mass = mass == null ? (Density?)null : new Density(mass, DensityUnits.lbft3);
             }
             else
             {
                 // A missing specific gravity counts as 1.0.
-                _mass = (1000
+                _mass = new Density(1000
                     * fluid.GetSpecificGravity(fluidState, temperature, molecularMass).GetValueOrDefault(1.0)
-                    * Fluid.QUANT_WATER_DENSITY);
+                    * Fluid.QUANT_WATER_DENSITY, DensityUnits.kgm3);
             }
             return _mass;
         }

@@ -69,17 +69,18 @@ namespace QuaraRen.BELLATRO
         {
             // Only valve data with at least one flow curve point is screened; entries without
             // curve data yield no result.
-            Func<Valvedata, bool> valveDataFilter = x => x.CurveFlowData.Any();
+            Func<CvInfo, bool> valveDataFilter = x => CurveFlowData(x).Any();
 
             // Valves with no qualifying valve data are dropped first, and each remaining valve
-            // data entry gets its own fresh zeroed result, so two valves with three curve-bearing
-            // entries each give six results.
-            var results = from valve in this.valveSizing.Valves.Where(x => x.ValveData.Any(valveDataFilter)).ToList()
-                      from valveData in valve.ValveData.Where(valveDataFilter).ToList()
+            // data entry gets its own fresh zeroed result for each case, so two valves with three
+            // curve-bearing entries each give six results per case.
+            var results = from valve in Valves(this.valveSizing).Where(x => ValveData(x).Any(valveDataFilter)).ToList()
+                      from valveData in ValveData(valve).Where(valveDataFilter).ToList()
+                      from sizingCase in this.valveSizing.ValveSizingCases
                       let sizingResult = NewSizingResult(valveSizing)
-                      select UnityCheck(valveData, sizingResult);
+                      select UnityCheck(valveData, sizingCase, sizingResult);
 
-            // ToArray runs the query once, so UnityCheck is called once per valve data entry here.
+            // ToArray runs the query once, so UnityCheck is called once per valve data entry and case here.
             return results.ToArray();
         }
 
@@ -99,7 +100,7 @@ namespace QuaraRen.BELLATRO
                     // Repeats the case label's test; CheckValveUtilization requires at least one
                     // valve with an upstream reducer, otherwise it throws.
                     if (this.calculationType == CalculationType.CheckValveUtilization) {
-                        if (sizing.Valves.All(valve => !valve.IsUpStreamReducer))
+                        if (Valves(sizing).All(valve => !IsUpStreamReducer(sizing)))
                             throw new InvalidOperationException(
                                 "CalculationType.CheckValveUtilization-er valgt, men valvet " +
                                 "må være valgt med en innløpsreduksjon. UpStreamReducer from er bestemmende for " +
@@ -130,7 +131,7 @@ namespace QuaraRen.BELLATRO
 
             // Nested sizings compute no results here and return null; only the compressible-fluid
             // flag is reset.
-            if (this.valveSizing.IsNested) {
+            if (IsNested(this.valveSizing)) {
                 if (this.valveSizing.Fluid.FlowType == FlowType.CompressibleFluid && this.valveSizing.Fluid.IsVaporPressureOrDensitySet)
                 {
                     this.valveSizing.Fluid.IsVaporPressureOrDensitySet = false;
@@ -139,12 +140,13 @@ namespace QuaraRen.BELLATRO
             {
                 // Unlike CalcPrelimCoefficient, valves are not prefiltered, but the inner filter
                 // still skips valve data without curve data.
-                Func<Valvedata, bool> valveDataFilter = x => x.CurveFlowData.Any();
+                Func<CvInfo, bool> valveDataFilter = x => CurveFlowData(x).Any();
 
-                var results = from valve in this.valveSizing.Valves
-                              from valveData in valve.ValveData.Where(valveDataFilter).ToList()
+                var results = from valve in Valves(this.valveSizing)
+                              from valveData in ValveData(valve).Where(valveDataFilter).ToList()
+                              from sizingCase in this.valveSizing.ValveSizingCases
                               let sizingResult = NewSizingResult(this.valveSizing)
-                              select UnityCheck(valveData, sizingResult, skipNoiseCalcs);
+                              select UnityCheck(valveData, sizingCase, sizingResult, skipNoiseCalcs);
 
                 return results.ToArray();
             }

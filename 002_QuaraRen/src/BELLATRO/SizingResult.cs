@@ -24,16 +24,6 @@ namespace QuaraRen.BELLATRO
 
         }
 
-        /// <summary>
-        /// Initializes a result of the given case with the given flow results (null when none).
-        /// </summary>
-        public SizingResult(ValveSizingCase caseData, FlowEquationResults flowResults, ServiceTypes serviceType)
-        {
-            Case = caseData;
-            this.flowResults = flowResults;
-            this.serviceType = serviceType;
-        }
-
         /// <summary>The sizing and the case the result is of.</summary>
         public ValveSizing Sizing { get; set; }
         public ValveSizingCase Case { get; set; }

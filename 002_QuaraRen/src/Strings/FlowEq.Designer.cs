@@ -65,6 +65,15 @@ namespace QuaraRen.Strings {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to An inlet reducer may be needed.
+        /// </summary>
+        public static string PossibleInlineReducerNeeded {
+            get {
+                return ResourceManager.GetString("PossibleInlineReducerNeeded", resourceCulture);
+            }
+        }
+        
         public static string WARNING_CALCULATIONS_APPROXIMATE {
             get {
                 return ResourceManager.GetString("WARNING_CALCULATIONS_APPROXIMATE", resourceCulture);

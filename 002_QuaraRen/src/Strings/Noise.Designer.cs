@@ -47,6 +47,15 @@ namespace QuaraRen.Strings {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to The sound pressure level is high.
+        /// </summary>
+        public static string HighPLevelNote {
+            get {
+                return ResourceManager.GetString("HighPLevelNote", resourceCulture);
+            }
+        }
+        
         public static string WARNING_CAVII_ENG {
             get {
                 return ResourceManager.GetString("WARNING_CAVII_ENG", resourceCulture);

@@ -98,7 +98,7 @@ namespace QuaraRen.BELLATRO.FlowEq
         /// <summary>
         /// Writes into the existing Vol object, so Vol must already be set before this is called.
         /// </summary>
-        public void SetVolFlowValue(decimal? value) { Vol.Value = value; }
+        public void SetVolFlowValue(decimal? value) { var vol = Vol; vol.Value = (double?)value; Vol = vol; }
 
         public double FsubL { get; set; }
         public double XsubT { get; set; }

@@ -71,7 +71,7 @@ namespace QuaraRen.BELLATRO.FlowEq
 
         public class MachNumberResults
         {
-            /// <summary>Mach number at the vena contracta (compressible flow only).</summary>
+            /// <summary>Mach number of the flow at the valve outlet (compressible flow only).</summary>
             public double? Mach { get; set; }
         }
 

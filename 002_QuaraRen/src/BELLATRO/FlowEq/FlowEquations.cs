@@ -15,9 +15,8 @@ namespace QuaraRen.BELLATRO.FlowEq
     /// </summary>
     public class FlowEquations : BasicFlowEquations
     {
-        // Numerical constants of the equations for Cv in the units above (N9 for a normal
-        // volume flow at 0 °C, and at 15 °C for a standard one).
-        internal const double N1 = 0.865, N2 = 0.00214, N5 = 0.00180, N8 = 94.8, N9Normal = 2250, N9Standard = 2390;
+        // Numerical constants of the equations for Cv in the units above.
+        internal const double N1 = 0.865, N2 = 0.00214, N5 = 0.00180, N8 = 94.8;
         /// <summary>Density of water at reference conditions, kg/m³.</summary>
         internal const double RhoWater = 999.0;
         private const double MillimetersPerInch = 25.4;
@@ -113,7 +112,9 @@ namespace QuaraRen.BELLATRO.FlowEq
             Gsubf = Required(CaseData.SpecificGravity, "SpecificGravity");
             RhosubO = RhoWater;
             Rhosub1 = Gsubf * RhosubO;
-            var temperature = CaseData.GetTemperature() ?? new Temperature(ValveSizing.TemperatureUnit);
+            // The liquid equations take no temperature: the case gives the specific gravity and the
+            // vapour pressure at its temperature.
+            var temperature = default(Temperature);
             var inletPressure = CaseData.GetInletPressure().Value;
             if (CaseData.FlowRate != null)
             {
@@ -175,10 +176,10 @@ namespace QuaraRen.BELLATRO.FlowEq
         }
 
         /// <summary>
-        /// Loads the flow rate: W (kg/h) of a mass flow, or Q (normal or standard m³/h) of a volume
-        /// flow with its actual volume at the inlet; gives the N9 that goes with it.
+        /// Loads the flow rate as mass W (kg/h) and actual volume Q at the inlet (m³/h), from a mass
+        /// flow or a normal (0 °C), standard (15 °C) or actual volume flow.
         /// </summary>
-        private double LoadCompressibleFlow(Flow flow)
+        private void LoadCompressibleFlow(Flow flow)
         {
             MassFlow = flow.IsMassFlow;
             Hashtable rates = GetFlowRates(flow, CaseData.GetInletPressure().Value, CaseData.GetTemperature().Value, MediaStates.Gas);
@@ -202,7 +203,6 @@ namespace QuaraRen.BELLATRO.FlowEq
             }
             Data.VolumetricFlowRate = Q;
             Data.MassFlowRate = W;
-            return flow.Measure == GasFlowMeasures.Standard ? N9Standard : N9Normal;
         }
 
         /// <summary>C = W / (N8 FP p1 Y) √(T1 Z / (x M)), with the mass flow of any flow unit.</summary>

@@ -56,7 +56,7 @@ namespace QuaraRen.BELLATRO.FlowEq
         public double GetCriticalPressureDrop()
         {
             var ff = CorrectionFactors.LoadQueue(_equations.Psubv, _equations.Psubc);
-            return _equations.FsubL * _equations.FsubL * (_equations.Psub1 - ff * _equations.Psubv);
+            return CorrectionFactors.OrderNode(_equations.FsubL, _equations.Psub1, ff * _equations.Psubv);
         }
     }
 

@@ -37,15 +37,15 @@ namespace QuaraRen.Data.Domain {
 					.Cascade( CascadeMode.StopOnFirstFailure )
 					.NotEmpty()
 					.Length( 0, 50 )
-					.WithLocalizedName( () => QuaraRen.Strings.General.NAME );
+					.WithName( _ => QuaraRen.Strings.General.NAME );
 
 				RuleFor( c => c.Telephone )
 					.Length( 0, 15 )
-					.WithLocalizedName( () => QuaraRen.Strings.General.TELEPHONE );
+					.WithName( _ => QuaraRen.Strings.General.TELEPHONE );
 
 				RuleFor( c => c.Fax )
 					.Length( 0, 15 )
-					.WithLocalizedName( () => QuaraRen.Strings.General.FAX );
+					.WithName( _ => QuaraRen.Strings.General.FAX );
 
 				// With no localized name, messages for this rule use the default property name.
 				RuleFor( c => c.Website )

@@ -404,22 +404,22 @@ namespace QuaraRen.Data.Domain
             {
                 // StopOnFirstFailure means an empty name reports only the NotEmpty failure, not a
                 // length failure as well.
-                RuleFor(e => e.Name).Cascade(CascadeMode.StopOnFirstFailure).NotEmpty().Length(FluidMapping.NameLengthMin, FluidMapping.NameLengthMax).WithLocalizedName(() => General.NAME);
+                RuleFor(e => e.Name).Cascade(CascadeMode.StopOnFirstFailure).NotEmpty().Length(FluidMapping.NameLengthMin, FluidMapping.NameLengthMax).WithName(_ => General.NAME);
                 
                 // Temperature and critical temperature are checked only once their unit is chosen,
                 // because the valid range depends on the unit.
-                RuleFor(e => e.Temperature).TemperatureValid(e => e.GetTemperature()).When(e => e.TemperatureUnit != null).WithLocalizedName(() => General.TEMPERATURE);
+                RuleFor(e => e.Temperature).TemperatureValid(e => e.GetTemperature()).When(e => e.TemperatureUnit != null).WithName(_ => General.TEMPERATURE);
                 // Pressure is validated against its own unit; the rule is skipped while that unit
                 // is null.
-                RuleFor(e => e.Pressure).PressureValid(e => e.Pressure.HasValue ? e.GetPressure() : (QuaraRen.Units.Pressure?)null).When(e => e.PressureUnit != null).WithLocalizedName(() => General.PRESSURE);
-                RuleFor(e => e.CriticalPressure).PressureValid(e => e.CriticalPressure.HasValue ? e.GetCriticalPressure() : (QuaraRen.Units.Pressure?)null).When(e => e.CriticalPressureUnit != null).WithLocalizedName(() => General.CRITICAL_PRESSURE);
-                RuleFor(e => e.CriticalTemperature).TemperatureValid(e => e.GetCriticalTemperature()).When(e => e.CriticalTemperatureUnit != null).WithLocalizedName(() => General.CRITICAL_TEMPERATURE);
-                RuleFor(e => e.MolecularMass).GreaterThan(0).When(e => e.MolecularMass != null).WithLocalizedName(() => General.MOLECULAR_MASS);
-                RuleFor(e => e.SpecificGravity).GreaterThan(0).When(e => e.SpecificGravity != null).WithLocalizedName(() => General.SPECIFIC_GRAVITY);
-                RuleFor(e => e.SpecificHeatsRatio).GreaterThan(0).When(e => e.SpecificHeatsRatio != null).WithLocalizedName(() => General.SPECIFIC_HEATS_RATIO);
-                RuleFor(e => e.VaporPressure).PressureValid(e => e.VaporPressure.HasValue ? e.GetVaporPressure() : null).When(e => e.VaporPressureUnit != null).WithLocalizedName(() => General.VAPOR_PRESSURE);
-                RuleFor(e => e.Viscosity).GreaterThan(0).When(e => e.Viscosity != null).WithLocalizedName(() => General.VISCOSITY);
-                RuleFor(e => e.Compressibility).GreaterThan(0).When(e => e.Compressibility != null).WithLocalizedName(() => General.COMPRESSIBILITY);
+                RuleFor(e => e.Pressure).PressureValid(e => e.Pressure.HasValue ? e.GetPressure() : (QuaraRen.Units.Pressure?)null).When(e => e.PressureUnit != null).WithName(_ => General.PRESSURE);
+                RuleFor(e => e.CriticalPressure).PressureValid(e => e.CriticalPressure.HasValue ? e.GetCriticalPressure() : (QuaraRen.Units.Pressure?)null).When(e => e.CriticalPressureUnit != null).WithName(_ => General.CRITICAL_PRESSURE);
+                RuleFor(e => e.CriticalTemperature).TemperatureValid(e => e.GetCriticalTemperature()).When(e => e.CriticalTemperatureUnit != null).WithName(_ => General.CRITICAL_TEMPERATURE);
+                RuleFor(e => e.MolecularMass).GreaterThan(0).When(e => e.MolecularMass != null).WithName(_ => General.MOLECULAR_MASS);
+                RuleFor(e => e.SpecificGravity).GreaterThan(0).When(e => e.SpecificGravity != null).WithName(_ => General.SPECIFIC_GRAVITY);
+                RuleFor(e => e.SpecificHeatsRatio).GreaterThan(0).When(e => e.SpecificHeatsRatio != null).WithName(_ => General.SPECIFIC_HEATS_RATIO);
+                RuleFor(e => e.VaporPressure).PressureValid(e => e.VaporPressure.HasValue ? e.GetVaporPressure() : null).When(e => e.VaporPressureUnit != null).WithName(_ => General.VAPOR_PRESSURE);
+                RuleFor(e => e.Viscosity).GreaterThan(0).When(e => e.Viscosity != null).WithName(_ => General.VISCOSITY);
+                RuleFor(e => e.Compressibility).GreaterThan(0).When(e => e.Compressibility != null).WithName(_ => General.COMPRESSIBILITY);
 
                 _context = context;
 

@@ -176,8 +176,8 @@ namespace QuaraRen.Data.Domain
 
 				// Passes when either the first or the last name is non-blank. The rule is on both
 				// fields so both show the error.
-				RuleFor(e => e.FirstName).Must((e, s) => HasName(e)).WithLocalizedMessage(() => General.PERSON_NAME_REQUIRED);
-				RuleFor(e => e.LastName).Must((e, s) => HasName(e)).WithLocalizedMessage(() => General.PERSON_NAME_REQUIRED);
+				RuleFor(e => e.FirstName).Must((e, s) => HasName(e)).WithMessage(_ => General.PERSON_NAME_REQUIRED);
+				RuleFor(e => e.LastName).Must((e, s) => HasName(e)).WithMessage(_ => General.PERSON_NAME_REQUIRED);
 				_context = context;
 				// Without a context the uniqueness rules are never added, so only the field rules
 				// apply.
@@ -185,18 +185,18 @@ namespace QuaraRen.Data.Domain
 				{
 					// FirstName, MiddleName and LastName each carry the rule, so a duplicate name
 					// flags all three fields with the same message.
-					RuleFor(e => e.FirstName).Must((e, s) => NoKeyConflict(e)).WithLocalizedMessage(() => General.RECORD_EXISTS_NAME, f => f.FullName);
-					RuleFor(e => e.MiddleName).Must((e, s) => NoKeyConflict(e)).WithLocalizedMessage(() => General.RECORD_EXISTS_NAME, f => f.FullName);
-					RuleFor(e => e.LastName).Must((e, s) => NoKeyConflict(e)).WithLocalizedMessage(() => General.RECORD_EXISTS_NAME, f => f.FullName);
+					RuleFor(e => e.FirstName).Must((e, s) => NoKeyConflict(e)).WithMessage(f => string.Format(General.RECORD_EXISTS_NAME, f.FullName));
+					RuleFor(e => e.MiddleName).Must((e, s) => NoKeyConflict(e)).WithMessage(f => string.Format(General.RECORD_EXISTS_NAME, f.FullName));
+					RuleFor(e => e.LastName).Must((e, s) => NoKeyConflict(e)).WithMessage(f => string.Format(General.RECORD_EXISTS_NAME, f.FullName));
 				}
-                RuleFor(e => e.Company).NotNull().WithLocalizedMessage(() => General.PERSON_COMPANY_REQUIRED);
-                RuleFor(e => e.Email).EmailAddress().WithLocalizedName(() => General.PERSON_EMAIL_FIELD_NAME);
+                RuleFor(e => e.Company).NotNull().WithMessage(_ => General.PERSON_COMPANY_REQUIRED);
+                RuleFor(e => e.Email).EmailAddress().WithName(_ => General.PERSON_EMAIL_FIELD_NAME);
                 // Exactly 10 characters, so digits entered with separators fail. A null value is
                 // not checked by the length rule.
-                RuleFor(e => e.Telephone).Length(10, 10).WithLocalizedName(() => General.TELEPHONE);
+                RuleFor(e => e.Telephone).Length(10, 10).WithName(_ => General.TELEPHONE);
                 // The extension must be exactly 4 characters.
-                RuleFor(e => e.TelephoneExtension).Length(4, 4).WithLocalizedName(() => General.TELEPHONE_EXTENSION);
-                RuleFor(e => e.Fax).Length(10, 10).WithLocalizedName(() => General.FAX);
+                RuleFor(e => e.TelephoneExtension).Length(4, 4).WithName(_ => General.TELEPHONE_EXTENSION);
+                RuleFor(e => e.Fax).Length(10, 10).WithName(_ => General.FAX);
             }
 
 			#endregion //Constructor

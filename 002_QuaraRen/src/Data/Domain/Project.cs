@@ -294,19 +294,19 @@ namespace QuaraRen.Data.Domain
 				// Length limits, for example 100 for the name and 50 for the quote reference,
 				// bound the text stored per field; a 101-character name fails at this rule.
 				RuleFor(e => e.Name).Cascade(CascadeMode.StopOnFirstFailure).NotEmpty().Length(0, 100)
-					.WithLocalizedName(() => QuaraRen.Strings.General.NAME);
+					.WithName(_ => QuaraRen.Strings.General.NAME);
 				RuleFor(e => e.Customer).Cascade(CascadeMode.StopOnFirstFailure).NotNull()
-					.WithLocalizedName(() => QuaraRen.Strings.General.PROJECT_CUSTOMER);
+					.WithName(_ => QuaraRen.Strings.General.PROJECT_CUSTOMER);
 				RuleFor(e => e.QuoteReference).Cascade(CascadeMode.StopOnFirstFailure).NotEmpty().Length(0, 50)
-					.WithLocalizedName(() => QuaraRen.Strings.General.PROJECT_QUOTE_REFERENCE);
+					.WithName(_ => QuaraRen.Strings.General.PROJECT_QUOTE_REFERENCE);
 				RuleFor(e => e.PIDNumber).Length(0, 50)
-					.WithLocalizedName(() => QuaraRen.Strings.General.PROJECT_PID_NUMBER);
+					.WithName(_ => QuaraRen.Strings.General.PROJECT_PID_NUMBER);
 				RuleFor(e => e.Notes).Length(0, 4000)
-					.WithLocalizedName(() => QuaraRen.Strings.General.NOTES);
+					.WithName(_ => QuaraRen.Strings.General.NOTES);
 				RuleFor(e => e.CreatedBy).Length(0, 100)
-					.WithLocalizedName(() => QuaraRen.Strings.General.CREATED_BY);
+					.WithName(_ => QuaraRen.Strings.General.CREATED_BY);
 				RuleFor(e => e.ModifiedBy).Length(0, 100)
-					.WithLocalizedName(() => QuaraRen.Strings.General.MODIFIED_BY);
+					.WithName(_ => QuaraRen.Strings.General.MODIFIED_BY);
 
 				_context = context;
 				// Without a context only field rules apply, so the default validator never checks
@@ -318,12 +318,12 @@ namespace QuaraRen.Data.Domain
 					// property; an empty value is treated as no conflict.
 					RuleFor(e => e.Name).Must(
 						(e, s) => NoProjectNameConflict(e))
-						.WithLocalizedMessage(() => QuaraRen.Strings.General.PROJECT_RECORD_EXISTS_NAME,
-						e => e.Name ?? "");
+						.WithMessage(e => string.Format(QuaraRen.Strings.General.PROJECT_RECORD_EXISTS_NAME,
+						e.Name ?? ""));
 					RuleFor(e => e.QuoteReference).Must(
 						(e, s) => NoQuoteReferenceConflict(e))
-						.WithLocalizedMessage(() => QuaraRen.Strings.General.PROJECT_RECORD_EXISTS_QUOTE_REFERENCE,
-						e => e.QuoteReference ?? "");
+						.WithMessage(e => string.Format(QuaraRen.Strings.General.PROJECT_RECORD_EXISTS_QUOTE_REFERENCE,
+						e.QuoteReference ?? ""));
 				}
 			}
 

@@ -532,7 +532,7 @@ namespace QuaraRen.Data.Domain
                 /////////////////
                 // Tag
                 /////////////////
-                RuleFor(e => e.TagNumber).Cascade(CascadeMode.StopOnFirstFailure).NotEmpty().Length(0, 50).WithLocalizedName(() => General.VALVE_SIZING_TAG_NUMBER);
+                RuleFor(e => e.TagNumber).Cascade(CascadeMode.StopOnFirstFailure).NotEmpty().Length(0, 50).WithName(_ => General.VALVE_SIZING_TAG_NUMBER);
 
                 /////////////////
                 // ProjectID
@@ -542,12 +542,12 @@ namespace QuaraRen.Data.Domain
                 /////////////////
                 // Quantity
                 /////////////////
-                RuleFor(e => e.Quantity).GreaterThanOrEqualTo(0).WithLocalizedName(() => General.QUANTITY);
+                RuleFor(e => e.Quantity).GreaterThanOrEqualTo(0).WithName(_ => General.QUANTITY);
 
                 /////////////////
                 // Notes
                 /////////////////
-                RuleFor(e => e.Notes).Length(0, 8000).WithLocalizedName(() => General.NOTES);
+                RuleFor(e => e.Notes).Length(0, 8000).WithName(_ => General.NOTES);
 
                 /////////////////
                 // TrimSize
@@ -570,7 +570,7 @@ namespace QuaraRen.Data.Domain
                     // exists.
                     return NoKeyConflict(e);
 
-                }).WithLocalizedMessage(() => General.RECORD_EXISTS_NAME, e => e.TagNumber ?? "");
+                }).WithMessage(e => string.Format(General.RECORD_EXISTS_NAME, e.TagNumber ?? ""));
             }
 
             /// <summary>

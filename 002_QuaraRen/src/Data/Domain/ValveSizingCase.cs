@@ -81,6 +81,25 @@ namespace QuaraRen.Data.Domain
         {
         }
 
+        /// <summary>
+        /// Selects the flow equations of the case (BELLATRO.FlowEq): the service (L liquid, G gas,
+        /// S steam, F two-phase), then B for saturated steam and H otherwise.
+        /// </summary>
+        [NotMapped]
+        public string CaseId
+        {
+            get
+            {
+                switch (ValveSizing.ServiceType)
+                {
+                    case BELLATRO.ServiceTypes.Liquid: return "LH";
+                    case BELLATRO.ServiceTypes.Gas: return "GH";
+                    case BELLATRO.ServiceTypes.TwoPhase: return "FH";
+                    default: return ValveSizing.Fluid != null && ValveSizing.Fluid.IsSaturated ? "SB" : "SH";
+                }
+            }
+        }
+
         #region Validators
         public class Validator : AbstractValidator<ValveSizingCase>
         {
@@ -92,28 +111,28 @@ namespace QuaraRen.Data.Domain
                     .Cascade(CascadeMode.StopOnFirstFailure)
                     .NotEmpty()
                     .Length(1, 255)
-                    .WithLocalizedName(() => General.CASE_NAME);
+                    .WithName(_ => General.CASE_NAME);
 
                 // Null flow rates are allowed here. Only a filled-in value must be strictly
                 // positive, so 0 is rejected.
                 RuleFor(e => e.FlowRate)
                     .GreaterThan(0)
                     .When(e => e.FlowRate.HasValue)
-                    .WithLocalizedName(() => General.CASE_FLOW_RATE);
+                    .WithName(_ => General.CASE_FLOW_RATE);
 
                 RuleFor(e => e.FlowRateTPG)
                     .GreaterThan(0)
                     .When(e => e.FlowRateTPG.HasValue)
-                    .WithLocalizedName(() => General.CASE_FLOW_RATE);
+                    .WithName(_ => General.CASE_FLOW_RATE);
 
                 // Pressure and temperature limits are checked in the units of the owning sizing.
                 RuleFor(e => e.InletPressure).PressureValid(e=> e.GetInletPressure())
                     .When(e=> e.InletPressure.HasValue)
-                    .WithLocalizedName(() => General.CASE_INLET_PRESSURE);
+                    .WithName(_ => General.CASE_INLET_PRESSURE);
 
                 RuleFor(e => e.OutletPressure).PressureValid(e => e.GetOutletPressure())
                     .When(e => e.OutletPressure.HasValue)
-                    .WithLocalizedName(() => General.CASE_OUTLET_PRESSURE);
+                    .WithName(_ => General.CASE_OUTLET_PRESSURE);
 
                 // Checked only when both pressures are present, so a case with one pressure
                 // missing passes this rule. The fallback after ?? is never the value compared.
@@ -121,73 +140,73 @@ namespace QuaraRen.Data.Domain
                     .Cascade(CascadeMode.StopOnFirstFailure)
                     .LessThanOrEqualTo(e => e.InletPressure??99999M)
                     .When(e => e.InletPressure.HasValue && e.OutletPressure.HasValue)
-                    .WithLocalizedMessage(() => General.CASE_OUTLET_PRESSURE_TOO_LARGE);
+                    .WithMessage(_ => General.CASE_OUTLET_PRESSURE_TOO_LARGE);
 
                 RuleFor(e => e.Temperature).TemperatureValid(e=> e.GetTemperature())
                     .When(e=> e.Temperature.HasValue)
-                    .WithLocalizedName(() => General.TEMPERATURE);
+                    .WithName(_ => General.TEMPERATURE);
 
                 // Unlike the operating values above, the fluid-dependent rules have no HasValue
                 // guard. They run whenever their IsVapor condition holds, whether or not the field
                 // is filled.
                 RuleFor(e => e.CriticalTemperature).TemperatureValid(e=> e.GetCriticalTemperature())
                     .When(e=> e.IsVapor)
-                    .WithLocalizedName(() => General.CRITICAL_TEMPERATURE);
+                    .WithName(_ => General.CRITICAL_TEMPERATURE);
 
                 RuleFor(e => e.CriticalPressure).PressureValid(e => e.GetCriticalPressure())
                     .When(e=> e.IsVapor)
-                    .WithLocalizedName(() => General.CRITICAL_PRESSURE);
+                    .WithName(_ => General.CRITICAL_PRESSURE);
 
                 // TPG fields are the non-vapor counterparts of the vapor fields. Each pair is
                 // switched by IsVapor, so exactly one field of the pair is checked for any given
                 // fluid state.
                 RuleFor(e => e.CriticalPressureTPG).PressureValid(e => e.GetCriticalPressureTPG())
                     .When(e => !e.IsVapor)
-                    .WithLocalizedName(() => General.CRITICAL_PRESSURE);
+                    .WithName(_ => General.CRITICAL_PRESSURE);
 
                 RuleFor(e => e.SpecificGravity)
                     .GreaterThan(0)
                     .When(e => e.IsVapor)
-                    .WithLocalizedName(() => General.SPECIFIC_GRAVITY);
+                    .WithName(_ => General.SPECIFIC_GRAVITY);
 
                 RuleFor(e => e.SpecificGravityTPG)
                     .GreaterThan(0)
                     .When(e => !e.IsVapor)
-                    .WithLocalizedName(() => General.SPECIFIC_GRAVITY);
+                    .WithName(_ => General.SPECIFIC_GRAVITY);
 
                 RuleFor(e => e.MolecularMass)
                     .GreaterThan(0)
                     .When(e => e.IsVapor)
-                    .WithLocalizedName(() => General.MOLECULAR_WEIGHT);
+                    .WithName(_ => General.MOLECULAR_WEIGHT);
 
                 RuleFor(e => e.MolecularMassTPG)
                     .GreaterThan(0)
                     .When(e => !e.IsVapor)
-                    .WithLocalizedName(() => General.MOLECULAR_WEIGHT);
+                    .WithName(_ => General.MOLECULAR_WEIGHT);
 
                 RuleFor(e => e.Viscosity)
                     .GreaterThan(0)
                     .When(e => e.IsVapor)
-                    .WithLocalizedName(() => General.VISCOSITY);
+                    .WithName(_ => General.VISCOSITY);
 
                 RuleFor(e => e.ViscosityTPG)
                     .GreaterThan(0)
                     .When(e => !e.IsVapor)
-                    .WithLocalizedName(() => General.VISCOSITY);
+                    .WithName(_ => General.VISCOSITY);
 
                 RuleFor(e => e.SpecificHeatsRatio)
                     .GreaterThan(0)
                     .When(e => e.IsVapor)
-                    .WithLocalizedName(() => General.SPECIFIC_HEATS_RATIO);
+                    .WithName(_ => General.SPECIFIC_HEATS_RATIO);
 
                 RuleFor(e => e.VaporPressure).PressureValid(e=> e.GetVaporPressure())
                     .When(e=> e.IsVapor)
-                    .WithLocalizedName(() => General.VAPOR_PRESSURE);
+                    .WithName(_ => General.VAPOR_PRESSURE);
 
                 RuleFor(e => e.Compressibility)
                     .GreaterThan(0)
                     .When(e => e.IsVapor)
-                    .WithLocalizedName(() => General.COMPRESSIBILITY);      
+                    .WithName(_ => General.COMPRESSIBILITY);      
             }
         } 
         

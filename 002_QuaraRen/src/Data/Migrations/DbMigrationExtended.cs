@@ -38,8 +38,9 @@ namespace QuaraRen.Data.Migrations
         public void SqlScript(string script)
         {
             // Splits on lines that are just GO, optionally with a count and trailing comment; the
-            // pattern has no capturing groups, so every piece is script text.
-            var items = Regex.Split(script, @"^GO(?:\s+\d*)?(?:\s*--.*)?.*$", RegexOptions.Multiline);
+            // pattern has no capturing groups, so every piece is script text. Only spaces and tabs
+            // may follow GO, so the match never runs on into the next line.
+            var items = Regex.Split(script, @"^GO(?:[ \t]+\d*)?(?:[ \t]*--.*)?.*$", RegexOptions.Multiline);
             // Every piece is a batch, so each one runs in turn.
             for (var i = 0; i < items.Length; i += 1)
             {

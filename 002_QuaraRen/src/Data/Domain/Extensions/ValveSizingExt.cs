@@ -8,8 +8,8 @@ namespace QuaraRen.Data.Domain.Extensions
     public static class ValveSizingExt
     {
         /// <summary>
-        /// Looks up the Cv row that matches this sizing's series, size, trim and flow
-        /// characteristic. Returns null when any of these four keys is missing or when no row
+        /// Looks up the Cv row that matches this sizing's valve model, size, trim style and trim
+        /// size (the four parts of the Cv key). Returns null when any of these four keys is missing or when no row
         /// matches. A context passed in by the caller stays open; a context created here is
         /// disposed before returning.
         /// </summary>

@@ -32,10 +32,12 @@ namespace QuaraRen.Data.Domain.Mapping
                 });
 
             // Relationships
+            // Deleting a model deletes its Cv records, as ValveModelMapping configures the same
+            // relationship.
             this.HasRequired(c => c.ValveModel)
                 .WithMany(m => m.CvInfo)
                 .HasForeignKey(c => c.ValveModelID)
-                .WillCascadeOnDelete(false);
+                .WillCascadeOnDelete(true);
 
             // The nominal size foreign key is composite and its order (NominalSize, ValveModelID)
             // must match the key order of ValveNominalSize, or the mapping fails.
@@ -48,8 +50,8 @@ namespace QuaraRen.Data.Domain.Mapping
                     })
                 .WillCascadeOnDelete(false);
 
-            // Cascade delete is off for every relationship, so deleting a model, size or trim
-            // style that still has Cv records is rejected rather than removing them.
+            // Cascade delete is off for the size and trim style, so deleting a size or trim style
+            // that still has Cv records is rejected rather than removing them.
             this.HasRequired(c => c.ValveTrimStyle)
                 .WithMany()
                 .HasForeignKey(c => c.ValveTrimStyleID)
