@@ -95,7 +95,7 @@ namespace Fluent
 
     /// <summary>
     /// The ribbon's File menu: a toggle button that, while IsOpen, shows its content (a
-    /// BackstageTabControl) over the whole window.
+    /// BackstageTabControl) over the window below it; the button or Esc closes it.
     /// </summary>
     [ContentProperty("Panel")]
     public class Backstage : ToggleButton
@@ -109,14 +109,20 @@ namespace Fluent
             _popup.SetBinding(Popup.IsOpenProperty, new Binding("IsChecked") { Source = this });
             _popup.Opened += (s, e) =>
             {
-                // Cover the window's content area.
+                // Cover the window's content below this button, which stays there to close it again.
                 var content = Window.GetWindow(this)?.Content as FrameworkElement;
+                if (content == null)
+                    return;
+                double top = TranslatePoint(new Point(0, ActualHeight), content).Y;
                 _popup.PlacementTarget = content;
-                if (content != null)
-                {
-                    _popup.Width = content.ActualWidth;
-                    _popup.Height = content.ActualHeight;
-                }
+                _popup.VerticalOffset = top;
+                _popup.Width = content.ActualWidth;
+                _popup.Height = System.Math.Max(content.ActualHeight - top, 0);
+            };
+            _popup.PreviewKeyDown += (s, e) =>
+            {
+                if (e.Key == System.Windows.Input.Key.Escape)
+                    IsOpen = false;
             };
         }
 

@@ -1,5 +1,4 @@
 using PdfSharp.Xps;
-using PdfSharp.Xps.Rendering;
 using PdfSharp.Xps.XpsModel;
 using System;
 using System.Diagnostics;
@@ -15,6 +14,7 @@ namespace MelveVo.View
 {
     using Win32 = Microsoft.Win32;
 
+    using QuaraRen;
     using QuaraRen.MathExt;
 
     /// <summary>
