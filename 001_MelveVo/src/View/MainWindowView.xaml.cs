@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Fluent;
 using System.ComponentModel;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using MelveVo.ViewModel;
 using QuaraRen.Data.Domain;
 

@@ -5,7 +5,7 @@ using System.DirectoryServices.AccountManagement;
 using System.Linq;
 using System.Windows;
 using FluentValidation.Results;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using MelveVo.Localization;
 using MelveVo.Properties;
 using MelveVo.View;

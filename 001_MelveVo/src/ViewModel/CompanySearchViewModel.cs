@@ -7,7 +7,7 @@ using System.Linq.Expressions;
 using System.Windows;
 using System.Windows.Input;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using MelveVo.Localization;
 using MelveVo.View;
 using QuaraRen;

@@ -1,7 +1,7 @@
 using FluentValidation;
 using FluentValidation.Results;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using MelveVo.View;
 using QuaraRen;
 using QuaraRen.Data;

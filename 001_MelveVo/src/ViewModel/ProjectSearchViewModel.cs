@@ -10,7 +10,7 @@ namespace MelveVo.ViewModel
   using System.Text.RegularExpressions;
   
   using GalaSoft.MvvmLight;
-  using GalaSoft.MvvmLight.Command;
+  using GalaSoft.MvvmLight.CommandWpf;
   using QuaraRen;
 
   /// <summary>

@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Input;
 using FluentValidation;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using MelveVo.View;
 using QuaraRen;
 using System.ComponentModel;

@@ -2,7 +2,7 @@ using System;
 
 using QuaraRen.Data.Domain;
 using QuaraRen;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using FluentValidation;
 using Fluent;
 using QuaraRen.Data;
