@@ -15,6 +15,13 @@ namespace MelveVo.Tests
             System.Data.Entity.Database.SetInitializer<VelbevoEntities>(null);
         }
 
+        // MelveVo.Properties.Settings is internal to the program; its values are read as the program reads them.
+        static object Setting(string name)
+        {
+            var settings = typeof(ValveSizingViewModel).Assembly.GetType("MelveVo.Properties.Settings").GetProperty("Default").GetValue(null);
+            return settings.GetType().GetProperty(name).GetValue(settings);
+        }
+
         [Fact]
         public void CreateNewValveSizing_AddsLiquidSizingWithTheDefaultCasesAndUnits()
         {
@@ -33,13 +40,12 @@ namespace MelveVo.Tests
                 Assert.Equal(EntityState.Added, context.Entry(sizing).State);
                 Assert.Equal(ServiceTypes.Liquid, sizing.ServiceType);
                 Assert.Same(water, sizing.Fluid);
-                // Case names, flow units and periods come from the settings' defaults.
-                Assert.Equal(new[] { "Min", "Normal", "Max" }, sizing.ValveSizingCases.Select(c => c.Name));
-                Assert.Equal(new[] { 0, 1, 2 }, sizing.ValveSizingCases.Select(c => c.Index));
+                Assert.Equal(Enumerable.Range(0, (int)Setting("CaseCount")), sizing.ValveSizingCases.Select(c => c.Index));
+                Assert.Equal(new[] { Setting("Case1Name"), Setting("Case2Name"), Setting("Case3Name") }, sizing.ValveSizingCases.Select(c => c.Name));
                 Assert.All(sizing.ValveSizingCases, c => Assert.Same(sizing, c.ValveSizing));
-                Assert.Equal(new object[] { FlowUnits.Gallon, GasFlowMeasures.Unspecified, TimeUnits.Minute },
+                Assert.Equal(new[] { Setting("DefaultLiquidFlowRateUnit"), GasFlowMeasures.Unspecified, Setting("DefaultLiquidFlowRatePeriod") },
                     new object[] { sizing.FlowUnit.Unit, sizing.FlowUnit.Measure, sizing.FlowUnit.Period });
-                Assert.Equal(new object[] { FlowUnits.CubicFoot, GasFlowMeasures.Standard, TimeUnits.Hour },
+                Assert.Equal(new[] { Setting("DefaultGasFlowRateUnit"), Setting("DefaultGasFlowRateMeasure"), Setting("DefaultGasFlowRatePeriod") },
                     new object[] { sizing.FlowUnitTPG.Unit, sizing.FlowUnitTPG.Measure, sizing.FlowUnitTPG.Period });
             }
         }
