@@ -16,7 +16,7 @@ using WPFLocalizeExtension.Engine;
 namespace MelveVo
 {
     /// <summary>
-    /// Sets up the database and the error log, offers the import of legacy projects, opens the
+    /// Sets up the database and the error log, asks for the agent, offers the import of legacy projects, opens the
     /// project file given on the command line, the last project or a startup window, and checks for
     /// updates in the background. The program ends when no window is left showing.
     /// </summary>
@@ -37,7 +37,13 @@ namespace MelveVo
             // registered by QuaraRen.Database creates or migrates it here.
             Directory.CreateDirectory(QuaraRen.Database.AppDataFolder);
             using (var context = QuaraRen.Database.NewDefaultContext())
+            {
                 context.Database.Initialize(false);
+                // Until this account is tied to a person, the agent information is asked first.
+                if (context.GetCurrentAgent() == null)
+                    using (var agentVM = new AgentInfoViewModel())
+                        new AgentInfoView { DataContext = agentVM }.ShowDialog();
+            }
 
             PromptForImport();
 
