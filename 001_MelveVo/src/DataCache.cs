@@ -261,10 +261,10 @@ namespace MelveVo
                     _flowAndMeasureUnitsGas = new List<TranslatedString<Tuple<FlowUnits, GasFlowMeasures>>>();
                     // The order of these pairs is the order shown to the user. One flow unit can
                     // appear with several measures, and each pair becomes its own entry. The time
-                    // base is the separate period, so each pair appears once.
+                    // base is the separate period, so each pair appears once; the imperial and the
+                    // metric standard are both Standard (15 °C), Normal is 0 °C.
                     foreach (var flowUnitTuple in new[] {
                         new Tuple<FlowUnits, GasFlowMeasures>(FlowUnits.CubicFoot, GasFlowMeasures.Standard),
-                        new Tuple<FlowUnits, GasFlowMeasures>(FlowUnits.CubicFoot, GasFlowMeasures.Normal),
                         new Tuple<FlowUnits, GasFlowMeasures>(FlowUnits.CubicMeter, GasFlowMeasures.Standard),
                         new Tuple<FlowUnits, GasFlowMeasures>(FlowUnits.CubicMeter, GasFlowMeasures.Normal),
                         new Tuple<FlowUnits, GasFlowMeasures>(FlowUnits.Pound, GasFlowMeasures.Standard),

@@ -26,7 +26,9 @@ namespace MelveVo
             int index = Detach(container, printable);
             try
             {
-                return DetachedVisualToXps(printable, widthInches, heightInches, prepare);
+                // The caller has already prepared the visual it shows (CvChartView.ExportPDF), and
+                // preparing adds a grid row that restore takes away only once.
+                return DetachedVisualToXps(printable, widthInches, heightInches, null);
             }
             finally
             {

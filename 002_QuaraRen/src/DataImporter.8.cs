@@ -79,32 +79,36 @@ namespace QuaraRen
         }
 
         /// <summary>
-        /// Imports the older version's projects: each row of its project table becomes a project,
-        /// and a project already imported in this run under the same name is replaced. The legacy
-        /// database is opened with the user name the older version keeps in its preferences.
+        /// Imports the older version's projects, named by the project column of its valve table
+        /// (one row per valve): each name not yet imported in this run becomes a project. Opened,
+        /// read and saved the way ImportValveInfo does it.
         /// </summary>
         public void ImportProjects()
         {
-            using (var context = Database.NewDefaultContext())
-            using (var conn = OpenSuperDb(Microsoft.Win32.Registry.GetValue(filterHandle, "user", "") as string))
-            using (var cmd = new OleDbCommand("SELECT * FROM [" + prjNS + "]", conn))
-            using (var reader = cmd.ExecuteReader())
+            // No password: nothing in this repository says which value under the older version's
+            // preferences key (filterHandle) holds one.
+            using (OleDbConnection cnn = this.OpenSuperDb(""))
+            using (OleDbCommand cmd = new OleDbCommand("SELECT * FROM [" + items + "]", cnn))
+            using (var entities = Database.NewDefaultContext())
             {
+                // Improves execution speed. No need to call DetectChanges while importing.
+                entities.Configuration.AutoDetectChangesEnabled = false;
+
                 if (progressCallback != null)
                     progressCallback(0, "Importing Projects...");
 
-                var options = new TemplateOptions { entities = context, lookups = new ImportLookups { persons = new Dictionary<int, Person>(), sizings = new Dictionary<int, ValveSizing>() } };
-                var sameName = new BookmarkToken { vv = options, vw = options.lookups, vx = reader };
-                while (reader.Read())
+                using (OleDbDataReader reader = cmd.ExecuteReader())
                 {
-                    foreach (var project in context.Projects.Local.Where(sameName.RebuildEditor).ToArray())
-                        options.RebuildEditor(project);
-
-                    var imported = new Project { Name = reader.GetString(SolutionAttribute.RebuildEditor(38608)).Trim() };
-                    context.Projects.Add(imported);
-                    logCallback(string.Format("Imported project {0}", imported.Name));
+                    var row = new BookmarkToken { vx = reader };
+                    while (reader.Read())
+                    {
+                        if (!entities.Projects.Local.Any(row.RebuildEditor))
+                            logCallback(string.Format("Imported project {0}", entities.Projects.Add(new Project { Name = reader.GetString(SolutionAttribute.RebuildEditor(38608)).Trim() }).Name));
+                    }
                 }
-                options.RebuildEditor();
+
+                // Everything is saved in a single call at the end, as in ImportValveInfo.
+                entities.SaveChanges();
             }
         }
 

@@ -1095,12 +1095,13 @@ namespace QuaraRen
         /// <summary>
         /// Reynolds number factor FR(Rev, FL, n) of the sizing equations (CorrectionFactors): the
         /// smaller of the transitional and laminar values, at most 1; laminar flow (Rev below 10)
-        /// adds its warning.
+        /// takes the laminar value alone and adds its warning.
         /// </summary>
         internal static readonly System.Func<double, double, double, System.Collections.Generic.List<BELLATRO.FlowEquationWarnings>, double> filterHandle = (rev, fl, n, warnings) =>
         {
-            if (rev < 10) warnings.Add(BELLATRO.FlowEquationWarnings.WARNING_LAMINAR_FLOW);
-            return System.Math.Min(System.Math.Min(1 + 0.33 * System.Math.Sqrt(fl) / System.Math.Pow(n, 0.25) * System.Math.Log10(rev / 10000), 0.026 / fl * System.Math.Sqrt(n * rev)), 1);
+            var laminar = 0.026 / fl * System.Math.Sqrt(n * rev);
+            if (rev < 10) { warnings.Add(BELLATRO.FlowEquationWarnings.WARNING_LAMINAR_FLOW); return System.Math.Min(laminar, 1); }
+            return System.Math.Min(System.Math.Min(1 + 0.33 * System.Math.Sqrt(fl) / System.Math.Pow(n, 0.25) * System.Math.Log10(rev / 10000), laminar), 1);
         };
     }
     /// <summary>

@@ -92,19 +92,14 @@ namespace MelveVo.Tests
             };
         }
 
-        [Theory]
-        [InlineData(20.25, 45)]
-        [InlineData(42.25, 65)]
-        [InlineData(90, 94.9)]
-        public void CvCurve_PercentCvToTravel(double percentCv, double travel)
-        {
-            Assert.InRange(Curve(true).PercentCvToTravel(percentCv), travel - 1, travel + 1);
-        }
-
         [Fact]
-        public void CvCurve_DegreeRatingsLeaveOutFullOpening_AndShortCurvesHaveNoSpline()
+        public void CvCurve_TravelForPercentCv_AndSplineOfRatings()
         {
-            Assert.False(Curve(true).AreRatingsInDegrees());
+            // 20.25 % of the rated Cv lies between the 40 % and 50 % ratings, 90 % in the last segment.
+            Assert.InRange(Curve(true).PercentCvToTravel(20.25), 44, 46);
+            Assert.InRange(Curve(true).PercentCvToTravel(90), 93.9, 95.9);
+
+            // Ratings in degrees leave the full opening out of the curve; the spline is scaled 0..1.
             Assert.Equal(11, Curve(true).GetCvChartSpline().PointCount);
             Assert.Equal(10, Curve(false).GetCvChartSpline().PointCount);
             Assert.Equal(0.49, Curve(true).GetCvChartSpline().GetAt(70), 2);

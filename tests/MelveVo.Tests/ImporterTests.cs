@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using QuaraRen;
-using QuaraRen.BELLATRO;
 using QuaraRen.Data.Domain;
 using Xunit;
 
@@ -36,16 +35,12 @@ namespace MelveVo.Tests
         }
 
         [Fact]
-        public void Constructor_MapsLegacyStyleCodesToValveStyles()
+        public void ImportProjects_StopsWhenNeitherProviderOpensTheLegacyDatabase()
         {
-            var importer = new DataImporter(@"C:\Program Files\Melvevo_v3\data\");
-            var styles = (Dictionary<int, ValveStyles>)typeof(DataImporter).GetField("valveStyleOptions", Any).GetValue(importer);
-            var texts = (Dictionary<int, string>)typeof(DataImporter).GetField("valveStyleSelectText", Any).GetValue(importer);
+            var importer = new DataImporter(System.IO.Path.GetTempPath());
 
-            Assert.Equal(4, styles.Count);
-            Assert.Equal(ValveStyles.BallValve, styles[3]);
-            Assert.Equal(QuaraRen.Strings.General.VALVESTYLES_CHECKVALVE, texts[(int)ValveStyles.CheckValve]);
-            Assert.Equal(@"C:\Program Files\Melvevo_v3\data", typeof(DataImporter).GetField("legacyDatabaseDir", Any).GetValue(importer));
+            Exception error = Assert.Throws<Exception>(() => importer.ImportProjects());
+            Assert.Equal("SuperDB could not be opened.", error.Message);
         }
 
         [Fact]

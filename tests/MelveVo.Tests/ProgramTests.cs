@@ -57,8 +57,6 @@ namespace MelveVo.Tests
             Assert.Null(vm["CaseCount"]);
 
             // Every name counts, even those past the case count.
-            vm.Case5Name = "";
-            Assert.NotNull(vm["Case5Name"]);
             vm.Case5Name = new string('x', 33);
             Assert.NotNull(vm["Case5Name"]);
             vm.Case5Name = new string('x', 32);

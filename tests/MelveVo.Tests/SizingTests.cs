@@ -27,7 +27,7 @@ namespace MelveVo.Tests
         {
             var trim = new ValveTrimStyle { ValveTrimStyleID = 3, FsubLOpen = (decimal)FL, FsubLClose = (decimal)FL, xsubTOpen = (decimal)XT, xsubTClose = (decimal)XT, FsubdOpen = 1, FsubdClose = 1 };
             var model = new ValveModel { ValveModelID = 1, Name = "V1" };
-            model.CvInfo.Add(new CvInfo { ValveModelID = 1, NominalSize = 2, ValveTrimStyleID = 3, TrimSize = 40, CvRating = (decimal)RatedCv,
+            model.CvInfo.Add(new CvInfo { ValveModelID = 1, NominalSize = 2, ValveTrimStyleID = 3, TrimSize = 40, CvRating = (decimal)RatedCv, IsPercentageValveOpening = true,
                 At10 = 3, At20 = 6, At30 = 10, At40 = 15, At50 = 21, At60 = 28, At70 = 36, At80 = 44, At90 = 52, At100 = 60 });
             var sizing = new ValveSizing { TagNumber = "FV-1", Project = new Project { Name = "P" }, ServiceType = service, ValveModel = model,
                 ValveSize = 2, TrimStyle = trim, ValveTrimStyleID = 3, TrimSize = 40, UpstreamPipeNominal = new PipeNominal { NominalSize = 2 } };

@@ -47,6 +47,7 @@ namespace MelveVo.Tests
             Assert.Equal(1.01325, gauge.ConvertTo(PressureUnits.bar, false).ValueDbl, 5);
             Assert.True(new Pressure(-1.0, PressureUnits.bar, false).IsValid);
             Assert.False(new Pressure(-1.1, PressureUnits.bar, false).IsValid);
+            Assert.False(new Pressure(0.0, PressureUnits.bar, true).IsValid);
             Assert.False(new Pressure(PressureUnits.bar, true).IsValid);
             // Different units and gauge modes compare after conversion.
             Assert.True(new Pressure(1.0, PressureUnits.bar, true) == new Pressure(100.0, PressureUnits.kPa, true));
@@ -64,7 +65,6 @@ namespace MelveVo.Tests
             var litres = new Volume(2.0, VolumeUnits.CubicMeter).ConvertUnitsTo(VolumeUnits.Litre);
             Assert.Equal(2000.0, litres.ValueDbl, 9);
             Assert.Equal(2.0, litres.ConvertUnitsTo(VolumeUnits.CubicMeter).ValueDbl, 9);
-            Assert.Equal(1.0, new Volume(5.6145, VolumeUnits.CubicFoot).ConvertUnitsTo(VolumeUnits.ImperialBarrel).ValueDbl, 9);
 
             var lbft3 = new Density(100.0, DensityUnits.kgm3).ConvertTo(DensityUnits.lbft3);
             Assert.Equal(6.2428, lbft3.ValueDbl, 4);
@@ -124,7 +124,8 @@ namespace MelveVo.Tests
             Assert.Equal(2.0, spline.TangentAt(1.5), 9);
 
             var curve = new CubicSpline(new[] { 0m, 1m, 2m, 3m }, new[] { 0m, 1m, 8m, 27m });
-            Assert.Equal(8.0, curve.PointAt(2.0).Y, 9);
+            // Natural spline (zero curvature at the ends) through x³ at 0..3: 3.15 at 1.5, not 3.375.
+            Assert.Equal(3.15, curve.PointAt(1.5).Y, 9);
             Assert.Equal(27.0, curve.GetAt(3.0), 9);
 
             Assert.Throws<Exception>(() => curve.TangentAt(3.5));

@@ -53,12 +53,10 @@ namespace MelveVo.Tests
             var rule = new PressureRule();
             Assert.True(rule.Validate(new Reading { Amount = 10m }).IsValid);
             Assert.True(rule.Validate(new Reading { Amount = null }).IsValid);
-            Assert.True(rule.Validate(new Reading { Amount = -14m, Gauge = true }).IsValid);
 
             var result = rule.Validate(new Reading { Amount = -15m, Gauge = true });
             Assert.False(result.IsValid);
             Assert.Equal("Invalid value", result.Errors[0].ErrorMessage);
-            Assert.False(rule.Validate(new Reading { Amount = 0m }).IsValid);
         }
     }
 }

@@ -182,8 +182,7 @@ namespace MelveVo.View
             if (saveFileDialog.ShowDialog() != true) return;
             try
             {
-                // The layout is changed here as well as through resetGraph, because the XPS helper
-                // also receives the action and may apply it again.
+                // The layout is changed here once; the XPS helper lays the prepared grid out as it is.
                 this.PrepareItemsForPrint();
                 var resetGraph = new System.Action(PrepareItemsForPrint);
                 var restoreGraph = new System.Action(RestoreItemsAfterPrint);

@@ -87,17 +87,9 @@ namespace QuaraRen.BELLATRO
                 }
                 else
                 {
-                    // Travel at which the valve's curve (Cv against % travel, from the closed
-                    // origin) gives the coefficient.
-                    var curve = new SortedDictionary<decimal, decimal> { { 0m, 0m } };
-                    var travel = 10m;
-                    foreach (var cv in new[] { valveData.At10, valveData.At20, valveData.At30, valveData.At40, valveData.At50,
-                        valveData.At60, valveData.At70, valveData.At80, valveData.At90, valveData.At100 })
-                    {
-                        if (cv.HasValue) curve[cv.Value] = travel;
-                        travel += 10m;
-                    }
-                    flowResults.PercentageLift = (double?)MathUtil.GetMappedValue((decimal)flowResults.Coefficient.GetValueOrDefault(), curve);
+                    // Travel at which the valve's curve gives the coefficient (-1: no curve).
+                    var lift = valveData.PercentCvToTravel(flowResults.Coefficient.GetValueOrDefault() / (double)valveData.CvRating * 100);
+                    flowResults.PercentageLift = lift < 0 ? (double?)null : lift;
                     sizingResult.FlowCapacityCv = sizingResult.FlowCapacityC = flowResults.Coefficient.GetValueOrDefault();
                     sizingResult.VolumeFlow = flowResults.Volume.GetValueOrDefault();
                     sizingResult.Cf = flowResults.RatedFL.GetValueOrDefault();

@@ -32,7 +32,7 @@ namespace QuaraRen.BELLATRO
         /// The main figures of the result: the flow capacity as coefficient (Cv) and as the
         /// coefficient of the service (Cg for gas, C otherwise), the flow volume, the liquid pressure
         /// recovery factor Cf (FL) and critical pressure ratio factor (FF), and the pressure drop
-        /// ratio Xk (x). Zero until the flow equations have run.
+        /// ratio Xk (x). Zero until the flow equations have run; FF and Xk are set by none of them.
         /// </summary>
         public double FlowCapacityCv { get; set; }
         public double FlowCapacityC { get; set; }

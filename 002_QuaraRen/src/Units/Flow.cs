@@ -778,9 +778,10 @@ namespace QuaraRen.Units
                             value = Value / (density * Mass.CubicMeterPerLongTonToBarrelPerDay);
                             return new Flow(value, FlowUnits.CubicFoot, _period, _measure);
 
+                        // kg ÷ kg/m³ (the specific gravity times water's 999 kg/m³) gives m³.
                         case FlowUnits.Kilogram:
-                            value = Value / (density * Mass.PoundsPerKg);
-                            return new Flow(value, FlowUnits.Barrel, _period, _measure);
+                            value = Value / (density * 1000 * Fluid.QUANT_WATER_DENSITY);
+                            return new Flow(value, FlowUnits.CubicMeter, _period, _measure);
                     }
                 }
                     break;

@@ -67,7 +67,7 @@ namespace QuaraRen.BELLATRO.FlowEq
         {
             if (diameter <= 0) return null;
             var steam = Data.FlowRateType == FlowType.SaturatedSteamFlow || Data.FlowRateType == FlowType.SuperheatedSteamFlow;
-            return (steam ? flowRate / Rhosub1 : flowRate) / 3600.0 / (Math.PI / 4 * Math.Pow(diameter / 1000.0, 2));
+            return CorrectionFactors.IncreaseAssistant(steam ? flowRate / Rhosub1 : flowRate, diameter);
         }
 
         /// <summary>

@@ -23,15 +23,14 @@ namespace QuaraRen.BELLATRO.FlowEq
         /// <summary>The flow coefficient (Cv) the pass arrives at.</summary>
         public double? Coefficient { get { return Get<double>("Coefficient"); } set { Set("Coefficient", value); } }
 
-        /// <summary>The coefficient the case's equation gives before the limits are applied.</summary>
+        /// <summary>The coefficient the case's equation gives, before it is capped at the rated Cv.</summary>
         public double? PrelimCoefficient { get { return Get<double>("PrelimCoefficient"); } set { Set("PrelimCoefficient", value); } }
 
         public FlowType FlowRateType { get { return Get<FlowType>("FlowRateType") ?? FlowType.LiquidFlow; } set { Set<FlowType>("FlowRateType", value); } }
 
         /// <summary>
-        /// The coefficient the flow needs when the pressure drop is limited to the choked drop: the
-        /// preliminary coefficient times the square root of the ratio of the actual to the
-        /// effective drop (equal to it when the flow is not choked).
+        /// The coefficient the flow needs with the pressure drop limited to the choked drop (the
+        /// equations compute the preliminary coefficient that way, so the two are equal).
         /// </summary>
         public double? ChokedFlowRatio { get { return Get<double>("ChokedFlowRatio"); } set { Set("ChokedFlowRatio", value); } }
 

@@ -18,7 +18,7 @@ namespace QuaraRen.BELLATRO.FlowEq
         // Numerical constants of the equations for Cv in the units above.
         internal const double N1 = 0.865, N2 = 0.00214, N5 = 0.00180, N8 = 94.8;
         /// <summary>Density of water at reference conditions, kg/m³.</summary>
-        internal const double RhoWater = 999.0;
+        internal const double RhoWater = 1000 * Fluid.QUANT_WATER_DENSITY;
         private const double MillimetersPerInch = 25.4;
 
         /// <summary>Piping geometry factors of the current case: FP, FLP and xTP.</summary>
@@ -198,7 +198,7 @@ namespace QuaraRen.BELLATRO.FlowEq
             {
                 // Normal or standard volume: at 1.01325 bar and 0 °C or 15 °C.
                 var referenceVolume = (double)rates["Q"];
-                W = referenceVolume * 1.01325 * M / (0.0831446 * referenceTemperature);
+                W = referenceVolume * Conversions.Abar * M / (0.0831446 * referenceTemperature);
                 Q = W / Rhosub1;
             }
             Data.VolumetricFlowRate = Q;
@@ -228,7 +228,7 @@ namespace QuaraRen.BELLATRO.FlowEq
             if (!Flow.IsFlowUnitMassFlow(unit.Unit) && unit.Measure != GasFlowMeasures.Actual)
             {
                 double referenceTemperature = unit.Measure == GasFlowMeasures.Standard ? 288.15 : 273.15;
-                return ToCaseFlowUnit(W * 0.0831446 * referenceTemperature / (1.01325 * M), W);
+                return ToCaseFlowUnit(W * 0.0831446 * referenceTemperature / (Conversions.Abar * M), W);
             }
             return ToCaseFlowUnit(Q, W);
         }

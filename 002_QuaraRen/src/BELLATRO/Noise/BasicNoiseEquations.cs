@@ -110,7 +110,7 @@ namespace QuaraRen.BELLATRO.Noise
 
                 // The Pvc term divides by (FL - 1), so FL equal to 1 or too close to 1 is rejected
                 // here instead of producing a division by zero later.
-                if ((Fsubl.Value - 1) < NoisePsubvc || Fsubl.Value == 1)
+                if ((1 - Fsubl.Value) < NoisePsubvc || Fsubl.Value == 1)
                 {
                     throw new Exception(
                         "Fsubl is 1 therefor the value -1 cannot be divided by 0.  The term Pvc cannot be solved.");
