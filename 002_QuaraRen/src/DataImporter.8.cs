@@ -102,8 +102,10 @@ namespace QuaraRen
                     var row = new BookmarkToken { vx = reader };
                     while (reader.Read())
                     {
+                        // The store requires a quote reference, and no column read here holds one: it
+                        // is left empty, which the project's own rules count as no conflict.
                         if (!entities.Projects.Local.Any(row.RebuildEditor))
-                            logCallback(string.Format("Imported project {0}", entities.Projects.Add(new Project { Name = reader.GetString(SolutionAttribute.RebuildEditor(38608)).Trim() }).Name));
+                            logCallback(string.Format("Imported project {0}", entities.Projects.Add(new Project { Name = reader.GetString(SolutionAttribute.RebuildEditor(38608)).Trim(), QuoteReference = "" }).Name));
                     }
                 }
 
