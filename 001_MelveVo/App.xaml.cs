@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
 using MelveVo.Properties;
@@ -96,13 +95,21 @@ namespace MelveVo
                 }
             }
 
+            var window = NewProjectWindow();
+            ((MainWindowViewModel)window.DataContext).IsStartupWindow = true;
+            window.Show();
+        }
+
+        /// <summary>
+        /// A window with a new, empty project in a context of its own.
+        /// </summary>
+        public MainWindowView NewProjectWindow()
+        {
             var context = QuaraRen.Database.NewDefaultContext();
             DataCache.CloneAndAttachCachedData(context);
             var project = new Project();
             context.Projects.Add(project);
-            var window = NewProjectWindow(project, context);
-            ((MainWindowViewModel)window.DataContext).IsStartupWindow = true;
-            window.Show();
+            return NewProjectWindow(project, context);
         }
 
         /// <summary>
@@ -148,7 +155,6 @@ namespace MelveVo
         public void UpdateLanguage(string language)
         {
             var culture = String.IsNullOrEmpty(language) ? CultureInfo.InstalledUICulture : CultureInfo.GetCultureInfo(language);
-            Thread.CurrentThread.CurrentUICulture = culture;
             LocalizeDictionary.Instance.Culture = culture;
         }
 

@@ -23,16 +23,15 @@ namespace MelveVo
         public static MemoryStream VisualInWindowToXps(FrameworkElement host, Panel container, FrameworkElement printable,
             double widthInches, double heightInches, Action prepare, Action restore)
         {
+            // The caller (CvChartView.ExportPDF) prepares and restores the visual itself, once.
             int index = Detach(container, printable);
             try
             {
-                // The caller has already prepared the visual it shows (CvChartView.ExportPDF), and
-                // preparing adds a grid row that restore takes away only once.
                 return DetachedVisualToXps(printable, widthInches, heightInches, null);
             }
             finally
             {
-                Reattach(host, container, printable, index, restore);
+                Reattach(host, container, printable, index, null);
             }
         }
 

@@ -32,7 +32,7 @@ namespace QuaraRen
                 context.Companies.Add(newEntity);
 
                 // The second company is built with the same steps as the first, with a fresh
-                // address from GetAddress, so the two companies do not share one address object.
+                // address, so the two companies do not share one address object.
                 newEntity = new Company();
                 adress = new Address();
                 newEntity.Address = adress;

@@ -105,7 +105,10 @@ namespace QuaraRen
                         // The store requires a quote reference, and no column read here holds one: it
                         // is left empty, which the project's own rules count as no conflict.
                         if (!entities.Projects.Local.Any(row.RebuildEditor))
-                            logCallback(string.Format("Imported project {0}", entities.Projects.Add(new Project { Name = reader.GetString(SolutionAttribute.RebuildEditor(38608)).Trim(), QuoteReference = "" }).Name));
+                        {
+                            var project = entities.Projects.Add(new Project { Name = reader.GetString(SolutionAttribute.RebuildEditor(38608)).Trim(), QuoteReference = "" });
+                            logCallback(string.Format("Imported project {0}", project.Name));
+                        }
                     }
                 }
 

@@ -69,14 +69,12 @@ namespace wyDay.Controls
         /// Starts a check (after BeforeChecking, unless cancelled); it ends, as the service would,
         /// from the dispatcher: with CheckingFailed, since no update service is reachable.
         /// </summary>
-        public bool ForceCheckForUpdate(bool recheck)
+        public void ForceCheckForUpdate(bool recheck)
         {
-            if (UpdateStepOn != UpdateStepOn.Nothing && !recheck)
-                return false;
             var before = new BeforeArgs();
             BeforeChecking?.Invoke(this, before);
             if (before.Cancel)
-                return false;
+                return;
             UpdateStepOn = UpdateStepOn.Checking;
             Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
             {
@@ -85,7 +83,6 @@ namespace wyDay.Controls
                 UpdateStepOn = UpdateStepOn.Nothing;
                 CheckingFailed?.Invoke(this, NoService("Checking for updates failed"));
             }));
-            return true;
         }
 
         /// <summary>There is never an update to install here, so this reports UpdateFailed.</summary>

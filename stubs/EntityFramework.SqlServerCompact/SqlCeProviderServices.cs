@@ -12,8 +12,6 @@ namespace System.Data.Entity.SqlServerCompact
 {
     public sealed class SqlCeProviderServices : DbProviderServices
     {
-        public const string ProviderInvariantName = "System.Data.SqlServerCe.4.0";
-
         const string SqlServerManifestToken = "2008";
 
         public static readonly SqlCeProviderServices Instance = new SqlCeProviderServices();

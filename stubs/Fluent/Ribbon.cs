@@ -189,7 +189,7 @@ namespace Fluent
         }
     }
 
-    /// <summary>A button (Header, Command, Click) with a drop-down menu of its MenuItems beside it.</summary>
+    /// <summary>A button (Header, Command) with a drop-down menu of its MenuItems beside it.</summary>
     [ContentProperty("Items")]
     public class SplitButton : ContentControl
     {
@@ -226,12 +226,6 @@ namespace Fluent
         public ItemCollection Items
         {
             get { return _dropDown.Items; }
-        }
-
-        public event RoutedEventHandler Click
-        {
-            add { _button.Click += value; }
-            remove { _button.Click -= value; }
         }
     }
 

@@ -15,8 +15,6 @@ using System.Windows.Markup;
 using WPFLocalizeExtension.Engine;
 
 [assembly: XmlnsDefinition("http://wpflocalizeextension.codeplex.com", "WPFLocalizeExtension.Extensions")]
-[assembly: XmlnsDefinition("http://wpflocalizeextension.codeplex.com", "WPFLocalizeExtension.Engine")]
-[assembly: XmlnsPrefix("http://wpflocalizeextension.codeplex.com", "lex")]
 
 namespace WPFLocalizeExtension.Engine
 {
@@ -108,10 +106,6 @@ namespace WPFLocalizeExtension.Extensions
     /// <summary>{Loc Key}: the key's text for the current culture, updated when the culture changes.</summary>
     public class LocExtension : MarkupExtension
     {
-        public LocExtension()
-        {
-        }
-
         public LocExtension(string key)
         {
             Key = key;

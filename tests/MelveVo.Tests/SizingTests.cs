@@ -65,7 +65,7 @@ namespace MelveVo.Tests
             Assert.Equal(cv / RatedCv * 100, result.PercentageCv.Value, 6);
             Assert.Equal(3, result.ActualPressureDrop.Value, 6);
             Assert.InRange(result.PercentageLift.Value, 30, 40);
-            Assert.Empty(result.PressureRatingMessages);
+            Assert.Empty(result.FlowResults.Messages);
         }
 
         [Fact]
@@ -87,8 +87,8 @@ namespace MelveVo.Tests
             var chokedDrop = FL * FL * (10 - ff * 0.0317);
             Assert.Equal(chokedDrop, result.CriticalPressureDrop.Value, 6);
             Assert.Equal(20 / N1 * Math.Sqrt(1 / chokedDrop), result.CalculatedCoefficient.Value, 6);
-            Assert.Equal(FlowEquationWarnings.WARNING_CHOKED_FLOW, Assert.Single(result.PressureRatingMessages).FlowEquationWarningID);
-            Assert.True(result.PressureRatingMessages[0].IsWarning);
+            Assert.Equal(FlowEquationWarnings.WARNING_CHOKED_FLOW, Assert.Single(result.FlowResults.Messages).FlowEquationWarningID);
+            Assert.True(result.FlowResults.Messages[0].IsWarning);
         }
 
         [Fact]
@@ -97,7 +97,7 @@ namespace MelveVo.Tests
             var result = Calculate(Sizing(ServiceTypes.Liquid, FlowUnits.CubicMeter, Water(200, 7)));
 
             Assert.Equal(RatedCv, result.CalculatedCoefficient.Value, 6);
-            Assert.Equal(FlowEquationWarnings.WARNING_RATED_CV, Assert.Single(result.PressureRatingMessages).FlowEquationWarningID);
+            Assert.Equal(FlowEquationWarnings.WARNING_RATED_CV, Assert.Single(result.FlowResults.Messages).FlowEquationWarningID);
         }
 
         [Fact]

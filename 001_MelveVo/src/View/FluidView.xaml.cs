@@ -15,7 +15,7 @@ namespace MelveVo.View
         public FluidView()
         {
             InitializeComponent();
-            _validationErrors = new ValidationErrorCollector(this, (isValid, errors) =>
+            new ValidationErrorCollector(this, (isValid, errors) =>
             {
                 var vm = DataContext as FluidViewModel;
                 if (vm == null)
@@ -24,7 +24,5 @@ namespace MelveVo.View
                 vm.ValidationErrors = errors;
             });
         }
-
-        private readonly ValidationErrorCollector _validationErrors;
     }
 }

@@ -7,14 +7,12 @@ using Fluent;
 using System.ComponentModel;
 using GalaSoft.MvvmLight.CommandWpf;
 using MelveVo.ViewModel;
-using QuaraRen.Data.Domain;
 
 namespace MelveVo.View
 {
 	public partial class MainWindowView : Fluent.RibbonWindow
 	{
 		private bool _wasLoaded = false;
-		private readonly ValidationErrorCollector _projectValidationErrors;
 		private RelayCommand<ProjectSearchResult> _openProjectCommand;
 
 		#region Constructors
@@ -28,7 +26,7 @@ namespace MelveVo.View
 			// Enter on the recent projects opens the selected one.
 			MRUTabControl.InputBindings.Add(new KeyBinding(OpenProjectCommand, Key.Enter, ModifierKeys.None));
 
-			_projectValidationErrors = new ValidationErrorCollector(ProjectPropertiesExpander, (isValid, errors) =>
+			new ValidationErrorCollector(ProjectPropertiesExpander, (isValid, errors) =>
 			{
 				var project = ProjectPropertiesExpander.DataContext as ProjectViewModel;
 				if (project == null)
@@ -87,12 +85,7 @@ namespace MelveVo.View
 
 		private void NewButton_Click(object sender, RoutedEventArgs e)
 		{
-			// Same set-up as the startup window's new project: cached data first, then the project.
-			var context = QuaraRen.Database.NewDefaultContext();
-			DataCache.CloneAndAttachCachedData(context);
-			var project = new Project();
-			context.Projects.Add(project);
-			var window = ((App)Application.Current).NewProjectWindow(project, context);
+			var window = ((App)Application.Current).NewProjectWindow();
 			window.Show();
 			window.Activate();
 			GiveWayIfStartupWindow();

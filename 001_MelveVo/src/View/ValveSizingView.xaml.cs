@@ -10,12 +10,10 @@ namespace MelveVo.View
     /// </summary>
     public partial class ValveSizingView : UserControl
     {
-        private readonly ValidationErrorCollector _validationErrors;
-
         public ValveSizingView()
         {
             InitializeComponent();
-            _validationErrors = new ValidationErrorCollector(this, (isValid, errors) =>
+            new ValidationErrorCollector(this, (isValid, errors) =>
             {
                 var vm = DataContext as ValveSizingViewModel;
                 if (vm == null)

@@ -90,7 +90,7 @@ namespace MelveVo.ViewModel
 
                     .RegisterHandler(e => e.Temperature, delegate(ValveSizingCase e)
                     {
-                        // Temperature changes density as well as vapor pressure, so densityCalc is
+                        // Temperature changes density as well as vapor pressure, so tempChanged is
                         // true in both the liquid and the non-liquid refresh.
                         if (_parentVM.FluidDataOverride == false)
                         {

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using QuaraRen.BELLATRO;
@@ -12,16 +11,11 @@ namespace MelveVo.ViewModel
     {
         readonly SizingResult _result;
         readonly ValveSizingCaseViewModel _caseData;
-        readonly ValveSizingViewModel _parentVM;
 
         public ValveSizingResultsViewModel(SizingResult result, ValveSizingCaseViewModel caseData, ValveSizingViewModel parentVM)
         {
-            if (result == null)
-                throw new ArgumentNullException("result");
-
             _result = result;
             _caseData = caseData;
-            _parentVM = parentVM;
         }
 
         public SizingResult Model

@@ -181,10 +181,10 @@ namespace MelveVo.ViewModel
       // Load Fluid
       var fluid = updatePrimary ? Fluid : FluidTPG;
       var state = updatePrimary ? FluidState : FluidStateTPG;
-      // Vapour pressure applies only to the primary fluid in condensing or two-phase service.
+      // Vapour pressure applies only to the primary fluid in liquid or two-phase service.
       var updateSpHr = updatePrimary && (ServiceType == ServiceTypes.Liquid || ServiceType == ServiceTypes.TwoPhase);
       var updateCritical = (updatePrimary && ServiceType == ServiceTypes.Gas) || (!updatePrimary && ServiceType == ServiceTypes.TwoPhase);
-      // Steam-to-atmosphere service needs the critical values for either fluid.
+      // Steam service needs the critical values for either fluid.
       updateCritical = updateCritical || (ServiceType == ServiceTypes.Steam);
       // Specific heats ratio, critical temperature and compressibility come from the fluid that
       // carries the flow: the primary fluid, except in two-phase service where the second-phase

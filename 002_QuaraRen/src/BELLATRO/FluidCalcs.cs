@@ -16,7 +16,7 @@ namespace QuaraRen.BELLATRO
         /// <summary>The gas constant R in psia ft³/(lb-mol °R).</summary>
         public const double UNIVERSAL_GAS_CONSTANT_BTU = 10.7316;
         /// <summary>The reference state of gases: 1.01325 bar (absolute) and 15 °C.</summary>
-        public static readonly Pressure GAS_PRESSURE_REF = new Pressure(1.01325, PressureUnits.bar, true);
+        public static readonly Pressure GAS_PRESSURE_REF = new Pressure(Conversions.Abar, PressureUnits.bar, true);
         public static Temperature GAS_TEMPERATURE_REF { get { return new Temperature(288.15, TemperatureUnits.Kelvin); } }
 
         /// <summary>

@@ -94,7 +94,6 @@ namespace QuaraRen.BELLATRO
                     sizingResult.VolumeFlow = flowResults.Volume.GetValueOrDefault();
                     sizingResult.Cf = flowResults.RatedFL.GetValueOrDefault();
                 }
-                sizingResult.PressureRatingMessages.AddRange(flowResults.Messages);
             }
             catch (Exception e)
             {
@@ -107,7 +106,6 @@ namespace QuaraRen.BELLATRO
                 {
                     var noise = new NoiseEquations(sizingCase, calculationType);
                     sizingResult.NoiseResults = noise.CalcNoisePrediction(sizingResult.FlowResults);
-                    sizingResult.PressureRatingMessages.AddRange(sizingResult.NoiseResults.Messages);
                 }
                 catch (Exception e)
                 {

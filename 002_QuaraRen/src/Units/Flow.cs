@@ -609,8 +609,7 @@ namespace QuaraRen.Units
         public Flow ToVolumeFlowGas(double rho, GasFlowMeasures measure)
         {
             // The unit is not checked here, so the caller must pass a mass flow whose mass unit
-            // matches the density unit of rho. The result is always labelled cubic foot per
-            // second.
+            // matches the density unit of rho. The result is always labelled cubic foot.
             if (!_value.HasValue)
                 return new Flow(FlowUnits.CubicFoot, _period, measure);
 
@@ -644,7 +643,7 @@ namespace QuaraRen.Units
         /// <returns>A new <see cref="Flow"/> instance</returns>
         public Flow ToMassFlowGas(double specificGravity, Pressure pressure, Temperature temperature)
         {
-            // An empty flow returns pound per second with no density work, so the state arguments
+            // An empty flow returns pound with no density work, so the state arguments
             // are not used in that case.
             if (!_value.HasValue)
                 return new Flow(FlowUnits.Pound, _period, _measure);
@@ -653,7 +652,7 @@ namespace QuaraRen.Units
             // match the cubic-foot volume taken below.
             double rho = new States(MediaStates.Gas, null, temperature, pressure, null, specificGravity).Density.Value.lbft3.ValueDbl;
           
-            // The flow is first brought to cubic foot per second, so this throws if the instance
+            // The flow is first brought to cubic foot, so this throws if the instance
             // holds a mass flow.
             double d = CubicFoot.ValueDbl;
             return new Flow(rho * d, FlowUnits.Pound, _period, _measure);
@@ -867,7 +866,7 @@ namespace QuaraRen.Units
                                 return new Flow(CubicMeter.ValueDbl * density.Value.kgm3.ValueDbl, FlowUnits.Kilogram, _period, _measure);
                             case FlowUnits.CubicFoot:
                                 return new Flow(ValueDbl * density.Value.lbft3.ValueDbl, FlowUnits.Pound, _period, _measure);
-                            // The other volume units go through cubic foot per second so that
+                            // The other volume units go through cubic foot so that
                             // lb/ft³ applies. The time base stays that of the instance.
                             case FlowUnits.Barrel:
                             case FlowUnits.MMCubicFoot:

@@ -34,7 +34,7 @@ namespace QuaraRen.BELLATRO.FlowEq
         /// </summary>
         public double Cv { get; set; }
 
-        /// <summary>The critical coefficient of two-phase flow, set by the two-phase equations.</summary>
+        /// <summary>The critical coefficient of two-phase flow; no equation set here computes it, so it stays 0.</summary>
         protected internal double Cvc { get; set; }
 
         /// <summary>
@@ -76,14 +76,19 @@ namespace QuaraRen.BELLATRO.FlowEq
         /// </summary>
         protected void SetIfNull(double? value, double current, string name)
         {
-            var coefficient = value ?? (current > 0 ? current : (double?)null);
-            if (coefficient == null)
+            Data.PrelimCoefficient = value ?? (current > 0 ? current : Required(null, name));
+        }
+
+        /// <summary>The value of a case member, or MissingDataException naming it.</summary>
+        internal static double Required(decimal? value, string name)
+        {
+            if (value == null)
             {
-                var mde = new MissingDataException(name);
+                var mde = new MissingDataException(String.Format("{0} is required.", name));
                 mde.Data.Add("MissingMembers", name);
                 throw mde;
             }
-            Data.PrelimCoefficient = coefficient;
+            return (double)value.Value;
         }
 
         public BasicFlowEquations(ValveSizingCase caseData, CalculationType calculationType)

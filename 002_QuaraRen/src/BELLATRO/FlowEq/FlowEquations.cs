@@ -20,6 +20,8 @@ namespace QuaraRen.BELLATRO.FlowEq
         /// <summary>Density of water at reference conditions, kg/m³.</summary>
         internal const double RhoWater = 1000 * Fluid.QUANT_WATER_DENSITY;
         private const double MillimetersPerInch = 25.4;
+        /// <summary>The gas constant, bar m³/(kmol K).</summary>
+        private const double R = 0.0831446;
 
         /// <summary>Piping geometry factors of the current case: FP, FLP and xTP.</summary>
         protected double Fsubp = 1, FsubLP, XsubTP;
@@ -28,18 +30,6 @@ namespace QuaraRen.BELLATRO.FlowEq
         public FlowEquations(ValveSizingCase caseData, CalculationType calculationType)
             : base(caseData, calculationType)
         {
-        }
-
-        /// <summary>The value of a case member, or MissingDataException naming it.</summary>
-        internal static double Required(decimal? value, string name)
-        {
-            if (value == null)
-            {
-                var mde = new MissingDataException(String.Format("{0} is required.", name));
-                mde.Data.Add("MissingMembers", name);
-                throw mde;
-            }
-            return (double)value.Value;
         }
 
         private static double ToBar(Pressure? pressure, decimal? value, string name)
@@ -115,19 +105,11 @@ namespace QuaraRen.BELLATRO.FlowEq
             // The liquid equations take no temperature: the case gives the specific gravity and the
             // vapour pressure at its temperature.
             var temperature = default(Temperature);
-            var inletPressure = CaseData.GetInletPressure().Value;
-            if (CaseData.FlowRate != null)
-            {
-                Hashtable rates = GetFlowRates(CaseFlow(), inletPressure, temperature, MediaStates.Liquid);
-                Q = (double)rates["Q"];
-                W = (double)rates["W"];
-            }
-            else
-            {
-                // The flow is solved for; the vapour pressure is still loaded with the rates.
-                LiquidCalcs.GetLiquidFlowRates(new Flow(0.0, FlowUnits.CubicMeter, TimeUnits.Hour), inletPressure, temperature, RhosubO);
-                Psubv = CalcVariables.GetVaporPressure(temperature);
-            }
+            // When the flow is solved for, a zero flow still loads the vapour pressure with the rates.
+            var flow = CaseData.FlowRate != null ? CaseFlow() : new Flow(0.0, FlowUnits.CubicMeter, TimeUnits.Hour);
+            Hashtable rates = GetFlowRates(flow, CaseData.GetInletPressure().Value, temperature, MediaStates.Liquid);
+            Q = (double)rates["Q"];
+            W = (double)rates["W"];
             Psubc = ToBar(CaseData.GetCriticalPressure(), CaseData.CriticalPressure, "CriticalPressure");
             // The choked drop of the valve, with the reducers' FLP / FP in place of FL.
             DeltaPsubc = GetCriticalPressureDrop(MediaStates.Liquid) * Math.Pow(FsubLP / Fsubp / FsubL, 2);
@@ -167,10 +149,10 @@ namespace QuaraRen.BELLATRO.FlowEq
             Required(CaseData.Temperature, "Temperature");
             Tsub1 = CaseData.GetTemperature().Value.Kelvin.ValueDbl;
             Fsubgamma = CorrectionFactors.IncreaseOutline(Gamma);
-            // Ideal gas density at the inlet, kg/m³ (R = 0.0831446 bar m³/(kmol K)).
-            Rhosub1 = Psub1 * M / (Z * 0.0831446 * Tsub1);
+            // Ideal gas density at the inlet, kg/m³.
+            Rhosub1 = Psub1 * M / (Z * R * Tsub1);
             x = DeltaP / Psub1;
-            DeltaPsubc = GasCalcs.GetCriticalPressureDrop() * XsubTP / XsubT;
+            DeltaPsubc = GetCriticalPressureDrop(MediaStates.Gas) * XsubTP / XsubT;
             Data.CriticalPressureDrop = DeltaPsubc;
             return Math.Min(x, Fsubgamma * XsubTP);
         }
@@ -198,7 +180,7 @@ namespace QuaraRen.BELLATRO.FlowEq
             {
                 // Normal or standard volume: at 1.01325 bar and 0 °C or 15 °C.
                 var referenceVolume = (double)rates["Q"];
-                W = referenceVolume * Conversions.Abar * M / (0.0831446 * referenceTemperature);
+                W = referenceVolume * Conversions.Abar * M / (R * referenceTemperature);
                 Q = W / Rhosub1;
             }
             Data.VolumetricFlowRate = Q;
@@ -228,7 +210,7 @@ namespace QuaraRen.BELLATRO.FlowEq
             if (!Flow.IsFlowUnitMassFlow(unit.Unit) && unit.Measure != GasFlowMeasures.Actual)
             {
                 double referenceTemperature = unit.Measure == GasFlowMeasures.Standard ? 288.15 : 273.15;
-                return ToCaseFlowUnit(W * 0.0831446 * referenceTemperature / (Conversions.Abar * M), W);
+                return ToCaseFlowUnit(W * R * referenceTemperature / (Conversions.Abar * M), W);
             }
             return ToCaseFlowUnit(Q, W);
         }

@@ -29,7 +29,7 @@ namespace QuaraRen.BELLATRO.FlowEq
             var vaporPressure = caseData.GetVaporPressure();
             _vaporPressure = vaporPressure.HasValue ? vaporPressure.Value.ConvertTo(PressureUnits.bar, false).Value : null;
 
-            var density = rhosubO * FlowEquations.Required(caseData.SpecificGravity, "SpecificGravity");
+            var density = rhosubO * BasicFlowEquations.Required(caseData.SpecificGravity, "SpecificGravity");
             var rates = new Hashtable();
             if (flow.IsMassFlow)
             {
@@ -47,7 +47,7 @@ namespace QuaraRen.BELLATRO.FlowEq
         /// <summary>The case's vapour pressure (bar) loaded by GetLiquidFlowRates; the case states it at its temperature.</summary>
         public double GetVaporPressure(Temperature t)
         {
-            return FlowEquations.Required((decimal?)_vaporPressure, "VaporPressure");
+            return BasicFlowEquations.Required((decimal?)_vaporPressure, "VaporPressure");
         }
 
         /// <summary>

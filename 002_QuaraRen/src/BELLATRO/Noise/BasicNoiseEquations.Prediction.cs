@@ -7,7 +7,7 @@ namespace QuaraRen.BELLATRO.Noise
         /// contracta (7.4.3).
         /// </summary>
         protected internal const double NoiseMachValueMin = 0.25;
-        /// <summary>The least vena contracta velocity (7.4.3(d)) and the least FL - 1 the Pvc term takes; set by the equation set.</summary>
+        /// <summary>The least vena contracta velocity (7.4.3(d)) and the least 1 - FL the Pvc term takes; no equation set here sets them, so both are 0.</summary>
         protected internal double NoisePvcMin;
         protected internal double NoisePsubvc;
 

@@ -125,14 +125,14 @@ namespace QuaraRen.Data.Domain
             SortedDictionary<decimal, decimal> trCurve = new SortedDictionary<decimal, decimal>();
             compressCurves.Add( trValue, trCurve );
             // Adding a second factor with the same Pr under one Tr throws, so the table must hold
-            // unique (TrLocked, Pr) pairs.
+            // unique (Tr, Pr) pairs.
             allFactors.Where( e => e.Tr == trValue ).ToList().ForEach( e => trCurve.Add( e.Pr, e.Z ) );
          }
          return compressCurves;
       }
 
       /// <summary>
-      /// Interprets whether units entered are US or Metric. Undefined units count as Metric.
+      /// Interprets whether units entered are US or Metric. Universal units count as Metric.
       /// </summary>
       public static UnitSystems GetUnitSystem( this ValveSizing sizing )
       {
@@ -157,7 +157,7 @@ namespace QuaraRen.Data.Domain
          if ( viewSetting == UnitSystems.Metric || viewSetting == UnitSystems.Universal ) metricPoints += 1;
          else usPoints += 1;
 
-         // Only Metric or US is ever returned, never Undefined.
+         // Only Metric or English is ever returned.
          if ( metricPoints > usPoints ) return UnitSystems.Metric;
          return UnitSystems.English;
       }

@@ -87,7 +87,7 @@ namespace QuaraRen.Data.Domain.Extensions
             return ComplexTypes.PressureUnit.ToPressure(c.VaporPressure, c.ValveSizing.VaporPressureUnit);
         }
         /// <summary>
-        /// No ValveSizing null check here, unlike the getters above, so a missing model throws.
+        /// No ValveSizing null check here, unlike the getters above, so a missing sizing throws.
         /// </summary>
         public static Units.Density? GetDensity(this ValveSizingCase c)
         {
