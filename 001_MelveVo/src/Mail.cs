@@ -194,7 +194,7 @@ namespace MelveVo
 
             public static MelveVoProjectFile FromXml(string xml)
             {
-                var result = Extensions.DeserializeFromXml<MelveVoProjectFile>(xml);
+                var result = xml.DeserializeFromXml<MelveVoProjectFile>();
                 return result;
             }
 

@@ -153,7 +153,7 @@ namespace QuaraRen
 		/// <typeparam name="T">Source type</typeparam>
 		/// <param name="xml">The XML source</param>
 		/// <returns>Deerialized object</returns>
-		public static T DeserializeFromXml<T>(string xml)
+		public static T DeserializeFromXml<T>(this string xml)
 		{
 			if (string.IsNullOrEmpty(xml))
 				return default(T);
