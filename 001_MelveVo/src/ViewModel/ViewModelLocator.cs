@@ -478,8 +478,7 @@ namespace MelveVo.ViewModel {
                     // Uses the first workspace of the main window project. First throws when there
                     // are none.
                     _sizingReportVM = new SizingReportViewModel(MainWindowVM.Project, MainWindowVM.Project.Workspaces.First());
-                    // Recalculates with pressure calculation off and result verification on, so
-                    // the report shows computed values.
+                    // Schedules a recalculation, so the report shows computed values.
                     _sizingReportVM.Sizing.Calculate(calcPrelimCv: false, forReal: true);
                 }
 
