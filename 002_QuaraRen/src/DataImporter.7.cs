@@ -342,14 +342,11 @@ namespace QuaraRen
 
                 // The threaded and threaded-flange options both reuse the same dictionary. A
                 // change to that table affects both groups.
-                // Warehouse.DataAccess.MelveVoOptions, which names the four options, exists nowhere
-                // in this repository and nothing gives the names: the four calls are left out
-                // (README), so this method adds no groups.
-                // addOption(context, Warehouse.DataAccess.MelveVoOptions.ThreadedRoutings.GetKey(), Threaded);
-                // addOption(context, Warehouse.DataAccess.MelveVoOptions.ThreadedFlangeRoutings.GetKey(), Threaded);
+                addOption(context, Warehouse.DataAccess.MelveVoOptions.ThreadedRoutings.GetKey(), Threaded);
+                addOption(context, Warehouse.DataAccess.MelveVoOptions.ThreadedFlangeRoutings.GetKey(), Threaded);
                 // The threadless and threadless-flange options share one table in the same way.
-                // addOption(context, Warehouse.DataAccess.MelveVoOptions.ThreadlessRoutings.GetKey(), ThreadLess);
-                // addOption(context, Warehouse.DataAccess.MelveVoOptions.ThreadlessFlangeRoutings.GetKey(), ThreadLess);
+                addOption(context, Warehouse.DataAccess.MelveVoOptions.ThreadlessRoutings.GetKey(), ThreadLess);
+                addOption(context, Warehouse.DataAccess.MelveVoOptions.ThreadlessFlangeRoutings.GetKey(), ThreadLess);
 
                 // SaveChanges runs once for all four option groups, so the groups and their
                 // modifiers are written together or not at all, and the returned count covers
