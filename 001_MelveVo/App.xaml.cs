@@ -35,6 +35,7 @@ namespace MelveVo
             // The local database file lives in the application data folder; the initializer
             // registered by QuaraRen.Database creates or migrates it here.
             Directory.CreateDirectory(QuaraRen.Database.AppDataFolder);
+            AppDomain.CurrentDomain.SetData("DataDirectory", QuaraRen.Database.AppDataFolder);
             using (var context = QuaraRen.Database.NewDefaultContext())
             {
                 context.Database.Initialize(false);

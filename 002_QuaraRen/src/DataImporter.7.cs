@@ -20,15 +20,10 @@ namespace QuaraRen
             // either both are stored or neither is.
             using (var context = Database.NewDefaultContext())
             {
-                // WithPopulatedValues, GetAddress, AttributeFiles.BuildCollection and
-                // Customers.TryRemove exist nowhere in this repository, and nothing says what they
-                // fill in: those calls are left out (README), so each company starts empty.
+                // Each company starts with no values and an empty address.
                 Company newEntity = new Company();
                 Address adress = new Address();
                 newEntity.Address = adress;
-                // newEntity.AttributeFiles.BuildCollection(adress);
-                // newEntity.Customers.TryRemove(x => x.FirstName == "Full");
-                // newEntity.Customers.TryRemove(x => x.FirstName == "Store");
                 context.Companies.Add(newEntity);
 
                 // The second company is built with the same steps as the first, with a fresh
@@ -36,9 +31,6 @@ namespace QuaraRen
                 newEntity = new Company();
                 adress = new Address();
                 newEntity.Address = adress;
-                // newEntity.AttributeFiles.BuildCollection(adress);
-                // newEntity.Customers.TryRemove(x => x.FirstName == "Full");
-                // newEntity.Customers.TryRemove(x => x.FirstName == "Store");
                 context.Companies.Add(newEntity);
 
                 // Only one save happens, so an error on either company stops the whole seed from

@@ -85,8 +85,7 @@ namespace QuaraRen
         /// </summary>
         public void ImportProjects()
         {
-            // No password: nothing in this repository says which value under the older version's
-            // preferences key (filterHandle) holds one.
+            // The older version's database is opened with no password.
             using (OleDbConnection cnn = this.OpenSuperDb(""))
             using (OleDbCommand cmd = new OleDbCommand("SELECT * FROM [" + items + "]", cnn))
             using (var entities = Database.NewDefaultContext())

@@ -69,15 +69,15 @@ namespace WPFLocalizeExtension.Engine
         }
 
         /// <summary>
-        /// Looks up "Assembly:Dictionary:Key", "Dictionary:Key" or "Key" for the current culture. The
+        /// Looks up "Dictionary:Key" or "Key" in the program's resources for the current culture. The
         /// dictionary is a resource base name or its last part (e.g. MainWindow for
-        /// MelveVo.Localization.MainWindow); without assembly the program's own is searched, without
-        /// dictionary all its resources. A key found nowhere is shown as itself.
+        /// MelveVo.Localization.MainWindow); without it all resources are searched. A key found
+        /// nowhere is shown as itself.
         /// </summary>
         public string GetLocalizedString(string key)
         {
             var parts = key.Split(':');
-            var assembly = parts.Length == 3 ? Assembly.Load(parts[0]) : Assembly.GetEntryAssembly();
+            var assembly = Assembly.GetEntryAssembly();
             var dictionary = parts.Length > 1 ? parts[parts.Length - 2] : null;
             var name = parts[parts.Length - 1];
             if (assembly == null)

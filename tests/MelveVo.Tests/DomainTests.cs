@@ -55,8 +55,8 @@ namespace MelveVo.Tests
 
             var liquid = new ValveSizing { ServiceType = ServiceTypes.Liquid };
             yield return new object[] { new ValveSizingCase.Validator(),
-                new ValveSizingCase { Name = "Case 1", FlowRate = 100m, CriticalPressureTPG = 3000m, ValveSizing = liquid },
-                new ValveSizingCase { Name = "Case 1", FlowRate = 0m, CriticalPressureTPG = 3000m, ValveSizing = liquid } };
+                new ValveSizingCase { Name = "Case 1", FlowRate = 100m, ValveSizing = liquid },
+                new ValveSizingCase { Name = "Case 1", FlowRate = 100m, CriticalPressureTPG = -3000m, ValveSizing = liquid } };
         }
 
         [Theory]

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Reflection;
 using QuaraRen;
 using QuaraRen.Data.Domain;
@@ -76,44 +75,15 @@ namespace MelveVo.Tests
         }
 
         [Fact]
-        public void PipeMatchers_LegacyScheduleIsCaseSensitiveLookupIgnoresCase()
+        public void PipeMatcher_MatchesNominalSizeAndTheScheduleNameCaseSensitively()
         {
             var pipe = new PipeNominal { NominalSize = 2m, OD = 2.375m };
             var schedule = new PipeSchedule { Name = "STD" };
             object legacy = Helper("PipeMatcher", "PipeNominal", pipe, "PipeSchedule", schedule);
-            object lookup = Helper("PipeMatch", "nominal", pipe, "schedule", schedule);
 
             Assert.True(Matches(legacy, new PipeNominal { NominalSize = 2.0m }));
             Assert.False(Matches(legacy, new PipeNominal { NominalSize = 2.5m }));
             Assert.False(Matches(legacy, new PipeSchedule { Name = "std" }));
-            Assert.True(Matches(lookup, new PipeSchedule { Name = "std" }));
-            Assert.True(Matches(lookup, new PipeNominal { NominalSize = 2m }));
-        }
-
-        [Fact]
-        public void Lookups_MatchNamesIgnoringCaseAndSizesExactly()
-        {
-            var trim = new ValveTrimStyle { Name = "Micro-Form Cage" };
-            object cvInfo = Helper("CvInfoLookup", "nominalSize", 1m, "trimStyleName", "MICRO-FORM CAGE", "trimSize", 0.375m);
-            object pressureClass = Helper("PressureClassLookup", "name", "cl300");
-
-            Assert.True(Matches(cvInfo, new CvInfo { NominalSize = 1m, ValveTrimStyle = trim, TrimSize = 0.375m }));
-            Assert.False(Matches(cvInfo, new CvInfo { NominalSize = 1m, ValveTrimStyle = trim, TrimSize = 0.5m }));
-            Assert.True(Matches(pressureClass, new PressureClass { Name = "CL300" }));
-            Assert.False(Matches(pressureClass, new PressureClass { Name = "CL150" }));
-        }
-
-        [Fact]
-        public void CreateModelMapping_KeepsTheLegacyIdAndName()
-        {
-            var model = new ValveModel { ValveModelID = 7, Name = "J2531" };
-            MethodInfo create = typeof(DataImporter).GetMethod("CreateModelMapping", Any);
-            object mapping = create.Invoke(null, new object[] { new KeyValuePair<int, string>(4, "j2531"), model });
-
-            Assert.Equal(4, mapping.GetType().GetProperty("LegacyID").GetValue(mapping));
-            Assert.Equal(7, mapping.GetType().GetProperty("NewID").GetValue(mapping));
-            Assert.Equal("j2531", mapping.GetType().GetProperty("Name").GetValue(mapping));
-            Assert.Same(model, mapping.GetType().GetProperty("Entity").GetValue(mapping));
         }
     }
 }

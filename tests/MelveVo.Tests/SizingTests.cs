@@ -76,6 +76,7 @@ namespace MelveVo.Tests
             var result = Calculate(Sizing(ServiceTypes.Liquid, FlowUnits.CubicMeter, c), CalculationType.SolveForFlow);
 
             Assert.Equal(RatedCv * N1 * Math.Sqrt(3.0), result.CalculatedFlow.Value.Value, 6);
+            Assert.Null(result.PercentageLift);
         }
 
         [Fact]
@@ -100,17 +101,19 @@ namespace MelveVo.Tests
             Assert.Equal(FlowEquationWarnings.WARNING_RATED_CV, Assert.Single(result.FlowResults.Messages).FlowEquationWarningID);
         }
 
-        [Fact]
-        public void MissingValue_IsReportedAsFlowEquationException()
+        [Theory]
+        [InlineData("SpecificGravity")]
+        [InlineData("FlowRate")]
+        public void MissingValue_IsReportedAsFlowEquationException(string missing)
         {
             var c = Water(20, 7);
-            c.SpecificGravity = null;
+            typeof(ValveSizingCase).GetProperty(missing).SetValue(c, null);
             var result = Calculate(Sizing(ServiceTypes.Liquid, FlowUnits.CubicMeter, c));
 
             Assert.Null(result.CalculatedCoefficient);
             var e = Assert.IsType<FlowEquationException>(result.FlowException);
             Assert.IsType<MissingDataException>(e.InnerException.InnerException);
-            Assert.Equal("SpecificGravity", e.InnerException.Data["MissingMembers"]);
+            Assert.Equal(missing, e.InnerException.Data["MissingMembers"]);
         }
     }
 }

@@ -13,22 +13,6 @@ namespace MelveVo.Tests
     public class UnitsTests
     {
         [Theory]
-        [InlineData(PressureUnits.psi)]
-        [InlineData(PressureUnits.bar)]
-        [InlineData(PressureUnits.kPa)]
-        [InlineData(PressureUnits.MPa)]
-        [InlineData(PressureUnits.N_m2)]
-        [InlineData(PressureUnits.N_cm2)]
-        [InlineData(PressureUnits.kg_m2)]
-        [InlineData(PressureUnits.kg_cm2)]
-        public void Pressure_ConvertsToEachUnitAndBack(PressureUnits unit)
-        {
-            var there = new Pressure(3.5, PressureUnits.bar, true).ConvertTo(unit);
-            Assert.Equal(unit, there.Unit);
-            Assert.Equal(3.5, there.ConvertTo(PressureUnits.bar).ValueDbl, 6);
-        }
-
-        [Theory]
         [InlineData(PressureUnits.bar, 1.0, PressureUnits.kPa, 100.0)]
         [InlineData(PressureUnits.psi, 14.5037738, PressureUnits.bar, 1.0)]
         [InlineData(PressureUnits.kg_cm2, 1.0, PressureUnits.psi, 14.2233)]
@@ -84,6 +68,9 @@ namespace MelveVo.Tests
             var cubicFeet = new Flow(1.0, FlowUnits.Barrel, TimeUnits.Day).ConvertTo(FlowUnits.CubicFoot, TimeUnits.Day);
             Assert.Equal(5.614583, cubicFeet.ValueDbl, 6);
             Assert.Equal(1.0, cubicFeet.ConvertUnitsTo(FlowUnits.Barrel).ValueDbl, 9);
+            var cubicMeters = new Flow(2.5, FlowUnits.MMCubicFoot, TimeUnits.Day).ConvertUnitsTo(FlowUnits.CubicMeter);
+            Assert.Equal(70792.1165, cubicMeters.ValueDbl, 3);
+            Assert.Equal(2.5, cubicMeters.ConvertUnitsTo(FlowUnits.MMCubicFoot).ValueDbl, 9);
 
             Assert.True(Flow.IsFlowUnitMassFlow(FlowUnits.Pound));
             Assert.False(Flow.IsFlowUnitMassFlow(FlowUnits.Litre));

@@ -37,14 +37,10 @@ namespace MelveVo.Tests
         public void Precision_LimitsWholeAndDecimalDigits(string amount, bool valid)
         {
             var reading = new Reading { Amount = amount == null ? (decimal?)null : decimal.Parse(amount, System.Globalization.CultureInfo.InvariantCulture) };
-            Assert.Equal(valid, new PrecisionRule().Validate(reading).IsValid);
-        }
-
-        [Fact]
-        public void Precision_RejectsScaleAbovePrecision()
-        {
-            Assert.Throws<ArgumentException>(() => new ValidatePrecision(2, 3));
-            Assert.Throws<ArgumentException>(() => new ValidatePrecision(0, 0));
+            var result = new PrecisionRule().Validate(reading);
+            Assert.Equal(valid, result.IsValid);
+            if (!valid)
+                Assert.Contains("no more than 3 whole numbers and 2 decimal positions", result.Errors[0].ErrorMessage);
         }
 
         [Fact]

@@ -54,7 +54,6 @@ namespace QuaraRen.BELLATRO
         private SizingResult UnityCheck(CvInfo valveData, ValveSizingCase sizingCase, SizingResult sizingResult, bool skipNoiseCalcs)
         {
             var sizing = sizingCase.ValveSizing;
-            sizingResult.Case = sizingCase;
             sizingResult.ServiceType = sizing.ServiceType;
             sizingResult.CalculationType = calculationType;
             sizingResult.CoefficientType = FlowCoefficient.Cv;
@@ -87,12 +86,13 @@ namespace QuaraRen.BELLATRO
                 }
                 else
                 {
-                    // Travel at which the valve's curve gives the coefficient (-1: no curve).
-                    var lift = valveData.PercentCvToTravel(flowResults.Coefficient.GetValueOrDefault() / (double)valveData.CvRating * 100);
-                    flowResults.PercentageLift = lift < 0 ? (double?)null : lift;
+                    // Travel at which the valve's curve gives a known coefficient (-1: no curve).
+                    if (flowResults.Coefficient.HasValue)
+                    {
+                        var lift = valveData.PercentCvToTravel(flowResults.Coefficient.Value / (double)valveData.CvRating * 100);
+                        flowResults.PercentageLift = lift < 0 ? (double?)null : lift;
+                    }
                     sizingResult.FlowCapacityCv = sizingResult.FlowCapacityC = flowResults.Coefficient.GetValueOrDefault();
-                    sizingResult.VolumeFlow = flowResults.Volume.GetValueOrDefault();
-                    sizingResult.Cf = flowResults.RatedFL.GetValueOrDefault();
                 }
             }
             catch (Exception e)

@@ -24,9 +24,8 @@ namespace QuaraRen.BELLATRO
 
         }
 
-        /// <summary>The sizing and the case the result is of.</summary>
+        /// <summary>The sizing the result is of.</summary>
         public ValveSizing Sizing { get; set; }
-        public ValveSizingCase Case { get; set; }
 
         /// <summary>
         /// The main figures of the result: the flow capacity as coefficient (Cv) and as the

@@ -336,7 +336,7 @@ namespace QuaraRen.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Value must have no more than {0} whole numbers and {1} decimal positions.
+        ///   Looks up a localized string similar to Value must have no more than {DigitLeft} whole numbers and {DigitRight} decimal positions.
         /// </summary>
         public static string NUMBER_PRECISION_ERROR {
             get {

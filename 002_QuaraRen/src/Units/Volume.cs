@@ -103,6 +103,9 @@ namespace QuaraRen.Units
                     case VolumeUnits.CubicFoot:
                         cu = val;
                         break;
+                    case VolumeUnits.MMCubicFoot:
+                        cu = val * 1000000.0;
+                        break;
                     case VolumeUnits.CubicInch:
                         cu = val / 1728.0;
                         break;
@@ -199,6 +202,9 @@ namespace QuaraRen.Units
                     case VolumeUnits.CubicFoot:
                         cm = val * 0.028316846592;
                         break;
+                    case VolumeUnits.MMCubicFoot:
+                        cm = val * 1000000.0 * 0.028316846592;
+                        break;
                     case VolumeUnits.CubicInch:
                         // Cubic inches reach litres at 61.024 per litre, then 0.001 cubic metres
                         // per litre.
@@ -270,6 +276,9 @@ namespace QuaraRen.Units
                     case VolumeUnits.CubicFoot:
                         g = val * 1728.0 / 231.0;
                         break;
+                    case VolumeUnits.MMCubicFoot:
+                        g = val * 1000000.0 * 1728.0 / 231.0;
+                        break;
                     case VolumeUnits.CubicInch:
                         g = val / 231.0;
                         break;
@@ -319,7 +328,7 @@ namespace QuaraRen.Units
         }
 
         /// <summary>
-        /// Every unit except MMCubicFoot can be chosen; MMCubicFoot falls to the default and throws
+        /// Every unit can be chosen; an undefined enum value falls to the default and throws
         /// ArgumentException.
         /// </summary>
         public Volume ConvertUnitsTo(VolumeUnits newUnit)
@@ -330,6 +339,8 @@ namespace QuaraRen.Units
                     return this.Barrel;
                 case VolumeUnits.CubicFoot:
                     return this.CubicFoot;
+                case VolumeUnits.MMCubicFoot:
+                    return this.MMCubicFoot;
                 case VolumeUnits.CubicInch:
                     return this.CubicInch;
                 case VolumeUnits.CubicMeter:

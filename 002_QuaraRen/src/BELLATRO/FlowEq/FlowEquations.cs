@@ -96,7 +96,7 @@ namespace QuaraRen.BELLATRO.FlowEq
 
         #region Liquid
         /// <summary>Loads the liquid case; returns the effective pressure drop (bar).</summary>
-        private double LoadLiquid()
+        private double LoadLiquid(bool forFlow)
         {
             LoadCase();
             Gsubf = Required(CaseData.SpecificGravity, "SpecificGravity");
@@ -105,8 +105,9 @@ namespace QuaraRen.BELLATRO.FlowEq
             // The liquid equations take no temperature: the case gives the specific gravity and the
             // vapour pressure at its temperature.
             var temperature = default(Temperature);
-            // When the flow is solved for, a zero flow still loads the vapour pressure with the rates.
-            var flow = CaseData.FlowRate != null ? CaseFlow() : new Flow(0.0, FlowUnits.CubicMeter, TimeUnits.Hour);
+            // When the flow is solved for, a zero flow still loads the vapour pressure with the rates;
+            // otherwise CaseFlow() requires the case's flow.
+            var flow = forFlow && CaseData.FlowRate == null ? new Flow(0.0, FlowUnits.CubicMeter, TimeUnits.Hour) : CaseFlow();
             Hashtable rates = GetFlowRates(flow, CaseData.GetInletPressure().Value, temperature, MediaStates.Liquid);
             Q = (double)rates["Q"];
             W = (double)rates["W"];
@@ -119,7 +120,7 @@ namespace QuaraRen.BELLATRO.FlowEq
 
         protected internal override double CalcLiquidFlowCoefficient()
         {
-            var effectiveDrop = LoadLiquid();
+            var effectiveDrop = LoadLiquid(false);
             Data.VolumetricFlowRate = Q;
             Data.MassFlowRate = W;
             var coefficient = CorrectionFactors.NavigateMenu(Q, N1, Fsubp, Gsubf, effectiveDrop);
@@ -129,7 +130,7 @@ namespace QuaraRen.BELLATRO.FlowEq
 
         protected internal override double CalcLiquidFlowVolume()
         {
-            var effectiveDrop = LoadLiquid();
+            var effectiveDrop = LoadLiquid(true);
             Q = CorrectionFactors.UnregisterQueue(Data.PrelimCoefficient.Value, N1, Fsubp, effectiveDrop, Gsubf);
             W = Q * Rhosub1;
             Data.VolumetricFlowRate = Q;

@@ -78,7 +78,7 @@ namespace QuaraRen.Data.Domain
         public decimal ValveOpening { get; set; }
         public bool IsPercentageValveOpening { get; set; }
 
-        // Read by the legacy DataImporter only; no column or project file stores them.
+        // Written by the DataImporter from the older version's valve data; no column or project file stores them.
         [NotMapped, XmlIgnore] public decimal? MachinableMin { get; set; }
         [NotMapped, XmlIgnore] public decimal? CoatableMin { get; set; }
         [NotMapped, XmlIgnore] public decimal? CFe { get; set; }

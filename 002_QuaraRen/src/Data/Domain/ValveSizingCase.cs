@@ -147,20 +147,20 @@ namespace QuaraRen.Data.Domain
                     .WithName(_ => General.TEMPERATURE);
 
                 // Unlike the operating values above, the fluid-dependent rules have no HasValue
-                // guard. They run whenever their IsVapor condition holds, whether or not the field
-                // is filled.
-                RuleFor(e => e.CriticalTemperature).TemperatureValid(e=> e.GetCriticalTemperature())
+                // guard. They run whenever their IsVapor condition holds; an empty field hands the
+                // validator null.
+                RuleFor(e => e.CriticalTemperature).TemperatureValid(e=> e.CriticalTemperature.HasValue ? e.GetCriticalTemperature() : null)
                     .When(e=> e.IsVapor)
                     .WithName(_ => General.CRITICAL_TEMPERATURE);
 
-                RuleFor(e => e.CriticalPressure).PressureValid(e => e.GetCriticalPressure())
+                RuleFor(e => e.CriticalPressure).PressureValid(e => e.CriticalPressure.HasValue ? e.GetCriticalPressure() : null)
                     .When(e=> e.IsVapor)
                     .WithName(_ => General.CRITICAL_PRESSURE);
 
                 // TPG fields are the non-vapor counterparts of the vapor fields. Each pair is
                 // switched by IsVapor, so exactly one field of the pair is checked for any given
                 // fluid state.
-                RuleFor(e => e.CriticalPressureTPG).PressureValid(e => e.GetCriticalPressureTPG())
+                RuleFor(e => e.CriticalPressureTPG).PressureValid(e => e.CriticalPressureTPG.HasValue ? e.GetCriticalPressureTPG() : null)
                     .When(e => !e.IsVapor)
                     .WithName(_ => General.CRITICAL_PRESSURE);
 
@@ -199,7 +199,7 @@ namespace QuaraRen.Data.Domain
                     .When(e => e.IsVapor)
                     .WithName(_ => General.SPECIFIC_HEATS_RATIO);
 
-                RuleFor(e => e.VaporPressure).PressureValid(e=> e.GetVaporPressure())
+                RuleFor(e => e.VaporPressure).PressureValid(e=> e.VaporPressure.HasValue ? e.GetVaporPressure() : null)
                     .When(e=> e.IsVapor)
                     .WithName(_ => General.VAPOR_PRESSURE);
 
