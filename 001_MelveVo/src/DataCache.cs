@@ -274,6 +274,7 @@ namespace MelveVo
                         // well as by unit.
                         var str = new TranslatedString<Tuple<FlowUnits, GasFlowMeasures>>(flowUnitTuple,
                                                                                           Units.ResourceManager,
+                                                                                          MembersOf.GetPropertyName(() => Units.UNIT_WITH_QUALIFIER),
                                                                                           flowUnitTuple.Item1.GetAttributeOfType<UnitAttribute>().SymbolID,
                                                                                           flowUnitTuple.Item2.GetAttributeOfType<UnitAttribute>().SymbolID);
                         _flowAndMeasureUnitsGas.Add(str);
@@ -333,13 +334,14 @@ namespace MelveVo
                         foreach (var gauge in new[] {true, false})
                         {
                             // The gauge or absolute text is found by its resource property name,
-                            // and the unit symbol is passed as the second name.
+                            // and follows the unit symbol.
                             var resName = (gauge ? MembersOf.GetPropertyName(() => Units.PRESSURE_GAUGE) 
                                 : MembersOf.GetPropertyName(() => Units.PRESSURE_ABSOLUTE));
                             var str = new TranslatedString<Tuple<PressureUnits, bool>>(new Tuple<PressureUnits, bool>((PressureUnits)pressureUnit, gauge),
                                                                                        Units.ResourceManager,
-                                                                                       resName,
-                                                                                       ((PressureUnits)pressureUnit).GetAttributeOfType<UnitAttribute>().SymbolID);
+                                                                                       MembersOf.GetPropertyName(() => Units.UNIT_WITH_QUALIFIER),
+                                                                                       ((PressureUnits)pressureUnit).GetAttributeOfType<UnitAttribute>().SymbolID,
+                                                                                       resName);
                             
                             _pressureAndGaugeUnits.Add(str);
                         }

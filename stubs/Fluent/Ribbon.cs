@@ -95,7 +95,8 @@ namespace Fluent
 
     /// <summary>
     /// The ribbon's File menu: a toggle button that, while IsOpen, shows its content (a
-    /// BackstageTabControl) over the window below it; the button or Esc closes it.
+    /// BackstageTabControl) over the window below it; the button or Esc closes it, and so does its
+    /// window losing activation, so a dialog opened from it does not stand under the popup.
     /// </summary>
     [ContentProperty("Panel")]
     public class Backstage : ToggleButton
@@ -124,6 +125,19 @@ namespace Fluent
                 if (e.Key == System.Windows.Input.Key.Escape)
                     IsOpen = false;
             };
+            Loaded += (s, e) =>
+            {
+                var window = Window.GetWindow(this);
+                if (window == null)
+                    return;
+                window.Deactivated -= CloseOnDeactivated;
+                window.Deactivated += CloseOnDeactivated;
+            };
+        }
+
+        private void CloseOnDeactivated(object sender, System.EventArgs e)
+        {
+            IsOpen = false;
         }
 
         public bool IsOpen
@@ -162,7 +176,7 @@ namespace Fluent
     {
     }
 
-    /// <summary>Ribbon button showing its Header; a click inside the backstage closes the backstage.</summary>
+    /// <summary>Ribbon button showing its Header; a click inside the backstage closes the backstage before the button acts.</summary>
     public class Button : System.Windows.Controls.Button
     {
         public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register(
@@ -176,7 +190,6 @@ namespace Fluent
 
         protected override void OnClick()
         {
-            base.OnClick();
             for (DependencyObject parent = this; parent != null; parent = LogicalTreeHelper.GetParent(parent))
             {
                 var backstage = parent as Backstage;
@@ -186,6 +199,7 @@ namespace Fluent
                     break;
                 }
             }
+            base.OnClick();
         }
     }
 

@@ -23,7 +23,7 @@ namespace MelveVo.Tests
 
         const double N1 = 0.865, FL = 0.9, XT = 0.7, RatedCv = 60;
 
-        static ValveSizing Sizing(ServiceTypes service, FlowUnits flowUnit, ValveSizingCase c)
+        internal static ValveSizing Sizing(ServiceTypes service, FlowUnits flowUnit, ValveSizingCase c)
         {
             var trim = new ValveTrimStyle { ValveTrimStyleID = 3, FsubLOpen = (decimal)FL, FsubLClose = (decimal)FL, xsubTOpen = (decimal)XT, xsubTClose = (decimal)XT, FsubdOpen = 1, FsubdClose = 1 };
             var model = new ValveModel { ValveModelID = 1, Name = "V1" };
@@ -40,12 +40,12 @@ namespace MelveVo.Tests
             return sizing;
         }
 
-        static ValveSizingCase Water(decimal flow, decimal outlet)
+        internal static ValveSizingCase Water(decimal flow, decimal outlet)
         {
             return new ValveSizingCase { FlowRate = flow, InletPressure = 10, OutletPressure = outlet, SpecificGravity = 1, VaporPressure = 0.0317m, CriticalPressure = 220.64m };
         }
 
-        static SizingResult Calculate(ValveSizing sizing, CalculationType type = CalculationType.SolveForCoefficient)
+        internal static SizingResult Calculate(ValveSizing sizing, CalculationType type = CalculationType.SolveForCoefficient)
         {
             using (var context = VelbevoEntities.NewByConnString(@"Data Source=Velbevo.sdf", "System.Data.SqlServerCe.4.0"))
             {

@@ -49,5 +49,25 @@ namespace MelveVo.Tests
                     new object[] { sizing.FlowUnitTPG.Unit, sizing.FlowUnitTPG.Measure, sizing.FlowUnitTPG.Period });
             }
         }
+
+        [Fact]
+        public void UnitLists_NameEachEntryDistinctly()
+        {
+            var pressures = DataCache.PressureAndGaugeUnits.Select(t => t.Translation).ToList();
+            Assert.Equal(pressures.Count, pressures.Distinct().Count());
+            var gasFlows = DataCache.FlowAndMeasureUnitsGas.Select(t => t.Translation).ToList();
+            Assert.Equal(gasFlows.Count, gasFlows.Distinct().Count());
+        }
+
+        [Fact]
+        public void SizingScreenMessages_ShowTheCaseErrorOnceAfterTheReportPrefix()
+        {
+            var c = SizingTests.Water(20, 7);
+            c.SpecificGravity = null;
+            var result = SizingTests.Calculate(SizingTests.Sizing(ServiceTypes.Liquid, FlowUnits.CubicMeter, c));
+
+            Assert.Equal(QuaraRen.Strings.FlowEq.CASEMSG_ERROR + " " + result.FlowException.Message,
+                new ValveSizingResultsViewModel(result, null, null).Messages);
+        }
     }
 }

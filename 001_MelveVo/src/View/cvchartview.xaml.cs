@@ -239,7 +239,7 @@ namespace MelveVo.View
         public void PrepareItemsForPrint()
         {
             // hide controls that shouldn't be there
-            CopyBorder.Visibility = PrintButton.Visibility = ExportPDFButton.Visibility = Visibility.Collapsed;
+            CopyBorder.Visibility = PrintButton.Visibility = ExportPDFButton.Visibility = ChartOptionsPanel.Visibility = Visibility.Collapsed;
             VelbevoLogo.Visibility = Visibility.Visible;
 
             // Ensure the printed size is at the ratio for the page...
@@ -272,7 +272,7 @@ namespace MelveVo.View
         public void RestoreItemsAfterPrint()
         {
             // show controls again
-            CopyBorder.Visibility = PrintButton.Visibility = ExportPDFButton.Visibility = Visibility.Visible;
+            CopyBorder.Visibility = PrintButton.Visibility = ExportPDFButton.Visibility = ChartOptionsPanel.Visibility = Visibility.Visible;
             VelbevoLogo.Visibility = Visibility.Collapsed;
 
             // Revert the other stuff...

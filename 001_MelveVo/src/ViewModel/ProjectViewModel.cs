@@ -1041,8 +1041,7 @@ namespace MelveVo.ViewModel
                         if (vm == null)
                             return;
 
-                        // LastSelectedSizingCase is used with no null check, and the execute
-                        // delegate has no CanExecute guard; with no case selected this throws.
+                        // CanExecute holds only while the last selected case is one of the sizing's.
                         var origSC = vm.LastSelectedSizingCase.Model;
                         var newSizingCase = QuaraRen.Database.ShallowCopyEntity(origSC);
                         // The key is set to -1 while the copy is attached and reset to 0
@@ -1057,7 +1056,7 @@ namespace MelveVo.ViewModel
                         vm.Model.ValveSizingCases.Add(newSizingCase);
                         _context.ValveSizingCases.Add(newSizingCase);
                         newSizingCase.ValveSizingCaseID = 0;
-                    });
+                    }, () => HasCaseToActOn);
                 }
 
                 return _duplicateCaseCommand;
@@ -1117,10 +1116,20 @@ namespace MelveVo.ViewModel
                         vm.Model.ValveSizingCases.Remove(selectedSizingCase);
                         if (_context.ValveSizingCases.Local.Contains(selectedSizingCase))
                             _context.ValveSizingCases.Remove(selectedSizingCase);
-                    });
+                    }, () => HasCaseToActOn);
                 }
 
                 return _removeCaseCommand;
+            }
+        }
+
+        /// <summary>The selected sizing's last selected case is still one of its cases.</summary>
+        private bool HasCaseToActOn
+        {
+            get
+            {
+                var vm = _selectedWorkspace as ValveSizingViewModel;
+                return vm != null && vm.LastSelectedSizingCase != null && vm.SizingCases.Contains(vm.LastSelectedSizingCase);
             }
         }
 

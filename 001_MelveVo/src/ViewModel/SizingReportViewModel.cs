@@ -205,10 +205,8 @@ namespace MelveVo.ViewModel {
             get {
                 var dict = new System.Collections.Generic.Dictionary<ValveSizingCaseViewModel, string>();
                 foreach (var msg in ThisPageSizingResults) {
-                    var msgText = msg.GetErrorMessages(QuaraRen.Strings.FlowEq.CASEMSG_ERROR + " ");
-                    // A line break separates the errors from the other messages only when there
-                    // are errors.
-                    msgText += (msgText != "" ? "\r\n" : "") + msg.Messages;
+                    // Messages holds the errors, after the FlowEq.CASEMSG_ERROR prefix, and the other messages.
+                    var msgText = msg.Messages;
                     msgText = msgText.Trim('\r', '\n');
                     // One Replace pass turns three line breaks into two, so it repeats until no
                     // blank line remains.

@@ -29,8 +29,9 @@ namespace MelveVo.ViewModel
         }
 
         /// <summary>
-        /// The notes and warnings of the flow equations, the noise prediction and the pressure
-        /// rating check, one per line; empty when there are none.
+        /// The errors of the case (after the FlowEq.CASEMSG_ERROR prefix), then the notes and
+        /// warnings of the flow equations, the noise prediction and the pressure rating check, one
+        /// per line; empty when there are none.
         /// </summary>
         public string Messages
         {
@@ -39,7 +40,8 @@ namespace MelveVo.ViewModel
                 var messages = (_result.FlowResults != null ? _result.FlowResults.Messages : new List<CaseMessage>())
                     .Concat(_result.NoiseResults != null ? _result.NoiseResults.Messages : new List<CaseMessage>())
                     .Concat(_result.PressureRatingMessages);
-                return string.Join("\r\n", messages.Select(m => m.Message));
+                var errors = GetErrorMessages(QuaraRen.Strings.FlowEq.CASEMSG_ERROR + " ");
+                return string.Join("\r\n", new[] { errors }.Where(e => e != "").Concat(messages.Select(m => m.Message)));
             }
         }
 

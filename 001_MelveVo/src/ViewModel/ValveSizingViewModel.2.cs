@@ -130,8 +130,8 @@ namespace MelveVo.ViewModel
             // load sizing cases
             _sizing.ValveSizingCases.CollectionChanged += new NotifyCollectionChangedEventHandler(OnValveSizingCasesChanged);
             // Each case gets a view model and a paired results view model, so _sizingCases and
-            // _sizingResults stay the same length and in the same order.
-            foreach (ValveSizingCase c in _sizing.ValveSizingCases)
+            // _sizingResults stay the same length and in the same order: the cases' stored Index order.
+            foreach (ValveSizingCase c in _sizing.ValveSizingCases.OrderBy(x => x.Index))
             {
                 c.PropertyChanged += new PropertyChangedEventHandler(ValveSizingCasesOnPropertyChanged);
                 _sizingCases.Add(new ValveSizingCaseViewModel(c, this));

@@ -404,16 +404,17 @@ namespace MelveVo.ViewModel
         /// <summary>
         /// Takes a finished calculation's results on the UI thread. results[i] belongs to
         /// _sizing.ValveSizingCases[i], while the case view models may stand in another order after
-        /// a drag, so each result goes to the position of its case. The cached unit labels are
-        /// cleared so they are read again from the new first result.
+        /// a drag, so each result goes to the position of its case; a case the calculation gave no
+        /// result for gets an empty one. The cached unit labels are cleared so they are read again
+        /// from the new first result.
         /// </summary>
         private void DataExchange(SizingResult[] results)
         {
             for (int i = 0; i < _sizingCases.Count; i++)
             {
                 int modelIndex = _sizing.ValveSizingCases.IndexOf(_sizingCases[i].Model);
-                if (modelIndex < results.Length)
-                    _sizingResults[i] = new ValveSizingResultsViewModel(results[modelIndex], _sizingCases[i], this);
+                var result = modelIndex >= 0 && modelIndex < results.Length ? results[modelIndex] : new SizingResult();
+                _sizingResults[i] = new ValveSizingResultsViewModel(result, _sizingCases[i], this);
             }
 
             CoefficientTypeName = null;

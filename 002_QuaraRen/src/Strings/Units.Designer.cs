@@ -327,6 +327,15 @@ namespace QuaraRen.Strings {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to {0} ({1}).
+        /// </summary>
+        public static string UNIT_WITH_QUALIFIER {
+            get {
+                return ResourceManager.GetString("UNIT_WITH_QUALIFIER", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to ft/s.
         /// </summary>
         public static string VELOCITYUNITS_FEETPERSEC_SYMBOL {
