@@ -134,9 +134,10 @@ namespace MelveVo.Localization
                 if (!object.ReferenceEquals(value, _getString))
                 {
                     _getString = value;
+                    _translation = null;
                     OnPropertyChanged(this.MemberName(x => x.GetStringFunc));
-                    // Translation is cached, so a new source raises Translation, but the cached
-                    // text stays until the culture changes.
+                    // Translation is cached, so a new source clears the cached text and raises
+                    // Translation.
                     OnPropertyChanged(this.MemberName(x => x.Translation));
                 }
             }
@@ -159,8 +160,9 @@ namespace MelveVo.Localization
                 if (_stringID != value)
                 {
                     _stringID = value;
+                    _translation = null;
                     OnPropertyChanged(this.MemberName(x => x.StringID));
-                    // As with GetStringFunc, the cached text is not cleared here.
+                    // As with GetStringFunc, the cached text is cleared here.
                     OnPropertyChanged(this.MemberName(x => x.Translation));
                 }
             }
