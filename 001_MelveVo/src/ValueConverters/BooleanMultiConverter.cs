@@ -46,7 +46,7 @@ namespace MelveVo.ValueConverters
 			{ throw new ArgumentException("Must be null or string value!", "parameter"); }
 
 			if (parameter == null)
-			{ operations = new String[] { "and" }; }
+			{ operations = new String[] { values.Length > 1 ? "and" : "" }; }
 			else
 			{
 				// Removing spaces turns 'and not' into 'andnot', and case is ignored.
