@@ -92,7 +92,7 @@ namespace MelveVo.View
             this._highlightLines.Clear();
 
             // We construct a new highlight line piece by piece from the _highlights points
-            foreach (var point in this._highlights)
+            foreach (var point in this._highlights ?? new System.Windows.Point[0])
             {
                 var newLine = new Swordfish.NET.Charts.ChartPrimitiveXY { IsDashed = false,
                                                          LegendColor = Colors.Transparent,
