@@ -258,6 +258,12 @@ namespace MelveVo.ViewModel
                 // re-evaluated.
                 RaisePropertyChanged(() => CanSave);
             }
+            else if (_selectMode)
+            {
+                //reload the stored person so the cancelled edits are dropped.
+                _context.Entry(_selectedPerson.Person).Reload();
+                SelectedPerson = new PersonViewModel(_selectedPerson.Person, _context) { PromptingForAgentInfo = true };
+            }
             else
             {
                 //remove the currnet (swapped out) current user, put the originals back in.
