@@ -149,6 +149,7 @@ namespace MelveVo.ViewModel
                     EnumHelper.ExceptionIfNotDefined( value );
                     _searchType = value;
                     RaisePropertyChanged( () => SearchType );
+                    RaisePropertyChanged( () => DisplayName );
                 }
             }
         }
