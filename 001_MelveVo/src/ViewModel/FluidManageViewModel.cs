@@ -321,9 +321,8 @@ namespace MelveVo.ViewModel
 					_selectionChangedCommand = new RelayCommand<SelectionChangedEventArgs>(
 						e =>
 						{
-							// AddedItems is assumed to hold at least one item; a selection change
-							// that only removes items would throw here.
-							SelectedFluid = (FluidViewModel) e.AddedItems[0];
+							// A selection change that only removes items leaves no fluid selected.
+							SelectedFluid = e.AddedItems.Count > 0 ? (FluidViewModel) e.AddedItems[0] : null;
 						});
 				}
 				return _selectionChangedCommand;
