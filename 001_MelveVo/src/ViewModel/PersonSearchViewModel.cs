@@ -203,6 +203,7 @@ namespace MelveVo.ViewModel
                 _searchType = value;
 
                 RaisePropertyChanged(() => SearchType);
+                RaisePropertyChanged(() => DisplayName);
             }
         }
 
