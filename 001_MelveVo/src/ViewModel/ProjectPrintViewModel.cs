@@ -59,7 +59,7 @@ namespace MelveVo.ViewModel
         
             // Subscribed before the list is built, so a workspace added from here on still gets an
             // entry.
-            _project.Workspaces.CollectionChanged += WorkspacesOnCollectionChanged;
+            CollectionChangedEventManager.AddHandler(_project.Workspaces, WorkspacesOnCollectionChanged);
 
             _printables = new ObservableCollection<CheckedWorkspaceViewModel>();
             // Every workspace is cast to ValveSizingViewModel here, so a workspace of any other
@@ -69,8 +69,8 @@ namespace MelveVo.ViewModel
         }
 
         /// <summary>
-        /// The project's event holds a reference to this object, so while the project lives the
-        /// finalizer does not run and the handler stays attached.
+        /// The project's events reach this object through a weak event manager, so the project
+        /// does not keep this object alive.
         /// </summary>
         ~ProjectPrintViewModel()
         {
@@ -109,7 +109,7 @@ namespace MelveVo.ViewModel
             ValveSizingViewModel vm = workspace as ValveSizingViewModel;
             // A change to the sizing cases can change the report's page count, so the count is
             // refreshed on it.
-            if (vm != null) vm.SizingCases.CollectionChanged += this.SizingCasesOnCollectionChanged;
+            if (vm != null) CollectionChangedEventManager.AddHandler(vm.SizingCases, this.SizingCasesOnCollectionChanged);
             Printables.Add(viewModel);
             viewModel.PropertyChanged += this.PrintablesPropertyChanged;
         }
@@ -133,7 +133,7 @@ namespace MelveVo.ViewModel
                     ValveSizingViewModel vm = checkedWorkspaceViewModel.Item as ValveSizingViewModel;
                     // Handlers are removed before the entry is dropped, so a removed workspace no
                     // longer raises PageCount and is not held by these delegates.
-                    if (vm != null) vm.SizingCases.CollectionChanged -= this.SizingCasesOnCollectionChanged;
+                    if (vm != null) CollectionChangedEventManager.RemoveHandler(vm.SizingCases, this.SizingCasesOnCollectionChanged);
                     checkedWorkspaceViewModel.PropertyChanged -= this.PrintablesPropertyChanged;
                     Printables.Remove(checkedWorkspaceViewModel);
                 }
