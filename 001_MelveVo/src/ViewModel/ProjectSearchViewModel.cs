@@ -177,7 +177,8 @@ namespace MelveVo.ViewModel
           // Adding a day and comparing with less-than keeps the whole end day; an end of 10 May
           // matches anything before 11 May 00:00 local.
           DateTime searchTerm = EndDate.Value.AddDays(1).Date.ToUniversalTime();
-          queryable = queryable.Where(p => p.CreatedDate >= StartDate.Value && p.CreatedDate < searchTerm);
+          DateTime startTerm = StartDate.Value.ToUniversalTime();
+          queryable = queryable.Where(p => p.CreatedDate >= startTerm && p.CreatedDate < searchTerm);
         }
         else if(StartDate != null)
         {
