@@ -133,6 +133,11 @@ namespace MelveVo.ViewModel {
                     RaisePropertyChanged(() => DisplayPageNum);
                     RaisePropertyChanged(() => ThisPageSizingCaseCount);
                     RaisePropertyChanged(() => ThisPageSizingCases);
+                    RaisePropertyChanged(() => ThisPageSizingResults);
+                    RaisePropertyChanged(() => ThisPageSizingMessages);
+                    RaisePropertyChanged(() => IsFirstPage);
+                    RaisePropertyChanged(() => ShowingAnyCases);
+                    RaisePropertyChanged(() => NumberOfCasesBeforeThisPage);
                 }
             }
         }
