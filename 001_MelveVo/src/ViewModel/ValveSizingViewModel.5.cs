@@ -206,7 +206,7 @@ namespace MelveVo.ViewModel
         }
 
         // Specific Gravity
-        if (fluidChanged || (fluid != null && !fluid.IsCustomFluid) ||
+        if (fluidChanged ||
             (fluid != null && !fluid.IsCustomFluid && tempChanged))
         {
           decimal? specificGravity;
