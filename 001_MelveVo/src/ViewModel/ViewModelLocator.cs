@@ -441,7 +441,8 @@ namespace MelveVo.ViewModel {
 
                 if (_cvChartVM == null) {
                     // Get context to use
-                    using (var context = Database.NewDefaultContext()) {
+                    var context = Database.NewDefaultContext();
+                    {
                         // Fetch a valve trim style cv
                         var trimRecords = from s in context.ValveSizings
                                           where s.ValveTrimStyleID != null && s.TrimSize != null
