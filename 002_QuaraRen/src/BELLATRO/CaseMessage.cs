@@ -112,8 +112,8 @@ namespace QuaraRen.BELLATRO
                 case MessageSources.FLOW_EQUATION_WARNING:
                     return CaseMessage.NewFlowEquationWarning((FlowEquationWarnings)this._MessageID.Value, this._Case);
                 case MessageSources.NOISE_PREDICTION_WARNING:
-                    // The message is rebuilt through the factory with no format arguments.
-                    return CaseMessage.NewNoisePredictionWarning((NoisePredictionWarnings)this._MessageID.Value, this._Case);
+                    // The message is rebuilt from the stored expression, which keeps its format arguments.
+                    return new CaseMessage((NoisePredictionWarnings)this._MessageID.Value, this._Message, this._Case, this._IsWarning);
             }
             throw new ArgumentException("Invalid MessageSource type");
         }
