@@ -395,6 +395,8 @@ namespace QuaraRen.Data.Domain
 
             VelbevoEntities _context;
             string _lastFluidNameChecked;
+            bool _lastFluidIsCustomChecked;
+            int _lastFluidIDChecked;
             bool _lastFluidNameResult;
 
             #endregion
@@ -455,13 +457,15 @@ namespace QuaraRen.Data.Domain
             /// <returns>Boolean true if success, otherwise false</returns>
             private bool NoKeyConflict(Fluid entity)
             {
-                // The result is cached per name, so validating the same name again skips the
-                // database query. Renaming to any other name forces a fresh query. Call
+                // The result is cached per name, custom flag and ID, so validating the same
+                // combination again skips the database query. Changing any of them forces a fresh query. Call
                 // InvalidateStoredResults when stored fluids change, or a stale answer is returned
                 // for an unchanged name.
-                if (entity.Name != _lastFluidNameChecked)
+                if (entity.Name != _lastFluidNameChecked || entity.IsCustomFluid != _lastFluidIsCustomChecked || entity.FluidID != _lastFluidIDChecked)
                 {
                     _lastFluidNameChecked = entity.Name;
+                    _lastFluidIsCustomChecked = entity.IsCustomFluid;
+                    _lastFluidIDChecked = entity.FluidID;
                     _lastFluidNameResult = CheckKeyConflict(_context, entity) == false;
                 }
 
