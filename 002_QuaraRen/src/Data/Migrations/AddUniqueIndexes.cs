@@ -36,12 +36,13 @@ namespace QuaraRen.Data.Migrations
 
         public override void Up()
         {
-            // Each index is unique; creation fails if existing rows already duplicate the column
-            // combination.
-            CreateIndex("Zenvotec.Size.Charactaristics", new[] { "IsActual", "NominalSize", "ValveModelID" }, false, null, true, null);
-            CreateIndex("Zenvotec.Size.CvInformation", new[] { "NominalSize", "ValveModelID" }, false, null, true, null);
-            CreateIndex("Zenvotec.Size.ValveNominalSizes", new[] { "ValveModelID", "NominalSize" }, false, null, true, null);
-            CreateIndex("Zenvotec.Size.ValveTrims", new[] { "ValveModelID", "ValveTrimStyleID", "NominalSize", "TrimSize" }, false, null, true, null);
+            // The indexes are non-clustered, as each table's primary key is already its clustered
+            // index. Each is unique but the CvInformation one, as that table holds one row per trim
+            // style and trim size of a nominal size.
+            CreateIndex("Zenvotec.Size.Charactaristics", new[] { "IsActual", "NominalSize", "ValveModelID" }, true, null, false, null);
+            CreateIndex("Zenvotec.Size.CvInformation", new[] { "NominalSize", "ValveModelID" }, false, null, false, null);
+            CreateIndex("Zenvotec.Size.ValveNominalSizes", new[] { "ValveModelID", "NominalSize" }, true, null, false, null);
+            CreateIndex("Zenvotec.Size.ValveTrims", new[] { "ValveModelID", "ValveTrimStyleID", "NominalSize", "TrimSize" }, true, null, false, null);
         }
          
         /// <summary>
