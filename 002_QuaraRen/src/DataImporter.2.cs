@@ -329,7 +329,7 @@ namespace QuaraRen
                                 ValveModel = valveModels[reader.GetInt32(2)]
                             };
 
-                        // This matches by inches only. Sizes missing from QtyTable are expected
+                        // This matches by inches within the row's model. Sizes missing from QtyTable are expected
                         // here, and such rows are reported and skipped.
                         path.Size = (decimal)reader.GetDouble(0);
                         // Some of the NPS sizes are missing in the Valve NominalSizes list, 
@@ -398,7 +398,7 @@ namespace QuaraRen
             internal bool Matches(ValveNominalSize e)
             {
                 // Decimal equality ignores trailing zeros, so 0.75 equals 0.750.
-                return e.NominalSize.Equals(this.TupperTubeValveSize);
+                return e.ValveModel.Equals(this.ValveModel) && e.NominalSize.Equals(this.TupperTubeValveSize);
             }
         }
         private sealed class BodyDiaSizeMatcher
@@ -421,9 +421,8 @@ namespace QuaraRen
             /// <returns><c>true</c> if the Valve Nominal Size has the searched size; otherwise, <c>false</c>.</returns>
             internal bool Matches(ValveNominalSize e)
             {
-                // Like ValveSizeMatcher, this compares inches only and does not check the valve
-                // model.
-                return e.NominalSize.Equals(this.Size);
+                // Like ValveSizeMatcher, this compares the valve model and the inches.
+                return e.ValveModel.Equals(this.ValveModel) && e.NominalSize.Equals(this.Size);
             }
         }
         private sealed class PipeMatcher
@@ -504,7 +503,7 @@ namespace QuaraRen
             /// <returns><c>true</c> if the ValveNominalSize matches; otherwise, <c>false</c>.</returns>
             public bool Matches(ValveNominalSize e)
             {
-                // This matches on model as well as size, unlike ValveSizeMatcher and
+                // This matches on model as well as size, like ValveSizeMatcher and
                 // BodyDiaSizeMatcher.
                 return e.ValveModel.Equals(this.ValveModel) && e.NominalSize.Equals(this.Size);
             }

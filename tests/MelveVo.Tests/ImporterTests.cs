@@ -43,23 +43,23 @@ namespace MelveVo.Tests
         }
 
         [Fact]
-        public void SizeMatchers_CompareNominalSizeAndOnlyTheCvInfoMatcherChecksTheModel()
+        public void SizeMatchers_CompareTheModelAndNominalSize()
         {
             var model = new ValveModel { Name = "J2531" };
             var sameSize = new ValveNominalSize { NominalSize = 0.750m, ValveModel = new ValveModel() };
             var otherSize = new ValveNominalSize { NominalSize = 1m, ValveModel = model };
 
-            object valveSize = Helper("ValveSizeMatcher", "ValveModel", model, "TupperTubeValveSize", 0.75m);
-            object bodyDia = Helper("BodyDiaSizeMatcher", "ValveModel", model, "Size", 0.75m);
-            object cvInfo = Helper("CvInfoMatcher", "ValveModel", model, "Size", 0.75m);
-
-            Assert.True(Matches(valveSize, sameSize));
-            Assert.True(Matches(bodyDia, sameSize));
-            Assert.False(Matches(cvInfo, sameSize));
-            Assert.False(Matches(valveSize, otherSize));
-            Assert.False(Matches(bodyDia, otherSize));
-            sameSize.ValveModel = model;
-            Assert.True(Matches(cvInfo, sameSize));
+            foreach (object matcher in new[] {
+                Helper("ValveSizeMatcher", "ValveModel", model, "TupperTubeValveSize", 0.75m),
+                Helper("BodyDiaSizeMatcher", "ValveModel", model, "Size", 0.75m),
+                Helper("CvInfoMatcher", "ValveModel", model, "Size", 0.75m) })
+            {
+                sameSize.ValveModel = new ValveModel();
+                Assert.False(Matches(matcher, sameSize));
+                Assert.False(Matches(matcher, otherSize));
+                sameSize.ValveModel = model;
+                Assert.True(Matches(matcher, sameSize));
+            }
         }
 
         [Fact]
