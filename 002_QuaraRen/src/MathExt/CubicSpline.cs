@@ -101,20 +101,23 @@ namespace QuaraRen.MathExt
                 B[k] = 3.0 * ((Y[i + 1] - Y[i]) / dx[i] - (Y[i] - Y[i - 1]) / dx[i - 1]);
             }
 
-            // Forward elimination followed by back substitution (the Thomas algorithm); it needs
-            // at least three knots, otherwise last is negative and indexing fails.
+            // Forward elimination followed by back substitution (the Thomas algorithm); with
+            // fewer than three knots last is negative and there is no system to solve.
             last = NMax - 3;
-            for (i = 1; i <= last; i++)
+            if (last >= 0)
             {
-                eL = C[i] / L[i - 1];
-                L[i] = L[i] - eL * D[i - 1];
-                B[i] = B[i] - eL * B[i - 1];
-            }
+                for (i = 1; i <= last; i++)
+                {
+                    eL = C[i] / L[i - 1];
+                    L[i] = L[i] - eL * D[i - 1];
+                    B[i] = B[i] - eL * B[i - 1];
+                }
 
-            B[last] = B[last] / L[last];
-            for (i = last - 1; i >= 0; i--)
-            {
-                B[i] = (B[i] - D[i] * B[i + 1]) / L[i];
+                B[last] = B[last] / L[last];
+                for (i = last - 1; i >= 0; i--)
+                {
+                    B[i] = (B[i] - D[i] * B[i + 1]) / L[i];
+                }
             }
 
             for (i = 2; i <= NMax - 1; i++)
@@ -143,11 +146,10 @@ namespace QuaraRen.MathExt
         {
             int i = 0;
 
-            // Above the last knot the index is NMax, which has no coefficients; evaluation there
-            // uses zero terms.
+            // Above the last knot the last interval's polynomial is extended.
             if (xin > X[NMax])
             {
-                return NMax;
+                return Math.Max(1, NMax - 1);
             }
 
             // Below the first knot the first interval's polynomial is extended.
