@@ -172,11 +172,11 @@ namespace QuaraRen.MathExt
                          };
             if (lowers.Count() > 0)
             {
-                // Reverse().First() takes the last lower entry in table order. That is the one
-                // nearest the key only if the table order follows the property.
-                var first = lowers.AsEnumerable().Reverse().First();
+                // The lower entry with the largest property value is the one nearest the key.
+                var first = lowers.AsEnumerable().OrderBy(l => l.av).Last();
                 var extrators = from o in vals
                                 where Convert.ToDecimal(prop.GetValue(o, null)) > first.av
+                                orderby Convert.ToDecimal(prop.GetValue(o, null))
                                 select Convert.ToDecimal(table.Where(m => m.Value.Equals(o)).First().Key);
                 if (extrators != null && extrators.Count() > 0) {
                     lower = first.pm;
