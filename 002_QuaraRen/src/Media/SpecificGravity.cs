@@ -150,7 +150,7 @@ namespace QuaraRen.Media
                     {
                         // Custom gases are divided by this fixed molecular mass instead of the
                         // stored air record.
-                        return (molecMass.Value/29.960827);
+                        return (molecMass.Value/28.960827);
                     }
                 case MediaStates.Liquid:
                     {
