@@ -28,6 +28,7 @@ namespace QuaraRen
         /// Set by any assignment, including null, so a validator cleared through the setter stays
         /// null instead of falling back to the default.
         /// </summary>
+        [NonSerialized]
         private bool _defaultValidatorSet;
         private List<string[]> _errorRefreshGroups = new List<string[]>();
 
