@@ -331,9 +331,10 @@ namespace QuaraRen
         private void OnCollectionChanged(Object sender, NotifyCollectionChangedEventArgs e)
         {
             // Adds, removes, replaces and moves all carry item lists and raise the change. A
-            // Reset, which ObservableCollection raises on Clear, carries no item lists and so
-            // raises nothing here.
-            if ((e.NewItems != null && e.NewItems.Count > 0) ||
+            // Reset, which ObservableCollection raises on Clear, carries no item lists but
+            // also raises the change.
+            if (e.Action == NotifyCollectionChangedAction.Reset ||
+                (e.NewItems != null && e.NewItems.Count > 0) ||
                 (e.OldItems != null && e.OldItems.Count > 0))
             {
                 // The notification names the property the collection was registered under, not the
