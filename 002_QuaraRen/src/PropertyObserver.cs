@@ -230,6 +230,9 @@ namespace QuaraRen
             // these maps.
             if(propertyName == string.Empty)
             {
+                TPropertySource source = GetPropertySource();
+                if (_childObserver != null && source != null)
+                    PropertyChangedEventManager.RemoveListener(source, _childObserver, string.Empty);
                 _childObserver = null;
                 return;
             }
