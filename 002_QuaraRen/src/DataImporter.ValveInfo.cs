@@ -201,7 +201,7 @@ namespace QuaraRen
                             };
                         // The size must equal the NominalSize of a ValveNominalSize imported from
                         // QtyTable, so that table has to be read first.
-                        path.TupperTubeValveSize = (decimal)reader.GetDouble(1);
+                        path.Size = (decimal)reader.GetDouble(1);
 
                         // ReducedTrimDrilledHole can have files like //
                         // 4    0.75    1    0    1
@@ -225,7 +225,7 @@ namespace QuaraRen
                             ValveTrimStyle = trimStyles[Convert.ToInt32(reader.GetValue(3))],
                             ValveModel = path.ValveModel,
                             CvRating = (decimal)reader.GetDouble(4),
-                            NominalSize = path.TupperTubeValveSize,
+                            NominalSize = path.Size,
                             ValveNominalSize = entities.ValveNominalSizes.Local.Where(path.Matches).First(),
                             ValveOpening = (decimal)reader.GetDouble(5),
                             IsPercentageValveOpening = (value == 0x0 ? true : false)
@@ -385,10 +385,10 @@ namespace QuaraRen
             /// <value>The valve model.</value>
             public ValveModel ValveModel { get; set; }
             /// <summary>
-            /// Gets or sets the size of the tupper tube valve.
+            /// Gets or sets the size.
             /// </summary>
-            /// <value>The size of the tupper tube valve.</value>
-            public decimal TupperTubeValveSize { get; set; }
+            /// <value>The size.</value>
+            public decimal Size { get; set; }
 
             /// <summary>
             /// Determines whether the Valve Nominal Size has the searched size.
@@ -398,7 +398,7 @@ namespace QuaraRen
             internal bool Matches(ValveNominalSize e)
             {
                 // Decimal equality ignores trailing zeros, so 0.75 equals 0.750.
-                return e.ValveModel.Equals(this.ValveModel) && e.NominalSize.Equals(this.TupperTubeValveSize);
+                return e.ValveModel.Equals(this.ValveModel) && e.NominalSize.Equals(this.Size);
             }
         }
         private sealed class BodyDiaSizeMatcher

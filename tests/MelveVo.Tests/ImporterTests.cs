@@ -50,7 +50,7 @@ namespace MelveVo.Tests
             var otherSize = new ValveNominalSize { NominalSize = 1m, ValveModel = model };
 
             foreach (object matcher in new[] {
-                Helper("ValveSizeMatcher", "ValveModel", model, "TupperTubeValveSize", 0.75m),
+                Helper("ValveSizeMatcher", "ValveModel", model, "Size", 0.75m),
                 Helper("BodyDiaSizeMatcher", "ValveModel", model, "Size", 0.75m),
                 Helper("CvInfoMatcher", "ValveModel", model, "Size", 0.75m) })
             {
