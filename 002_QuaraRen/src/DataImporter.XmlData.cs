@@ -78,8 +78,8 @@ namespace QuaraRen
                 };
 
                 // Factors are whole numbers on a scale where 1000000 is step 0. For example,
-                // 895710 at step 1 is about 0.8957 of the step 0 value. The values mostly fall as
-                // the step rises.
+                // 895710 at step 1 is about 0.8957 of the step 0 value. The values fall as the
+                // step rises.
                 Dictionary<int,int> Threaded = new Dictionary<int,int>
                 {
                     {0,   1000000},
