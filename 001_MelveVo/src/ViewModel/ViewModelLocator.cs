@@ -442,28 +442,26 @@ namespace MelveVo.ViewModel {
                 if (_cvChartVM == null) {
                     // Get context to use
                     var context = Database.NewDefaultContext();
-                    {
-                        // Fetch a valve trim style cv
-                        var trimRecords = from s in context.ValveSizings
-                                          where s.ValveTrimStyleID != null && s.TrimSize != null
-                                          select s;
-                        // Keeps only sizings with a trim style and trim size that have a matching
-                        // Cv record on all four fields: model, nominal size, trim style and trim
-                        // size.
-                        var result = from s in trimRecords 
-                                     where context.CvInfo.Any(
-                                         r =>
-                                         r.ValveModel == s.ValveModel &&
-                                         r.ValveNominalSize == s.ValveNominalSize &&
-                                         r.ValveTrimStyle == s.TrimStyle &&
-                                         r.TrimSize == s.TrimSize)
-                                     select s;
+                    // Fetch a valve trim style cv
+                    var trimRecords = from s in context.ValveSizings
+                                      where s.ValveTrimStyleID != null && s.TrimSize != null
+                                      select s;
+                    // Keeps only sizings with a trim style and trim size that have a matching
+                    // Cv record on all four fields: model, nominal size, trim style and trim
+                    // size.
+                    var result = from s in trimRecords 
+                                 where context.CvInfo.Any(
+                                     r =>
+                                     r.ValveModel == s.ValveModel &&
+                                     r.ValveNominalSize == s.ValveNominalSize &&
+                                     r.ValveTrimStyle == s.TrimStyle &&
+                                     r.TrimSize == s.TrimSize)
+                                 select s;
 
-                        // Throws when no sizing has a matching Cv record.
-                        var value = result.First<ValveSizing>();
+                    // Throws when no sizing has a matching Cv record.
+                    var value = result.First<ValveSizing>();
 
-                        _cvChartVM = new CvChartViewModel(value, null, context);
-                    }
+                    _cvChartVM = new CvChartViewModel(value, null, context);
                 }
 
                 return _cvChartVM;
