@@ -251,15 +251,15 @@ namespace QuaraRen
             var otherList = others as string[] ?? others.ToArray();
             for (int i = startAt; i < Int32.MaxValue; i += 1)
             {
-                // Counter 0 adds no suffix; any other counter adds "0", the number and a trailing
-                // period, so 5 gives "05." and 12 gives "012.".
-                string iString = i == 0 ? "" : "0" + i + ".";
+                // Counter 0 adds no suffix; any other counter adds the number as two digits at
+                // least, so 5 gives "05" and 12 gives "12".
+                string iString = i == 0 ? "" : i.ToString("00");
                 // The base name must keep at least one character after the suffix, so with a limit
-                // of 4 the counter 100 ("0100.", 5 characters) throws.
+                // of 3 the counter 100 ("100", 3 characters) throws.
                 if (maxLen - iString.Length < 1)
                     throw new Exception("GetUniqueName failed, could not find unique name starting at " + i + " that was short enough.");
                 // The base name is cut short so that name plus suffix stays within the limit: name
-                // "report", limit 6, counter 1 gives "repo01.".
+                // "report", limit 6, counter 1 gives "repo01".
                 output = name.Substring(0, Math.Min(name.Length, maxLen - iString.Length)) + iString;
                 // Names are compared ignoring case under the current culture, so "Report" counts
                 // as taken when "report" is in the list; a null entry in the list throws.

@@ -419,9 +419,10 @@ namespace QuaraRen
 				if (current == null)
 					return false;
 
-				// This only finds a compiler-generated backing field named like the event. Events
-				// with custom add and remove accessors store handlers elsewhere and return false.
-				field = current.GetField(eventName, BindingFlags.Instance | BindingFlags.NonPublic);
+				// A field-like event's backing field is named like the event. Events with custom
+				// add and remove accessors keep their handlers in a field named "_" + the event.
+				field = current.GetField(eventName, BindingFlags.Instance | BindingFlags.NonPublic)
+					?? current.GetField("_" + eventName, BindingFlags.Instance | BindingFlags.NonPublic);
 			}
 
 			// A null field means there are no subscribers. The method still returns true, because

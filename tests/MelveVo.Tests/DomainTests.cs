@@ -79,6 +79,27 @@ namespace MelveVo.Tests
             Assert.True(new ValveSizing.Validator(null).Validate(second).IsValid);
             second.TagNumber = "FV-101";
             Assert.False(new ValveSizing.Validator(null).Validate(second).IsValid);
+            // An empty tag is reported once, as empty, and not also as taken.
+            second.TagNumber = "";
+            Assert.Single(new ValveSizing.Validator(null).Validate(second).Errors);
+        }
+
+        [Fact]
+        public void ValveSizingCase_PressureDropIsTheExactDifference()
+        {
+            Assert.Equal(2.5m, new ValveSizingCase { InletPressure = 10m, OutletPressure = 7.5m }.GetPressureDrop());
+            Assert.Equal(0.3m, new ValveSizingCase { InletPressure = 10.5m, OutletPressure = 10.2m }.GetPressureDrop());
+            Assert.Null(new ValveSizingCase { InletPressure = 10m }.GetPressureDrop());
+        }
+
+        [Fact]
+        public void PropertyObserver_RaisesPropertyChangedOnAnEntity()
+        {
+            var fluid = new Fluid { Name = "Water" };
+            var raised = new List<string>();
+            fluid.PropertyChanged += (s, e) => raised.Add(e.PropertyName);
+            new QuaraRen.PropertyObserver<Fluid>(fluid).RaisePropChangedOnSource(f => f.Temperature);
+            Assert.Equal(new[] { "Temperature" }, raised);
         }
 
         static CvInfo Curve(bool percent)

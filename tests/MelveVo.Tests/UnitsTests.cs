@@ -71,6 +71,9 @@ namespace MelveVo.Tests
             var cubicMeters = new Flow(2.5, FlowUnits.MMCubicFoot, TimeUnits.Day).ConvertUnitsTo(FlowUnits.CubicMeter);
             Assert.Equal(70792.1165, cubicMeters.ValueDbl, 3);
             Assert.Equal(2.5, cubicMeters.ConvertUnitsTo(FlowUnits.MMCubicFoot).ValueDbl, 9);
+            var gallonsInCubicFeet = new Flow(1000.0, FlowUnits.Gallon, TimeUnits.Minute).ConvertUnitsTo(FlowUnits.CubicFoot);
+            Assert.Equal(133.680556, gallonsInCubicFeet.ValueDbl, 6);
+            Assert.Equal(1000.0, gallonsInCubicFeet.ConvertUnitsTo(FlowUnits.Gallon).ValueDbl, 9);
 
             Assert.True(Flow.IsFlowUnitMassFlow(FlowUnits.Pound));
             Assert.False(Flow.IsFlowUnitMassFlow(FlowUnits.Litre));

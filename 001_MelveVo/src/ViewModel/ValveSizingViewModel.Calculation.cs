@@ -602,7 +602,7 @@ namespace MelveVo.ViewModel
 
         /// <summary>
         /// A case name based on nameBase that no other case of the sizing uses; the given case
-        /// itself is left out of the comparison. E.g. "Max" with "Max" taken gives "Max01.".
+        /// itself is left out of the comparison. E.g. "Max" with "Max" taken gives "Max01".
         /// </summary>
         public static string GetNewUniqueCaseName(ValveSizing sizing, ValveSizingCase sizingCase, string nameBase)
         {

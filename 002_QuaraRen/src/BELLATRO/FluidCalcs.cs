@@ -31,9 +31,12 @@ namespace QuaraRen.BELLATRO
         public static double? CalculateCompressibility(Temperature temperature, Pressure pressure,
             Temperature criticalTemperature, Pressure criticalPressure)
         {
-            // This takes the reduced pressure over the reduced temperature. With P/Pc = 0.5 and
-            // T/Tc = 2.0 the result is 0.25.
-            return (pressure / criticalPressure) / (temperature / criticalTemperature);
+            // Z is read from the compressibility chart at the reduced temperature T/Tc (outer key)
+            // and the reduced pressure P/Pc (inner key). Null when an input is missing.
+            double? reducedTemperature = temperature / criticalTemperature, reducedPressure = pressure / criticalPressure;
+            if (!reducedTemperature.HasValue || !reducedPressure.HasValue) { return null; }
+            return (double?)MathUtil.GetMappedValue((decimal)reducedTemperature.Value, (decimal)reducedPressure.Value,
+                VelbevoContextExt.GetCompressibilityMap());
         }
 
         public static Density? GetIdealGasDensity(MediaStates fluidState, double? molecularMass, Temperature temperature,
@@ -42,12 +45,13 @@ namespace QuaraRen.BELLATRO
             // Only gases get a density here. Any other state returns null.
             if (fluidState != MediaStates.Gas) { return null; }
 
-            // Ideal gas law from the reference state: the density follows the pressure over the
-            // reference pressure and the reference temperature over the temperature. A missing
-            // specific gravity or compressibility counts as 1.0, and a missing pressure counts as
-            // its default value.
-            var density = molecularMass / (GAS_MOLECULAR_MASS_REF
-                * specificGravity.GetValueOrDefault(1.0) * GAS_STANDARD_DENSITY)
+            // Ideal gas law from the reference state: air's reference density scaled by the molar
+            // mass over air's, the pressure over the reference pressure and the reference
+            // temperature over the temperature. The specific gravity (relative to air) stands in
+            // for the molar mass ratio only where the molar mass is missing. A missing
+            // compressibility counts as 1.0, and a missing pressure counts as its default value.
+            var density = (molecularMass / GAS_MOLECULAR_MASS_REF ?? specificGravity)
+                * 1000 * GAS_STANDARD_DENSITY
                 * ((pressure.GetValueOrDefault() / GAS_PRESSURE_REF)
                 / (compressibility.GetValueOrDefault(1.0) * (temperature / GAS_TEMPERATURE_REF)));
             return density == null ? (Density?)null : new Density(density, DensityUnits.kgm3);

@@ -1,4 +1,5 @@
 using System;
+using System.Data.Entity;
 using System.Linq;
 using QuaraRen.Data.Domain;
 using QuaraRen.Data.Domain.Extensions;
@@ -17,7 +18,8 @@ namespace QuaraRen.Media
 
         /// <summary>
         /// Both reference fluids are loaded once per process; if a name does not match, the field
-        /// stays null and later lookups through it throw.
+        /// stays null and later lookups through it throw. The liquid reference's density rows are
+        /// loaded with it, because CalcByDensity reads them after the context is disposed.
         /// </summary>
         static SpecificGravity()
         {
@@ -28,7 +30,7 @@ namespace QuaraRen.Media
                         f => !f.IsCustomFluid && f.Name == "Air - Dry (0% RH), CO₂ Free");
 
                 liquidReferenceFluid =
-                    ctx.Fluids.FirstOrDefault(
+                    ctx.Fluids.Include(f => f.FluidDensitiesLiquid).FirstOrDefault(
                         f => !f.IsCustomFluid && f.Name == "Raldetix A2, Power Supply");
 
                 standardTemperature = new Temperature(70.0D, TemperatureUnits.Fahrenheit);

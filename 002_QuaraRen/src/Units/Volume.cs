@@ -113,10 +113,8 @@ namespace QuaraRen.Units
                         cu = val / 0.028316846592;
                         break;
                     case VolumeUnits.Gallon:
-                        // Uses a rounded 0.134 cubic feet per gallon, so gallons to cubic feet and
-                        // back does not exactly restore the value; 231/1728 would be about
-                        // 0.13368.
-                        cu = val * 0.134;
+                        // 231 cubic inches per gallon over 1728 cubic inches per cubic foot.
+                        cu = val * 231.0 / 1728.0;
                         break;
                     case VolumeUnits.ImperialBarrel:
                         // ImperialBarrel is converted at 5.6145 cubic feet, nearly the American

@@ -16,7 +16,7 @@ namespace QuaraRen.BELLATRO.FlowEq
     public class FlowEquations : BasicFlowEquations
     {
         // Numerical constants of the equations for Cv in the units above.
-        internal const double N1 = 0.865, N2 = 0.00214, N5 = 0.00180, N8 = 94.8;
+        internal const double N1 = 0.865, N2 = 0.00214, N5 = 0.00241, N8 = 94.8;
         /// <summary>Density of water at reference conditions, kg/m³.</summary>
         internal const double RhoWater = 1000 * Fluid.QUANT_WATER_DENSITY;
         private const double MillimetersPerInch = 25.4;

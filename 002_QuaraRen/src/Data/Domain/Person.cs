@@ -191,12 +191,12 @@ namespace QuaraRen.Data.Domain
 				}
                 RuleFor(e => e.Company).NotNull().WithMessage(_ => General.PERSON_COMPANY_REQUIRED);
                 RuleFor(e => e.Email).EmailAddress().WithName(_ => General.PERSON_EMAIL_FIELD_NAME);
-                // Exactly 10 characters, so digits entered with separators fail. A null value is
-                // not checked by the length rule.
-                RuleFor(e => e.Telephone).Length(10, 10).WithName(_ => General.TELEPHONE);
+                // At most 15 characters, like the company's numbers. A null value is not checked
+                // by the length rule.
+                RuleFor(e => e.Telephone).Length(0, 15).WithName(_ => General.TELEPHONE);
                 // The extension must be exactly 4 characters.
                 RuleFor(e => e.TelephoneExtension).Length(4, 4).WithName(_ => General.TELEPHONE_EXTENSION);
-                RuleFor(e => e.Fax).Length(10, 10).WithName(_ => General.FAX);
+                RuleFor(e => e.Fax).Length(0, 15).WithName(_ => General.FAX);
             }
 
 			#endregion //Constructor

@@ -28,9 +28,9 @@ namespace QuaraRen.Data.Domain
 
 		public override IValidator<Project> GetDefaultValidator()
 		{
-			// The default validator has no database context and therefore checks only required
-			// fields and lengths.
-			return new Validator(null);
+			// The default validator gets a new context, so it includes the name and quote reference
+			// uniqueness checks against stored projects.
+			return new Validator(new VelbevoEntities());
 		}
 
 		#endregion
@@ -309,8 +309,8 @@ namespace QuaraRen.Data.Domain
 					.WithName(_ => QuaraRen.Strings.General.MODIFIED_BY);
 
 				_context = context;
-				// Without a context only field rules apply, so the default validator never checks
-				// uniqueness and never touches the database.
+				// Without a context only field rules apply, so uniqueness is not checked and the
+				// database is never touched.
 				if (_context != null)
 				{
 					// The uniqueness rules are added after the field rules, and each RuleFor is a

@@ -520,7 +520,7 @@ namespace QuaraRen.Data.Domain
         {
             private VelbevoEntities _context;
             private string _lastTagNumberChecked;
-            private bool _lastTagNumberResult;
+            private bool _lastTagNumberResult = true;
 
             /// <summary>
             /// The first rule on TagNumber uses StopOnFirstFailure only within that rule chain. The
@@ -579,10 +579,10 @@ namespace QuaraRen.Data.Domain
             /// </summary>
             public void InvalidateStoredResults()
             {
-                // Clearing the last tag means the next NoKeyConflict call compares against null.
-                // Any non-null tag then forces a fresh check.
+                // Clearing the last tag means the next NoKeyConflict call compares against null,
+                // which never conflicts. Any non-null tag then forces a fresh check.
                 _lastTagNumberChecked = null;
-                _lastTagNumberResult = false;
+                _lastTagNumberResult = true;
             }
 
             /// <summary>
@@ -611,11 +611,11 @@ namespace QuaraRen.Data.Domain
             /// </summary>
             public static bool CheckKeyConflict(VelbevoEntities context, ValveSizing entity)
             {
-                // An empty or null tag counts as a conflict. The NotEmpty rule already reports the
-                // missing tag, so this is not a second, separate uniqueness message.
+                // An empty or null tag never counts as a conflict; the NotEmpty rule reports the
+                // missing tag instead.
                 if (String.IsNullOrEmpty(entity.TagNumber))
                 {
-                    return true;
+                    return false;
                 }
 
                 // When the project is loaded and holds at least one record, only the in-memory

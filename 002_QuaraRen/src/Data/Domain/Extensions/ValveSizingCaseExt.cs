@@ -12,7 +12,7 @@ namespace QuaraRen.Data.Domain.Extensions
             var outletPressure = caseData.OutletPressure;
             // Null when either pressure is missing.
             return (inletPressure.HasValue && outletPressure.HasValue)
-                ? Math.Round(caseData.InletPressure.Value - caseData.OutletPressure.Value)
+                ? caseData.InletPressure.Value - caseData.OutletPressure.Value
                 : (decimal?)null;
         }
 

@@ -6,8 +6,7 @@ namespace QuaraRen.Data.Domain.Mapping
     public class PipeNominalMapping : EntityTypeConfiguration<PipeNominal>
     {
         /// <summary>
-        /// Nominal size is the key and is not generated, so callers must supply it; precision 8,8
-        /// keeps every digit after the point, so the stored value must stay below one in magnitude.
+        /// Nominal size is the key and is not generated, so callers must supply it.
         /// </summary>
         public PipeNominalMapping()
         {
@@ -16,7 +15,7 @@ namespace QuaraRen.Data.Domain.Mapping
 
             //// Properties
             this.Property(t => t.NominalSize)
-                .HasPrecision(8,8)
+                .HasPrecision(11,8)
                 .HasDatabaseGeneratedOption(DatabaseGeneratedOption.None);
 
             this.Property(t => t.OD)

@@ -19,7 +19,7 @@ namespace QuaraRen.Data.Domain.Mapping
                 .HasDatabaseGeneratedOption(DatabaseGeneratedOption.Identity);
 
             this.Property(t => t.PipeNominalSize)
-                .HasPrecision(8,8);
+                .HasPrecision(11,8);
 
             this.Property(t => t.PipeScheduleName)
                 .HasMaxLength(PipeSchedule.sqlName);
