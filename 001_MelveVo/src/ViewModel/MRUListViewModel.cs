@@ -156,25 +156,22 @@ namespace MelveVo.ViewModel
         {
             lock (_entries)
             {
-                // A project already listed is moved to the front using its cached result, with no
-                // database query.
+                // The row is read again each time, so a project already listed moves to the front
+                // with its current name and counts.
                 var intList = _entries.Select((p, index) => new { ProjectID = p.ProjectID, index = index }).Where(x => x.ProjectID == projectID).Select(x => x.index).ToArray();
 
                 ProjectSearchResult item;
 
+                using (VelbevoEntities context = Database.NewDefaultContext())
+                {
+                    item = context.Projects.Where(p => p.ProjectID == projectID).ToProjectSearchResults().FirstOrDefault();
+                    if (item == null)
+                        return; // Cannot find with pID. Return without operation.
+                }
+
                 if (intList.Length > 0)
                 {
-                    item = _entries[intList[0]];
                     _entries.RemoveAt(intList[0]);
-                }
-                else
-                {
-                    using (VelbevoEntities context = Database.NewDefaultContext())
-                    {
-                        item = context.Projects.Where(p => p.ProjectID == projectID).ToProjectSearchResults().FirstOrDefault();
-                        if (item == null)
-                            return; // Cannot find with pID. Return without operation.
-                    }
                 }
 
                 AddPreppedEntry(item);

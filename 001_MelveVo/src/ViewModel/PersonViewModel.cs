@@ -153,11 +153,11 @@ namespace MelveVo.ViewModel
         public void PromptCustomer(Window parent)
         {
             var view = new GenericSearchView();
-            // When non-customer companies are allowed the dialog starts on customers but may be
-            // switched; otherwise it is held to the all-company search type.
+            // When non-customer companies are allowed the dialog starts on all companies and may
+            // be switched; otherwise it is held to customers.
             var vm = new CompanySearchViewModel(_context)
             {
-                SearchType = AllowNonCustomerCompany ? CompanySearchViewModel.SearchTypes.CustomersOnly : CompanySearchViewModel.SearchTypes.All,
+                SearchType = AllowNonCustomerCompany ? CompanySearchViewModel.SearchTypes.All : CompanySearchViewModel.SearchTypes.CustomersOnly,
                 AllowChangeSearchType = AllowNonCustomerCompany,
                 SelectMode = true,
                 EditMode = true

@@ -224,13 +224,11 @@ namespace MelveVo.ViewModel
                                                 ImportStatus = s;
                                             };
 
-            // Data that is already there is cleared first, so a second import does not duplicate
-            // projects. This runs outside the try, so if clearing fails the import is not marked
-            // as failed.
-            if (DatabaseHasData) dataImporter.ClearBeforeReimport();
-
             try
             {
+                // Data that is already there is cleared first, so a second import does not
+                // duplicate projects. A failure here ends the import as failed.
+                if (DatabaseHasData) dataImporter.ClearBeforeReimport();
                 dataImporter.ImportProjects();
                 // With AlwaysImportOnRun set, the prompt flag is not set here, but
                 // ImportFinishedSuccessfully below still sets it through DoNotShowAgain, before

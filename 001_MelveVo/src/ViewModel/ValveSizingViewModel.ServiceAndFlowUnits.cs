@@ -236,13 +236,13 @@ namespace MelveVo.ViewModel {
                                         Flow f = new Flow(c.FlowRateTPG, _sizing.FlowUnitTPG.Unit, _sizing.FlowUnitTPG.Period, _sizing.FlowUnitTPG.Measure);
                                         if (currFlowMass != nextFlowMass) {
                                             if (nextFlowMass) {
-                                                // The gas side uses FluidTPG, its fluid state and
-                                                // SpecificGravityTPG, while molecular mass,
+                                                // The gas side uses FluidTPG, its fluid state,
+                                                // MolecularMassTPG and SpecificGravityTPG, while
                                                 // temperature, inlet pressure and compressibility
                                                 // are shared with the main flow.
-                                                f = f.ToMassFlow(FluidTPG, FluidStateTPG, (double?)c.MolecularMass, c.GetTemperature(), c.GetInletPressure(), (double?)c.Compressibility, (double?)c.SpecificGravityTPG);
+                                                f = f.ToMassFlow(FluidTPG, FluidStateTPG, (double?)c.MolecularMassTPG, c.GetTemperature(), c.GetInletPressure(), (double?)c.Compressibility, (double?)c.SpecificGravityTPG);
                                             } else {
-                                                f = f.ToVolumeFlow(FluidTPG, FluidStateTPG, (double?)c.MolecularMass, c.GetTemperature(), c.GetInletPressure(), (double?)c.Compressibility, (double?)c.SpecificGravityTPG);
+                                                f = f.ToVolumeFlow(FluidTPG, FluidStateTPG, (double?)c.MolecularMassTPG, c.GetTemperature(), c.GetInletPressure(), (double?)c.Compressibility, (double?)c.SpecificGravityTPG);
                                             }
                                         }
 
