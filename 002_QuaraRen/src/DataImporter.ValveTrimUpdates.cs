@@ -40,12 +40,10 @@ namespace QuaraRen
 
 				ValveModel model_J2531 = getModelIfNull("J2531");
 
-				// Sizing rows that point at the model are deleted before the model itself, so no
-				// sizing is left referring to a removed model.
+				// Sizing rows that point at the model are deleted, so no sizing is left referring to
+				// the classes, trims and sizes that are changed below; the model itself stays.
 				DeleteValveSizings(db, v => (v.ValveModelID ?? -1) == model_J2531.ValveModelID);
 				model_J2531.ValveSizings.Clear();
-
-				db.ValveModels.Remove(model_J2531);
 
 				model_J2531 = getModelIfNull("J2531");
 

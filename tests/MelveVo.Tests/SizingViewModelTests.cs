@@ -57,6 +57,8 @@ namespace MelveVo.Tests
             Assert.Equal(pressures.Count, pressures.Distinct().Count());
             var gasFlows = DataCache.FlowAndMeasureUnitsGas.Select(t => t.Translation).ToList();
             Assert.Equal(gasFlows.Count, gasFlows.Distinct().Count());
+            // A direct value is shown as it is, braces too.
+            Assert.Equal("{dB}", new MelveVo.Localization.TranslatedString("{dB}").Translation);
         }
 
         [Fact]

@@ -101,6 +101,10 @@ namespace MelveVo.Tests
             Assert.Equal(100m, MathUtil.GetMappedValue(5m, table));
             Assert.Equal(100m, MathUtil.GetMappedValue(50m, table));
             Assert.Null(MathUtil.GetMappedValue(1m, new SortedDictionary<decimal, decimal>()));
+
+            // Mapped through an alternate key: all entries share it, so the first primary key comes back.
+            var byAlternate = new Dictionary<int, Tuple<decimal>> { { 2, Tuple.Create(5m) }, { 4, Tuple.Create(5m) } };
+            Assert.Equal(2m, MathUtil.GetMappedValue(3m, 7m, byAlternate, typeof(Tuple<decimal>).GetProperty("Item1"), null));
         }
 
         [Fact]

@@ -182,9 +182,8 @@ namespace MelveVo.Localization
                     }
                     else if (ResourceManager == null)
                     {
-                        // Without a selector or manager, the ID itself is the text; it is still
-                        // passed through Format.
-                        _translation = string.Format(_stringID, TranslatedArgs);
+                        // Without a selector or manager, the ID itself is the text, taken as it is.
+                        _translation = _stringID;
                     }
                     else
                     {

@@ -81,15 +81,16 @@ namespace MelveVo.ViewModel {
 
         #region Methods
         /// <summary>
-        /// Returns the period a unit implies, for example Barrel gives Day and Litre gives Second. Null
-        /// means the unit sets no fixed period. Any unit not listed throws.
+        /// Returns the period a unit implies, for example Barrel gives Day, Gallon gives Minute and
+        /// Litre gives Second. Null means the unit sets no fixed period. Any unit not listed throws.
         /// </summary>
         private TimeUnits? GetPeriodForFlowUnit(FlowUnits unit) {
             switch(unit) {
                 case FlowUnits.MMCubicFoot: case FlowUnits.Barrel: return TimeUnits.Day;
                 case FlowUnits.CubicFoot: case FlowUnits.CubicMeter: return TimeUnits.Hour;
+                case FlowUnits.Gallon: return TimeUnits.Minute;
                 case FlowUnits.CubicInch: case FlowUnits.Litre: return TimeUnits.Second;
-                case FlowUnits.Pound: case FlowUnits.Kilogram: case FlowUnits.Gallon: return null;
+                case FlowUnits.Pound: case FlowUnits.Kilogram: return null;
                 default: throw new ArgumentOutOfRangeException("unit");
             }
         }
@@ -164,6 +165,8 @@ namespace MelveVo.ViewModel {
 
                                         c.FlowRate = f.ConvertUnitsTo(value.Item1).ValueAsDec;
                                     } catch (Exception ex) {
+                                        // A rate that can't be converted is cleared, so it is not read in the new unit.
+                                        c.FlowRate = null;
                                         MessageBox.Show("Can't perform conversion. " + ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Exclamation);
                                     }
                                 }
@@ -248,6 +251,8 @@ namespace MelveVo.ViewModel {
 
                                         c.FlowRateTPG = f.ConvertUnitsTo(value.Item1).ValueAsDec;
                                     } catch (Exception ex) {
+                                        // A rate that can't be converted is cleared, so it is not read in the new unit.
+                                        c.FlowRateTPG = null;
                                         MessageBox.Show("Can't perform conversion. " + ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Exclamation);
                                     }
                                 }

@@ -146,9 +146,9 @@ namespace QuaraRen.MathExt
 
             min = vals.Min(v => Convert.ToDecimal(prop.GetValue(v, null)));
             max = vals.Max(v => Convert.ToDecimal(prop.GetValue(v, null)));
-            // When every filtered entry has the same property value, that property value is
-            // returned, not a key.
-            if (min == max) { return min; }
+            // When every filtered entry has the same property value, the primary key of the first
+            // one is returned.
+            if (min == max) { return Convert.ToDecimal(table.Where(m => m.Value.Equals(vals.First())).First().Key); }
             
             // An exact match on the alternate key returns the primary key of the first matching
             // value. Values are matched back to their keys by equality, so duplicate values give

@@ -847,8 +847,7 @@ namespace QuaraRen.Units
                     if (fluid == null || !temperature.HasValue || !temperature.Value.Value.HasValue || !pressure.HasValue || !pressure.Value.Value.HasValue)
                         throw new Exception(@"fluid and temperature cannot be null.");
 
-                    double? dd = molecularMass ?? (double?)fluid.MolecularMass;
-                    double? sg = specificGravity ?? fluid.GetSpecificGravity(fluidState.Value, temperature.Value, dd);
+                    double? sg = specificGravity ?? (double?) fluid.SpecificGravity;
                     Density? density = new States(fluidState.Value, molecularMass ?? (double?)fluid.MolecularMass, temperature.Value, pressure,
                                 compressibility ?? fluid.GetCompressibility(temperature.Value, pressure.Value), sg).Density;
 
